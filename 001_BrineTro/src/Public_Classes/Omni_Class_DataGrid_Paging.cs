@@ -30,65 +30,65 @@ namespace BrineTro.Public_Classes
                 // pub_int_Result_Server or the CupID shown below, keeps the Default order if the
                 // service ignores it.
                 if (sort.PropertyName == "pub_int_PackID")
-                    sortOrder = sort.Direction == ListSortDirection.Ascending ? IssueSortOrder.SNPackAsc : IssueSortOrder.SNPackDesc;
+                    sortOrder = sort.Direction == ListSortDirection.Ascending ? IssueSortOrder.PackIDAscending : IssueSortOrder.PackIDDescending;
                 if (sort.PropertyName == "pub_long_Batch_Serial_Number_Outgoing")
-                    sortOrder = sort.Direction == ListSortDirection.Ascending ? IssueSortOrder.CannidAsc : IssueSortOrder.CannidDesc;
+                    sortOrder = sort.Direction == ListSortDirection.Ascending ? IssueSortOrder.SerialLongAscending : IssueSortOrder.SerialLongDescending;
                 if (sort.PropertyName == "pub_int_OrderItemID")
-                    sortOrder = sort.Direction == ListSortDirection.Ascending ? IssueSortOrder.OrderItemIDAsc : IssueSortOrder.OrderItemIDDesc;
+                    sortOrder = sort.Direction == ListSortDirection.Ascending ? IssueSortOrder.OrderItemIDAscending : IssueSortOrder.OrderItemIDDescending;
                 if (sort.PropertyName == "pub_int_ItemID")
-                    sortOrder = sort.Direction == ListSortDirection.Ascending ? IssueSortOrder.ItemIDAsc : IssueSortOrder.ItemIDDesc;
+                    sortOrder = sort.Direction == ListSortDirection.Ascending ? IssueSortOrder.ItemIDAscending : IssueSortOrder.ItemIDDescending;
                 if (sort.PropertyName == "pub_str_CustomerNumber")
-                    sortOrder = sort.Direction == ListSortDirection.Ascending ? IssueSortOrder.CustomerNumberAsc : IssueSortOrder.CustomerNumberDesc;
+                    sortOrder = sort.Direction == ListSortDirection.Ascending ? IssueSortOrder.CustomerNumberAscending : IssueSortOrder.CustomerNumberDescending;
                 if (sort.PropertyName == "pub_str_CustomerName")
-                    sortOrder = sort.Direction == ListSortDirection.Ascending ? IssueSortOrder.CustomerNameAsc : IssueSortOrder.CustomerNameDescname;
+                    sortOrder = sort.Direction == ListSortDirection.Ascending ? IssueSortOrder.CustomerNameAscending : IssueSortOrder.CustomerNameDescending;
                 if (sort.PropertyName == "pub_str_ProjectNumber")
-                    sortOrder = sort.Direction == ListSortDirection.Ascending ? IssueSortOrder.ProjectNumberAsc : IssueSortOrder.ProjectNumberDesc;
+                    sortOrder = sort.Direction == ListSortDirection.Ascending ? IssueSortOrder.ProjectNumberAscending : IssueSortOrder.ProjectNumberDescending;
                 if (sort.PropertyName == "pub_str_OrderNumber")
-                    sortOrder = sort.Direction == ListSortDirection.Ascending ? IssueSortOrder.OrderNumberAsc : IssueSortOrder.OrderNumberDesc;
+                    sortOrder = sort.Direction == ListSortDirection.Ascending ? IssueSortOrder.OrderNumberAscending : IssueSortOrder.OrderNumberDescending;
                 if (sort.PropertyName == "pub_str_ItemNumber")
-                    sortOrder = sort.Direction == ListSortDirection.Ascending ? IssueSortOrder.ItemNumberAsc : IssueSortOrder.ItemNumberDesc;
+                    sortOrder = sort.Direction == ListSortDirection.Ascending ? IssueSortOrder.ItemNumberAscending : IssueSortOrder.ItemNumberDescending;
                 if (sort.PropertyName == "pub_str_ItemDescription")
-                    sortOrder = sort.Direction == ListSortDirection.Ascending ? IssueSortOrder.ItemDescriptionAsc : IssueSortOrder.ItemDescriptionDesc;
+                    sortOrder = sort.Direction == ListSortDirection.Ascending ? IssueSortOrder.ItemDescriptionAscending : IssueSortOrder.ItemDescriptionDescending;
                 if (sort.PropertyName == "pub_str_Batch_Serial_Number_Outgoing_String")
-                    sortOrder = sort.Direction == ListSortDirection.Ascending ? IssueSortOrder.Batch_Serial_Number_StringAsc : IssueSortOrder.Batch_Serial_Number_StringDesc;
+                    sortOrder = sort.Direction == ListSortDirection.Ascending ? IssueSortOrder.SerialOutStringAscending : IssueSortOrder.SerialOutStringDescending;
                 if (sort.PropertyName == "pub_str_Batch_Serial_Number_Incoming")
-                    sortOrder = sort.Direction == ListSortDirection.Ascending ? IssueSortOrder.Batch_Serial_Number_incomingAsc : IssueSortOrder.Batch_Serial_Number_incomingDesc;
+                    sortOrder = sort.Direction == ListSortDirection.Ascending ? IssueSortOrder.SerialInStringAscending : IssueSortOrder.SerialInStringDescending;
                 if (sort.PropertyName == "pub_str_Machine")
-                    sortOrder = sort.Direction == ListSortDirection.Ascending ? IssueSortOrder.MachineAsc : IssueSortOrder.MachineDesc;
+                    sortOrder = sort.Direction == ListSortDirection.Ascending ? IssueSortOrder.MachineAscending : IssueSortOrder.MachineDescending;
                 if (sort.PropertyName == "pub_str_CreatedUser")
-                    sortOrder = sort.Direction == ListSortDirection.Ascending ? IssueSortOrder.CreatedUserAsc : IssueSortOrder.CreatedUserDesc;
+                    sortOrder = sort.Direction == ListSortDirection.Ascending ? IssueSortOrder.CreatedUserAscending : IssueSortOrder.CreatedUserDescending;
                 if (sort.PropertyName == "pub_dt_CreatedDateTime")
-                    sortOrder = sort.Direction == ListSortDirection.Ascending ? IssueSortOrder.CreatedDateTimeAsc : IssueSortOrder.CreatedDateTimeDesc;
+                    sortOrder = sort.Direction == ListSortDirection.Ascending ? IssueSortOrder.CreatedDateAscending : IssueSortOrder.CreatedDateDescending;
                 if (sort.PropertyName == "pub_str_SPSN")
-                    sortOrder = sort.Direction == ListSortDirection.Ascending ? IssueSortOrder.SPSNAsc : IssueSortOrder.SPSNDesc;
+                    sortOrder = sort.Direction == ListSortDirection.Ascending ? IssueSortOrder.SPSNStringAscending : IssueSortOrder.SPSNStringDescending;
                 if (sort.PropertyName == "pub_str_CPSN")
-                    sortOrder = sort.Direction == ListSortDirection.Ascending ? IssueSortOrder.CPSNAsc : IssueSortOrder.CPSNDesc;
+                    sortOrder = sort.Direction == ListSortDirection.Ascending ? IssueSortOrder.CPSNStringAscending : IssueSortOrder.CPSNStringDescending;
                 if (sort.PropertyName == "pub_str_SUSN")
-                    sortOrder = sort.Direction == ListSortDirection.Ascending ? IssueSortOrder.SUSNAsc : IssueSortOrder.SUSNDesc;
+                    sortOrder = sort.Direction == ListSortDirection.Ascending ? IssueSortOrder.SUSNStringAscending : IssueSortOrder.SUSNStringDescending;
                 if (sort.PropertyName == "pub_str_CUSN")
-                    sortOrder = sort.Direction == ListSortDirection.Ascending ? IssueSortOrder.CUSNAsc : IssueSortOrder.CUSNDesc;
+                    sortOrder = sort.Direction == ListSortDirection.Ascending ? IssueSortOrder.CUSNStringAscending : IssueSortOrder.CUSNStringDescending;
                 if (sort.PropertyName == "pub_str_LAN_MAC_ID")
-                    sortOrder = sort.Direction == ListSortDirection.Ascending ? IssueSortOrder.LANMacIDAsc : IssueSortOrder.LANMacIDDesc;
+                    sortOrder = sort.Direction == ListSortDirection.Ascending ? IssueSortOrder.LANMACIDStringAscending : IssueSortOrder.LANMACIDStringDescending;
                 if (sort.PropertyName == "pub_str_WLAN_MAC_ID")
-                    sortOrder = sort.Direction == ListSortDirection.Ascending ? IssueSortOrder.WLANMacIDAsc : IssueSortOrder.WLANMacIDDesc;
+                    sortOrder = sort.Direction == ListSortDirection.Ascending ? IssueSortOrder.WLANMACIDStringAscending : IssueSortOrder.WLANMACIDStringDescending;
                 if (sort.PropertyName == "pub_str_CANID")
-                    sortOrder = sort.Direction == ListSortDirection.Ascending ? IssueSortOrder.CanidAsc : IssueSortOrder.CanidDesc;
+                    sortOrder = sort.Direction == ListSortDirection.Ascending ? IssueSortOrder.CANIDStringAscending : IssueSortOrder.CANIDStringDescending;
                 if (sort.PropertyName == "pub_str_Batch_Cell")
-                    sortOrder = sort.Direction == ListSortDirection.Ascending ? IssueSortOrder.BatchCellAsc : IssueSortOrder.BatchCellDesc;
+                    sortOrder = sort.Direction == ListSortDirection.Ascending ? IssueSortOrder.BatchCellStringAscending : IssueSortOrder.BatchCellStringDescending;
                 if (sort.PropertyName == "pub_str_Batch_Bottom")
-                    sortOrder = sort.Direction == ListSortDirection.Ascending ? IssueSortOrder.BatchBottomAsc : IssueSortOrder.BatchBottomDesc;
+                    sortOrder = sort.Direction == ListSortDirection.Ascending ? IssueSortOrder.BatchBottomStringAscending : IssueSortOrder.BatchBottomStringDescending;
                 if (sort.PropertyName == "pub_str_Batch_Holder")
-                    sortOrder = sort.Direction == ListSortDirection.Ascending ? IssueSortOrder.BatchHolderAsc : IssueSortOrder.BatchHolderDesc;
+                    sortOrder = sort.Direction == ListSortDirection.Ascending ? IssueSortOrder.BatchHolderStringAscending : IssueSortOrder.BatchHolderStringDescending;
                 if (sort.PropertyName == "pub_str_Batch_Cover")
-                    sortOrder = sort.Direction == ListSortDirection.Ascending ? IssueSortOrder.BatchCoverAsc : IssueSortOrder.BatchCoverDesc;
+                    sortOrder = sort.Direction == ListSortDirection.Ascending ? IssueSortOrder.BatchCoverStringAscending : IssueSortOrder.BatchCoverStringDescending;
                 if (sort.PropertyName == "pub_str_Station")
-                    sortOrder = sort.Direction == ListSortDirection.Ascending ? IssueSortOrder.StationAsc : IssueSortOrder.StationDesc;
+                    sortOrder = sort.Direction == ListSortDirection.Ascending ? IssueSortOrder.StationStringAscending : IssueSortOrder.StationStringDescending;
                 if (sort.PropertyName == "pub_int_Result_Server")
-                    sortOrder = sort.Direction == ListSortDirection.Ascending ? IssueSortOrder.ResultServerAsc : IssueSortOrder.ResultServerDesc;
+                    sortOrder = sort.Direction == ListSortDirection.Ascending ? IssueSortOrder.ResultServerIntAscending : IssueSortOrder.ResultServerIntDescending;
                 if (sort.PropertyName == "pub_int_Result_ID")
-                    sortOrder = sort.Direction == ListSortDirection.Ascending ? IssueSortOrder.ResultIDAsc : IssueSortOrder.ResultIDDesc;
+                    sortOrder = sort.Direction == ListSortDirection.Ascending ? IssueSortOrder.ResultIDIntAscending : IssueSortOrder.ResultIDIntDescending;
                 if (sort.PropertyName == "pub_str_CupID")
-                    sortOrder = sort.Direction == ListSortDirection.Ascending ? IssueSortOrder.CupIDAsc : IssueSortOrder.CupIDDesc;
+                    sortOrder = sort.Direction == ListSortDirection.Ascending ? IssueSortOrder.CupIDStringAscending : IssueSortOrder.CupIDStringDescending;
             }
             var filter = MakeIssueFilter(e.Filter);
             // When the grid gives no Take, RowsCount is used as the page size.
