@@ -1,6 +1,5 @@
 using MySql.Data.MySqlClient;
 using BrineTro.Models;
-using BrineTro.Services;
 using System;
 using System.Collections.Generic;
 using System.Linq;

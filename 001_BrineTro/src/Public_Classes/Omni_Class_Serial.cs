@@ -1,5 +1,4 @@
 using BrineTro.Models;
-using BrineTro.Services;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -87,7 +86,7 @@ namespace BrineTro.Public_Classes
                 MySQLParameterArray lst_Parameters1 = new MySQLParameterArray();
                 lst_Parameters1.Add(new MySQLParameter { ParameterName = "@ItemDataID", ParameterValue = str_ItemData_ID });
 
-                Dictionary<string, Dictionary<string, string>> dic_Production_Item_Data = new Omni_Class_MySQL().ExecuteReaderAllResultAllColumnsWithParameters("Dorlefen", 
+                Dictionary<int, Dictionary<string, string>> dic_Production_Item_Data = new Omni_Class_MySQL().ExecuteReaderAllResultAllColumnsWithParameters("Dorlefen", 
                     "Select `ID`, `Order_Item_ID`, `Batch_Serial_Number_Outgoing`, `Batch_Serial_Number_Outgoing_String`, `CreatedDateTime`, `Machine` " +
                     "from `o_production_item_data" + EscapeIdentifier(str_Suffix) + "` where (`Active` = 1) AND (`Delete` = 0) AND (`ItemDataID` = @ItemDataID) " +
                     "order by `Batch_Serial_Number_Outgoing` DESC", "ID", lst_Parameters1);
