@@ -26,9 +26,8 @@ namespace BrineTro.Public_Classes
                 // Single() throws when the grid sorts by more than one column; only one-column
                 // sorting is supported.
                 var sort = e.SortOrder.Single();
-                // Property names are matched exactly. A column that is not listed, such as
-                // pub_int_Result_Server or the CupID shown below, keeps the Default order if the
-                // service ignores it.
+                // Property names are matched exactly. A column that is not listed keeps the Default
+                // order.
                 if (sort.PropertyName == "pub_int_PackID")
                     sortOrder = sort.Direction == ListSortDirection.Ascending ? IssueSortOrder.PackIDAscending : IssueSortOrder.PackIDDescending;
                 if (sort.PropertyName == "pub_long_Batch_Serial_Number_Outgoing")
