@@ -661,8 +661,8 @@ namespace _1090_Calvovex_Auslesesoft.Communication
             }
         }
         /// <summary>
-        /// MAC read frame: 'C' 'C' cmd subcmd length. For cmd 0x60, 0x61 and 0x62 it returns hex
-        /// text starting at offset 5. For 0x72 it returns parsed temperatures. For any other cmd it
+        /// MAC read frame: 'C' 'C' cmd subcmd length. For cmd 0x60 and 0x61 it returns parsed cell
+        /// voltages, for 0x62 hex text starting at offset 5, for 0x72 parsed temperatures. For any other cmd it
         /// returns the first `length` reply bytes as hex.
         /// </summary>
         public string ReadMAC(byte cmd, byte subcmd, byte length)
@@ -703,7 +703,11 @@ namespace _1090_Calvovex_Auslesesoft.Communication
                                     Console.WriteLine("Fehlerhafte Prüfsumme bei ReadMAC!");
                                     return "-1";
                                 }
-                                if (cmd == 0x62 || cmd == 0x60 ||  cmd == 0x61) // Custom Command
+                                if (cmd == 0x60 || cmd == 0x61) // Custom Command VoltageCell Read
+                                {
+                                    return ParseVoltageData(response.Skip(5).ToArray());
+                                }
+                                else if (cmd == 0x62) // Custom Command
                                 {
                                     return ByteArrayToHexString(response.Skip(5).ToArray());
                                 }

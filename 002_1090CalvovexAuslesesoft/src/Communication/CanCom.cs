@@ -345,7 +345,8 @@ namespace _1090_Calvovex_Auslesesoft.Communication
         }
 
         /// <summary>
-        /// Reads the error memory at index 0x2018, subindices 0..15, one table row per subindex. A
+        /// Reads the error memory at index 0x2018, subindices 1..16 (the slots that ClearErrorMemory
+        /// clears; subindex 0 holds the number of entries), one table row per subindex. A
         /// row with Errorcode "0" means that slot is empty or gave no answer in time. If a write
         /// fails, that subindex gets no row, so the table can hold fewer than 16 rows.
         /// </summary>
@@ -356,7 +357,7 @@ namespace _1090_Calvovex_Auslesesoft.Communication
             dt.Columns.Add(new DataColumn("Errorcode", typeof(string)));
             int Subindex;
             int errorCode;
-            for (Subindex = 0; Subindex < 16; Subindex++)
+            for (Subindex = 1; Subindex <= 16; Subindex++)
             {
                 // Reset for each slot, so a slot that gives no answer reads as 0 and never takes
                 // the previous slot's code.
@@ -933,16 +934,17 @@ namespace _1090_Calvovex_Auslesesoft.Communication
             for (int i = 1; i < 9; i++)
             {
 
-                // Tenths of a degree to °C, done here because index high byte 0x34 is not scaled
-                // in CAN_Read. Example: 253 becomes 25.3.
-                batteryTemperatureMin[i - 1] = CAN_Read(0x34, 0x03, i) / 10;
+                batteryTemperatureMin[i - 1] = CAN_Read(0x34, 0x03, i);
                 if (batteryTemperatureMin[i - 1] == -1)
                 {
                     for (int counter = 0; (batteryTemperatureMin[i - 1] == -1) && counter < 5; counter++)
                     {
-                        batteryTemperatureMin[i - 1] = CAN_Read(0x34, 0x03, i) / 10;
+                        batteryTemperatureMin[i - 1] = CAN_Read(0x34, 0x03, i);
                     }
                 }
+                // Tenths of a degree to °C, done here (after the retries, which test for -1)
+                // because index high byte 0x34 is not scaled in CAN_Read. Example: 253 becomes 25.3.
+                batteryTemperatureMin[i - 1] /= 10;
 
             }
 
@@ -956,14 +958,15 @@ namespace _1090_Calvovex_Auslesesoft.Communication
             for (int i = 1; i < 9; i++)
             {
 
-                batteryTemperatureMax[i - 1] = CAN_Read(0x34, 0x04, i) / 10;
+                batteryTemperatureMax[i - 1] = CAN_Read(0x34, 0x04, i);
                 if (batteryTemperatureMax[i - 1] == -1)
                 {
                     for (int counter = 0; (batteryTemperatureMax[i - 1] == -1) && counter < 5; counter++)
                     {
-                        batteryTemperatureMax[i - 1] = CAN_Read(0x34, 0x04, i) / 10;
+                        batteryTemperatureMax[i - 1] = CAN_Read(0x34, 0x04, i);
                     }
                 }
+                batteryTemperatureMax[i - 1] /= 10;
 
             }
 
