@@ -145,6 +145,7 @@ namespace _1090_Calvovex_Auslesesoft.Communication
                 TPCANStatus Status;
                 TPCANMsg Document;
                 double returnValue;
+                bool answered = false;
 
                 // Write Request and Receive Answer
                 Document = new TPCANMsg
@@ -240,6 +241,7 @@ namespace _1090_Calvovex_Auslesesoft.Communication
                                 }
                                 // Only a matching answer ends the loop early. The PDO branches
                                 // below never do.
+                                answered = true;
                                 break;
                             }
                             else
@@ -330,9 +332,9 @@ namespace _1090_Calvovex_Auslesesoft.Communication
                         Thread.Sleep(30);
                     }
                 } while (timeoutTest < 300);
-                // Reached only when all 300 tries were used without a matching answer. The
-                // matching case leaves the loop through break before timeoutTest reaches 300.
-                if (timeoutTest == 300)
+                // Reached when all 300 tries were used without a matching answer (a match on the
+                // 300th try still counts).
+                if (!answered)
                 {
                     OnConnectionLost();
                     Console.WriteLine("Fehler: Nachricht mit CAN-ID 0x581 nicht rechtzeitig empfangen."); //ERROR: CAN-Id 0x581 message not found in the correct time
@@ -650,7 +652,7 @@ namespace _1090_Calvovex_Auslesesoft.Communication
                             // the combined check below decides whether the frame is the answer.
                             receivedSubindex = Document_result.DATA[3];
 
-                            if (idString == "581h" && receivedSubindex == subIndex)
+                            if (idString == "581h" && receivedSubindex == subIndex && Document_result.DATA[1] == 0x1A && Document_result.DATA[2] == 0x20)
                             {
                                 // 16-bit little-endian counter from bytes 4 and 5. Example: 05 01
                                 // gives 0x0105, which is 261.

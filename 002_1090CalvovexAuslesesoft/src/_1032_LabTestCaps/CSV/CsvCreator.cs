@@ -46,11 +46,11 @@ namespace _1032_LabTestCaps.CSV
                         // "Cell Voltage 3" maps to index 2; a number of 0 or one above the array
                         // size throws rather than being skipped.
                         int index = int.Parse(record.Parameter.Replace("Cell Voltage ", "")) - 1;
-                        importData.EasyData.CellVoltages[index] = double.Parse(record.Value);
+                        importData.EasyData.CellVoltages[index] = double.Parse(record.Value, CultureInfo.InvariantCulture);
                     }
                     else if (record.Parameter == "Total Voltage")
                     {
-                        importData.EasyData.Voltage = double.Parse(record.Value);
+                        importData.EasyData.Voltage = double.Parse(record.Value, CultureInfo.InvariantCulture);
                     }
                 }
             }
