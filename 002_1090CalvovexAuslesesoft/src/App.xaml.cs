@@ -64,6 +64,7 @@ namespace _1090_Calvovex_Auslesesoft
             }
         
             await ThemeManager.PreloadThemeResourceAsync("Win11Light");
+            ApplicationThemeHelper.ApplicationThemeName = "Win11Light";
         }
 
         private void PreventClicksWhileWaiting(object sender, MouseButtonEventArgs e)

@@ -28,9 +28,12 @@ namespace _1090_Calvovex_Auslesesoft.Mods
             e.Cancel = false;
         }
 
+        /// <summary>
+        /// Lets the dialog close with false; Password stays unset.
+        /// </summary>
         private void CancelButton_Click(object sender, CancelEventArgs e)
         {
-            e.Cancel = true;
+            e.Cancel = false;
         }
     }
 }
