@@ -526,8 +526,8 @@ namespace _1090_Calvovex_Auslesesoft.Mods
                 // A null reply becomes an empty array, so the loops below add nothing. The stored
                 // arrays are never null after a live load, which means an exported reading always
                 // passes the import null check.
-                dataMax = btCom.GetMinCellTemperature() ?? [];
-                dataMin = btCom.GetMaxCellTemperature() ?? [];
+                dataMax = btCom.GetMaxCellTemperature() ?? [];
+                dataMin = btCom.GetMinCellTemperature() ?? [];
             }
             else
             {
@@ -599,17 +599,19 @@ namespace _1090_Calvovex_Auslesesoft.Mods
             }
             else
             {
-                dataMin = canCom.GetLifetimeCellVoltageMax() ?? [];
-                dataMax = canCom.GetLifetimeCellVoltageMin() ?? [];
+                dataMin = canCom.GetLifetimeCellVoltageMin() ?? [];
+                dataMax = canCom.GetLifetimeCellVoltageMax() ?? [];
 
             }
             additionalModeData.LifetimeCellVoltageMax = dataMax;
             additionalModeData.LifetimeCellVoltageMin = dataMin;
 
-            var seriesMax = (LineStepSeries2D)chartLifetimeVoltages.Diagram.Series[0];
+            // The series indices follow the XAML declaration order: Min is first and Max is
+            // second.
+            var seriesMax = (LineStepSeries2D)chartLifetimeVoltages.Diagram.Series[1];
             seriesMax.Points.Clear();
 
-            var seriesMin = (LineStepSeries2D)chartLifetimeVoltages.Diagram.Series[1];
+            var seriesMin = (LineStepSeries2D)chartLifetimeVoltages.Diagram.Series[0];
             seriesMin.Points.Clear();
 
 

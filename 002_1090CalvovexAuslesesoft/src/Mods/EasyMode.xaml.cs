@@ -216,7 +216,8 @@ namespace _1090_Calvovex_Auslesesoft.Mods
         }
         public void StopTimer()
         {
-            refreshTimer.Stop();
+            // The timer is null when it never started (import, or a pack refused in the constructor).
+            refreshTimer?.Stop();
         }
 
         public bool VerifyConnection()

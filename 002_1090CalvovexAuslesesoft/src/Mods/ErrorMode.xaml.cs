@@ -297,12 +297,13 @@ namespace _1090_Calvovex_Auslesesoft.Mods
         }
 
         /// <summary>
-        /// Always reloads from the device first, so the returned list reflects a fresh read.
+        /// Reloads from the device first, so the returned list reflects a fresh read; after an
+        /// import it returns the imported rows.
         /// </summary>
         public List<ErrorDisplayItem> GetErrorList()
         {
             var count = errorDisplayItems.Count; // Get the count of error items
-            LoadErrorLog();
+            if (!isImportMode) LoadErrorLog();
             return errorDisplayItems;
         }
     }

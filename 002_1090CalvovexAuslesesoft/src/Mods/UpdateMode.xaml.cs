@@ -33,6 +33,14 @@ namespace _1090_Calvovex_Auslesesoft.Mods
             InitializeComponent();
         }
 
+        /// <summary>
+        /// Used by MainWindow with the connected Bluetooth link.
+        /// </summary>
+        public UpdateMode(BluetoothCom btCom) : this()
+        {
+            this.btCom = btCom;
+        }
+
         private void StartDebugButton_Click(object sender, RoutedEventArgs e)
         {
             InitializeWorkflow();
@@ -45,21 +53,26 @@ namespace _1090_Calvovex_Auslesesoft.Mods
 
         /// <summary>
         /// Start is disabled for the whole run and re-enabled in finally, even after an error.
+        /// The steps run off the UI thread in this order; the run stops at the first step that fails.
         /// </summary>
         private async Task InitializeWorkflow()
         {
             StartDebugButton.IsEnabled = false;
             try
             {
-                AppendDebugMessage("Verbindung erfolgreich hergestellt!");
-                AppendDebugMessage("BMS SN erfolgreich ausgelesen!");
-                // The delays space the messages two seconds apart.
-                await Task.Delay(2000);
-                AppendDebugMessage("SN erfolgreich übermittelt!");
-                await Task.Delay(2000);
-                AppendDebugMessage("Daten erfolgreich übermittelt!");
-                await Task.Delay(2000);
-                AppendDebugMessage("Bluetooth ausgeschaltet!");
+                connected = btCom != null && await Task.Run(() => btCom.CheckConnection());
+                AppendDebugMessage(connected ? "Verbindung hergestellt." : "Keine Verbindung zum Pack.");
+                if (!connected) return;
+                bool ok = await Task.Run(() => CollectBMSSN());
+                AppendDebugMessage(ok ? $"BMS SN ausgelesen: {serialNumberBMS}" : "BMS SN nicht ausgelesen.");
+                if (!ok) return;
+                ok = await Task.Run(() => WriteAndCollectSN(firstSNByte, secondSNByte));
+                AppendDebugMessage(ok ? $"SN übermittelt, Pack SN gelesen: {serialNumberPack}" : "SN nicht übermittelt.");
+                if (!ok) return;
+                DataTable data = await Task.Run(() => GetBluetoothData());
+                AppendDebugMessage(data != null ? $"Daten: BMS SN {data.Rows[0]["BMSSerialNumber"]}, Pack SN {data.Rows[0]["PackSerialNumber"]}" : "Daten nicht erstellt.");
+                ok = await Task.Run(() => SetBTOff());
+                AppendDebugMessage(ok ? "Bluetooth ausgeschaltet!" : "Bluetooth nicht ausgeschaltet.");
             }
             catch (Exception ex)
             {
@@ -110,8 +123,7 @@ namespace _1090_Calvovex_Auslesesoft.Mods
         }
 
         /// <summary>
-        /// Always disconnects in finally, whatever the result, so every later call needs a new
-        /// connection.
+        /// Leaves the link open, so SetBTOff can run next.
         /// </summary>
         public bool WriteAndCollectSN(byte firstSNByte, byte secondSNByte)
         {
@@ -140,11 +152,6 @@ namespace _1090_Calvovex_Auslesesoft.Mods
                 {
                 });
                 return false;
-            }
-            finally
-            {
-                connected = false;
-                btCom.Disconnect();
             }
 
         }
