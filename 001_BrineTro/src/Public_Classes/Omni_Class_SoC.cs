@@ -24,8 +24,8 @@ namespace BrineTro.Public_Classes
 
             Dictionary<int, Dictionary<string, string>> dict_Reader = new Omni_Class_MySQL().ExecuteReaderAllResultAllColumnsWithParameters("Dorlefen", "Select * from `o_production_item_soc` where ItemID = @ItemID order by `Voltage` DESC", "ID", MPA_Paramters);
 
-            double Sub_Up = 0;
-            double Sub_Min = 0;
+            double Sub_Up = double.MaxValue;
+            double Sub_Min = double.MaxValue;
 
             double Cap_Up = 0;
             double Cap_Min = 0;
@@ -57,9 +57,9 @@ namespace BrineTro.Public_Classes
                 }
             }
 
-            // On a tie the upper row wins. If the input is below every row, Min stays 0 and the
-            // lowest row's capacity is returned. If it is above every row, the highest row's
-            // capacity is returned. With no rows the result is 0.
+            // On a tie the upper row wins. If the input is below every row, Sub_Min stays MaxValue
+            // and the lowest row's capacity is returned. If it is above every row, Sub_Up stays
+            // MaxValue and the highest row's capacity is returned. With no rows the result is 0.
             if (Sub_Min >= Sub_Up)
             {
                 dbl_Return = Cap_Up;
