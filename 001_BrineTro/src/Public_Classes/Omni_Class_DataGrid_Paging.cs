@@ -97,6 +97,7 @@ namespace BrineTro.Public_Classes
             // Hands the source list to the service through a static field. Concurrent fetches with
             // different lists would overwrite each other.
             BrineTro.Public_Classes.Omni_Class_Endtest_Data_GridService.pub_static_list_Endtest_Data_Grids = Endtest_Data_Grids;
+            BrineTro.Public_Classes.Omni_Class_Endtest_Data_GridService.Clear();
 
             var list = await BrineTro.Public_Classes.Omni_Class_Endtest_Data_GridService.GetIssuesAsync(e.Skip, take, sortOrder, filter);
 
