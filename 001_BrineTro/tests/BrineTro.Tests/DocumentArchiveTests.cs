@@ -66,6 +66,7 @@ namespace BrineTro.Tests
             string unzipped = new Omni_Class_ZIP().UnZipFile("Dorlefen", outDir, archived, docID);
             Assert.Equal(Path.Combine(outDir, docID + ".png"), unzipped);
             Assert.Equal(image, File.ReadAllBytes(unzipped));
+            Directory.Delete(Path.GetDirectoryName(archived), true);
         }
 
         [Fact]
