@@ -23,8 +23,8 @@ namespace BrineTro.Public_Classes
                 if (dict_Result.Count > 0)
                 {
                     // A null column becomes an empty string, so callers never receive null names.
-                    string strForename = dict_Result["UserForename"] == null ? "" : dict_Result["UserForename"].ToString();
-                    string strSurname = dict_Result["UserSurname"] == null ? "" : dict_Result["UserSurname"].ToString();
+                    string strForename = dict_Result.ContainsKey("UserForename") ? dict_Result["UserForename"] : "";
+                    string strSurname = dict_Result.ContainsKey("UserSurname") ? dict_Result["UserSurname"] : "";
 
                     dict_Return.Add(0, strForename);
                     dict_Return.Add(1, strSurname);

@@ -57,7 +57,7 @@ namespace BrineTro.Public_Classes
             {
               PINStr = Omni_Class_Crypt.DeserializeBase64Omni(str_UserPIN.ToString());
             }
-            if (PINStr == UserPassword)
+            if (PINStr != "" && PINStr == UserPassword)
             {
               passwordOK = true;
             }
