@@ -88,8 +88,11 @@ namespace BrineTro.Tests
                               "VALUES (@Server_ID, 'closed', 'dorlefen', '127.0.0.1', @Port, 'brinetro', 'YnJpbmV0cm8=')",
                 "@Server_ID", serverID, "@Port", UserMachineRows.ClosedPort());
             Omni_Model_MySQLServer server = mysql.Get_SQLServer(serverID);
+            // The row would only slow down the callers that list every server: it goes again.
+            TestSettings.Exec("DELETE FROM o_database_server WHERE Server_ID = @Server_ID", "@Server_ID", serverID);
             List<MySQLParameter> parameters = TestSettings.Parameters("@Property", "x");
 
+            Assert.Equal("127.0.0.1", server.pub_str_IP);
             Assert.Equal(0, mysql.ExecuteNonQuery(server, parameters, "INSERT INTO config (Property) VALUES (@Property)"));
             Assert.Equal("", mysql.ExecuteReaderFirstResultFirstColumn(server, parameters, "SELECT 1"));
             Assert.Null(mysql.ExecuteScalar(server, parameters, "SELECT 1"));
