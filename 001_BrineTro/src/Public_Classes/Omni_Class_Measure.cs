@@ -234,9 +234,7 @@ namespace BrineTro.Public_Classes
 
                 for (int i = 0; i < str_Array2Dim.GetUpperBound(0) + 1; i++)
                 {
-                    // The compared key ends in a space. After ToLower, a row key must contain that
-                    // trailing space to fill Connection.
-                    if (str_Array2Dim[i, 0].ToLower() == "powersupply1interface ")
+                    if (str_Array2Dim[i, 0].ToLower() == "powersupply1interface")
                     {
                         omni_Model_Measure.pub_str_Connection = str_Array2Dim[i, 2].ToString();
                     }
@@ -855,7 +853,8 @@ namespace BrineTro.Public_Classes
 
         /// <summary>
         /// Reads the same spec keys as Load and the same result keys. The device call is the power
-        /// supply search driver, with the parameter list built below.
+        /// supply driver, with the power supply's own parameter names: it supplies the current
+        /// "1_Value" for "TimeSpan_s" seconds.
         /// </summary>
         public BrineTro.Models.Omni_Model_Measure2 Powersupply(BrineTro.Models.Omni_Model_Measure2 omni_Model_Measure, int m, Dictionary<int, Dictionary<string, string>> dic_EndtestSpecification)
         {
@@ -881,7 +880,7 @@ namespace BrineTro.Public_Classes
                     params_VI_Parameter_StringArray2Dim.Add(
                           new Omni_Class_VI_Parameter
                           {
-                              Name = "ElectronicLoadDevicetype",
+                              Name = "PowerSupplyDevicetype",
                               Type = ParameterTyp.String,
                               Value = omni_Model_Measure.pub_str_Name
                           });
@@ -889,7 +888,7 @@ namespace BrineTro.Public_Classes
                     params_VI_Parameter_StringArray2Dim.Add(
                           new Omni_Class_VI_Parameter
                           {
-                              Name = "ElectronicLoadInterface",
+                              Name = "PowerSupplyInterface",
                               Type = ParameterTyp.String,
                               Value = omni_Model_Measure.pub_str_Connection
                           });
@@ -897,7 +896,7 @@ namespace BrineTro.Public_Classes
                     params_VI_Parameter_StringArray2Dim.Add(
                          new Omni_Class_VI_Parameter
                          {
-                             Name = "DischarchingCurrent",
+                             Name = "ChargingCurrent",
                              Type = ParameterTyp.Double,
                              Value = dic_EndtestSpecification[m]["1_Value"]
                          });
@@ -905,7 +904,7 @@ namespace BrineTro.Public_Classes
                     params_VI_Parameter_StringArray2Dim.Add(
                     new Omni_Class_VI_Parameter
                     {
-                        Name = "DischarchingTime",
+                        Name = "ChargingTime",
                         Type = ParameterTyp.Double,
                         Value = dic_EndtestSpecification[m]["TimeSpan_s"]
                     });
