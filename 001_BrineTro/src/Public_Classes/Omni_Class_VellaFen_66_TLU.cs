@@ -290,7 +290,8 @@ namespace BrineTro.Public_Classes
         }
 
         /// <summary>
-        /// this function will return a dictionary (index = cupID) of all Cups in the database
+        /// this function will return a dictionary (index = cupID) of all Cups in the database, or of
+        /// the one cup Cup_ID when it is not 0
         /// </summary>
         /// <returns>type: Dictionary</returns>
         public Dictionary<int, Omni_Model_VellaFen_66_Cup> Get_Cups(Omni_Model_MySQLServer omni_Model_MySQLServer, int Cup_ID = 0)
@@ -300,6 +301,11 @@ namespace BrineTro.Public_Classes
             DataTable result;
 
             string Query = "SELECT `Cup_ID`, `Description`, `Cup_I2C_ID`, `Cup_App_Version`, `Cup_EEprom_Version`, `Cup_Active`, `Cup_Status`, `iDummy_Last_Test` FROM `tlu_cup`";
+            if (Cup_ID != 0)
+            {
+                Query += " WHERE (`Cup_ID` = @Cup_ID)";
+                Params.Add(new MySQLParameter { ParameterName = "@Cup_ID", ParameterValue = Cup_ID });
+            }
 
             result = new Omni_Class_MySQL().ExecuteReader(omni_Model_MySQLServer, Query, Params);
             if (result != null)
