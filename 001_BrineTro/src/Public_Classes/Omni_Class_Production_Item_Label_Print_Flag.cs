@@ -32,8 +32,20 @@ namespace BrineTro.Public_Classes
             new Omni_Class_MySQL().ExecuteNonQuery("Dorlefen", List_Parameters, "UPDATE `o_production_item_data"+ str_Suffix + "` SET `LabelPrint` =  @LabelPrint WHERE (`ItemDataID` = @ItemDataID) AND (`Active` = 1) AND (`Delete` = 0) ");
         }
 
+        /// <summary>
+        /// Label PrintFlag für ein Pack der Linie 66 setzen: int_Item_Data_ID ist die Pack_ID in
+        /// `pack_ids` (Server 1), gesetzt wird `Station_<StationID>_Print`
+        /// </summary>
         public void SetLabelPrintFlag_VellaFen_66(int int_Item_Data_ID, bool bool_LabelPrint,int StationID)
         {
+            Dictionary<int, Omni_Model_MySQLServer> dict_Servers = new Omni_Class_MySQL().Get_SQLServers();
+            if (dict_Servers.ContainsKey(1))
+            {
+                List<MySQLParameter> List_Parameters = new List<MySQLParameter>();
+                List_Parameters.Add(new MySQLParameter { ParameterName = "@PackID", ParameterValue = int_Item_Data_ID });
+                List_Parameters.Add(new MySQLParameter { ParameterName = "@LabelPrint", ParameterValue = bool_LabelPrint });
+                new Omni_Class_MySQL().ExecuteNonQuery(dict_Servers[1], List_Parameters, "UPDATE `pack_ids` SET `Station_" + StationID.ToString() + "_Print` = @LabelPrint WHERE (`Pack_ID` = @PackID) AND (`Delete` = 0)");
+            }
         }
     }
 }
