@@ -23,7 +23,8 @@ namespace BrineTro.Public_Classes
 			if (SPSN != "")
 			{
 				pri_omni_Model_Result.pub_string_Result_Fail_Message = "";
-				string databaseFilePath = "\\\\10.10.2.254\\Shared\\Produktion\\Labtest#66\\Datenbanken\\";
+				// Folder of the Access files: a setting of the library (o_config), by default the line-66 share.
+				string databaseFilePath = new Omni_Class_Config().GetConfigValue("Endtest_Ralmelin_66_Access_Path", "\\\\10.10.2.254\\Shared\\Produktion\\Labtest#66\\Datenbanken\\");
 				bool flag = false;
 				DataTable dataTable = new DataTable();
 				List<string> list = new List<string>();
