@@ -2,6 +2,7 @@ using BrineTro.Models;
 
 using System;
 using System.Collections.Generic;
+using System.Text.RegularExpressions;
 
 namespace BrineTro.Public_Classes
 {
@@ -96,6 +97,7 @@ namespace BrineTro.Public_Classes
                                     {
                                         int int_1 = 0;
                                         int.TryParse(objectResult.ToString(), out int_1);
+                                        blDoubleSU = int_1 > 1;
 
                                         str_CU = new Omni_Class_MySQL().ExecuteReader("Dorlefen", list_MySQLparameters1, "SELECT `CU` FROM o_production_item_batch_serial_line_66 WHERE (`SPSN` = @SPSN)");
 
@@ -153,6 +155,25 @@ namespace BrineTro.Public_Classes
                                                                         {
                                                                             blDoubleWLAN = true;
                                                                         }
+                                                                        else
+                                                                        {
+                                                                            str_CANID = new Omni_Class_MySQL().ExecuteReader("Dorlefen", list_MySQLparameters1, "SELECT `CANID` FROM o_production_item_batch_serial_line_66 WHERE (`SPSN` = @SPSN)");
+
+                                                                            if ( str_CANID.Trim() != "" )
+                                                                            {
+                                                                                list_MySQLparameters1.Add(new MySQLParameter() { ParameterName = "@CANID", ParameterValue = str_CANID.Trim() });
+                                                                                int_1 = 0;
+                                                                                int.TryParse(Convert.ToString(new Omni_Class_MySQL().ExecuteScalar("Dorlefen", list_MySQLparameters1, "SELECT COUNT(ID) FROM o_production_item_batch_serial_line_66 WHERE (`CANID` = @CANID)")), out int_1);
+
+                                                                                // A duplicate CAN ID may be approved: the event asks the
+                                                                                // caller, who sets pub_bool_Allow_Double_CANIDs.
+                                                                                if ( int_1 > 1 & this.pub_bool_Allow_Double_CANIDs == false )
+                                                                                {
+                                                                                    AuthenticationByDoubleCANID?.Invoke(this, str_CANID);
+                                                                                    blDoubleCANID = !this.pub_bool_Allow_Double_CANIDs;
+                                                                                }
+                                                                            }
+                                                                        }
                                                                     }
                                                                 }
                                                             }
@@ -173,7 +194,7 @@ namespace BrineTro.Public_Classes
                                     // Counts earlier measurement rows for this serial under the
                                     // same order item. 0 allows saving and 1 means this pack was
                                     // already measured (code 202).
-                                    objectResult = new Omni_Class_MySQL().ExecuteScalar("Dorlefen", list_MySQLparameters1, "SELECT COUNT(ID) FROM o_production_item_data WHERE (`Batch_Serial_Number_Outgoing_String` = @SPSN) AND (`Order_Item_ID` = @Order_Item_ID)");
+                                    objectResult = new Omni_Class_MySQL().ExecuteScalar("Dorlefen", list_MySQLparameters1, "SELECT COUNT(ID) FROM `o_production_item_data" + Regex.Replace(str_Suffix ?? "", "[^A-Za-z0-9_]", "") + "` WHERE (`Batch_Serial_Number_Outgoing_String` = @SPSN) AND (`Order_Item_ID` = @Order_Item_ID)");
 
                                     if ( objectResult != null )
                                     {
@@ -402,9 +423,9 @@ namespace BrineTro.Public_Classes
                 list_MySQLparameters1.Add(new MySQLParameter() { ParameterName = "@SPSN", ParameterValue = str_SPSN });
 
                 // All follow-up steps depend on exactly one inserted row.
-                if ( new Omni_Class_MySQL().ExecuteNonQuery("Dorlefen", list_MySQLparameters1, "INSERT INTO `o_production_item_data` (`ItemDataID`, `CreatedUserID`, `CreatedDateTime`, `ChangedUserID`, `ChangedDateTime`, `Active`, `Delete`, `Batch_Serial_Number_Outgoing`, `Batch_Serial_Number_Outgoing_String`, `Order_Item_ID`, `Machine`) VALUES (@ItemDataID, @UserID, @DateTimeNow, @UserID, @DateTimeNow, 1, 0, @Batch_Serial_Number_Outgoing, @Batch_Serial_Number_Outgoing_String, @Order_Item_ID, @Machine)") == 1 )
+                if ( new Omni_Class_MySQL().ExecuteNonQuery("Dorlefen", list_MySQLparameters1, "INSERT INTO `o_production_item_data" + Regex.Replace(str_Suffix ?? "", "[^A-Za-z0-9_]", "") + "` (`ItemDataID`, `CreatedUserID`, `CreatedDateTime`, `ChangedUserID`, `ChangedDateTime`, `Active`, `Delete`, `Batch_Serial_Number_Outgoing`, `Batch_Serial_Number_Outgoing_String`, `Order_Item_ID`, `Machine`) VALUES (@ItemDataID, @UserID, @DateTimeNow, @UserID, @DateTimeNow, 1, 0, @Batch_Serial_Number_Outgoing, @Batch_Serial_Number_Outgoing_String, @Order_Item_ID, @Machine)") == 1 )
                 {
-                    new Omni_Class_Endtest_Result().SetResult(int_ItemDataID, omni_Model_Endtest_Result1, "");
+                    new Omni_Class_Endtest_Result().SetResult(int_ItemDataID, omni_Model_Endtest_Result1, str_Suffix);
                   
                     new Public_Classes.Omni_Class_Production_Item_Log().SetLog(int_OrderItemID, int_1, int_UserID, "Spannung gemessen, Seriennummer gescannt");
 
