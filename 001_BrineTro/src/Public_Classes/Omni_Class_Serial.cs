@@ -37,11 +37,10 @@ namespace BrineTro.Public_Classes
 
                 if((int_Batch_Serial_Number_Length - int_Serial_Number) > 0)
                 {
-                    // The loop runs (length - digits) + 1 times, so the result is one character
-                    // longer than the set length. Example: length 6 and serial 42 add 5 zeros,
-                    // giving "0000042". A serial already as long as the length or longer is left
-                    // as it is.
-                    for (int i = 0; i < (int_Batch_Serial_Number_Length - int_Serial_Number) + 1; i++)
+                    // Pads with zeros to the set length. Example: length 6 and serial 42 add 4
+                    // zeros, giving "000042". A serial already as long as the length or longer is
+                    // left as it is.
+                    for (int i = 0; i < (int_Batch_Serial_Number_Length - int_Serial_Number); i++)
                     {
                         str_Serial_Number = "0" + str_Serial_Number;
                     }
