@@ -1713,8 +1713,8 @@ namespace BrineTro.Public_Classes
 
 
         /// <summary>
-        /// Overload keyed by SPSN. The pack lookup and the config scope use server 3, and the
-        /// link-back update goes to server 1. bool_Space_2 only selects this overload.
+        /// Overload keyed by SPSN. The pack lookup and the link-back update go to server 1, and the
+        /// config scope is server 3. bool_Space_2 only selects this overload.
         /// </summary>
         public bool SetResult_Measure(int OrderItemID, string SerialNumber,  int UserID,string str_XML_Endtest_Result,  bool bool_Space_2)
         {
@@ -1736,7 +1736,7 @@ namespace BrineTro.Public_Classes
 
                     lsit_MySQLParameter.Add(new MySQLParameter { ParameterName = "@SPSN", ParameterValue = SerialNumber });
 
-                    DataTable dat_Result = new Omni_Class_MySQL().ExecuteReader(dic_Server[3], lsit_MySQLParameter, "Select `Result_Server`, `Result_ID` FROM `pack_ids` WHERE (`SPSN` = @SPSN) AND (`Delete` = @Delete)");
+                    DataTable dat_Result = new Omni_Class_MySQL().ExecuteReader(dic_Server[1], lsit_MySQLParameter, "Select `Result_Server`, `Result_ID` FROM `pack_ids` WHERE (`SPSN` = @SPSN) AND (`Delete` = @Delete)");
                     if (dat_Result != null && dat_Result.Rows.Count > 0)
                     {
                         DataRow dr_Result = dat_Result.Rows[0];

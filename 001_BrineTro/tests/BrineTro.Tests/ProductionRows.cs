@@ -129,7 +129,7 @@ namespace BrineTro.Tests
             schema = schema.Substring(0, schema.IndexOf("DROP USER", StringComparison.Ordinal));
             schema = schema.Replace("`dorlefen`", "`" + Name + "`");
             Root(schema + "GRANT ALL PRIVILEGES ON `" + Name + "`.* TO 'brinetro'@'127.0.0.1';");
-            Exec("UPDATE o_database_server SET `Database` = @Database WHERE Server_ID = @Server_ID", "@Database", Name, "@Server_ID", serverID);
+            TestSettings.Exec("UPDATE o_database_server SET `Database` = @Database WHERE Server_ID = @Server_ID", "@Database", Name, "@Server_ID", serverID);
         }
 
         /// <summary>Runs statements on the second database.</summary>
