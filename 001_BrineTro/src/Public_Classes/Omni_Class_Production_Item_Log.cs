@@ -99,7 +99,7 @@ namespace BrineTro.Public_Classes
 
 
 
-                    lMySQLParameter.Add(new MySQLParameter() { ParameterName = "@SPSN", ParameterValue = SerialNumber });
+                    lMySQLParameter.Add(new MySQLParameter() { ParameterName = "@SPSN", ParameterValue = SerialNumber.ToString() });
 
                     DataTable dt = new Omni_Class_MySQL().ExecuteReader(DictSQLSever[1], lMySQLParameter, "Select `Result_Server`, `Result_ID` FROM `pack_ids` WHERE (`SPSN` = @SPSN) AND (`Delete` = @Delete)");
 
