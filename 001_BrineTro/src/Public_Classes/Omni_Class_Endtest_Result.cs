@@ -15,7 +15,7 @@ namespace BrineTro.Public_Classes
         /// parameters. Only ASCII letters, digits and underscore are kept, so "_b-2 x" becomes
         /// "_b2x". Null or "" selects the base table o_production_item_data.
         /// </summary>
-        private static string SanitizeSuffix(string str_Suffix)
+        internal static string SanitizeSuffix(string str_Suffix)
         {
             return Regex.Replace(str_Suffix ?? "", "[^A-Za-z0-9_]", "");
         }

@@ -2,7 +2,6 @@ using BrineTro.Models;
 
 using System;
 using System.Collections.Generic;
-using System.Text.RegularExpressions;
 
 namespace BrineTro.Public_Classes
 {
@@ -194,7 +193,7 @@ namespace BrineTro.Public_Classes
                                     // Counts earlier measurement rows for this serial under the
                                     // same order item. 0 allows saving and 1 means this pack was
                                     // already measured (code 202).
-                                    objectResult = new Omni_Class_MySQL().ExecuteScalar("Dorlefen", list_MySQLparameters1, "SELECT COUNT(ID) FROM `o_production_item_data" + Regex.Replace(str_Suffix ?? "", "[^A-Za-z0-9_]", "") + "` WHERE (`Batch_Serial_Number_Outgoing_String` = @SPSN) AND (`Order_Item_ID` = @Order_Item_ID)");
+                                    objectResult = new Omni_Class_MySQL().ExecuteScalar("Dorlefen", list_MySQLparameters1, "SELECT COUNT(ID) FROM `o_production_item_data" + Omni_Class_Endtest_Result.SanitizeSuffix(str_Suffix) + "` WHERE (`Batch_Serial_Number_Outgoing_String` = @SPSN) AND (`Order_Item_ID` = @Order_Item_ID)");
 
                                     if ( objectResult != null )
                                     {
@@ -423,7 +422,7 @@ namespace BrineTro.Public_Classes
                 list_MySQLparameters1.Add(new MySQLParameter() { ParameterName = "@SPSN", ParameterValue = str_SPSN });
 
                 // All follow-up steps depend on exactly one inserted row.
-                if ( new Omni_Class_MySQL().ExecuteNonQuery("Dorlefen", list_MySQLparameters1, "INSERT INTO `o_production_item_data" + Regex.Replace(str_Suffix ?? "", "[^A-Za-z0-9_]", "") + "` (`ItemDataID`, `CreatedUserID`, `CreatedDateTime`, `ChangedUserID`, `ChangedDateTime`, `Active`, `Delete`, `Batch_Serial_Number_Outgoing`, `Batch_Serial_Number_Outgoing_String`, `Order_Item_ID`, `Machine`) VALUES (@ItemDataID, @UserID, @DateTimeNow, @UserID, @DateTimeNow, 1, 0, @Batch_Serial_Number_Outgoing, @Batch_Serial_Number_Outgoing_String, @Order_Item_ID, @Machine)") == 1 )
+                if ( new Omni_Class_MySQL().ExecuteNonQuery("Dorlefen", list_MySQLparameters1, "INSERT INTO `o_production_item_data" + Omni_Class_Endtest_Result.SanitizeSuffix(str_Suffix) + "` (`ItemDataID`, `CreatedUserID`, `CreatedDateTime`, `ChangedUserID`, `ChangedDateTime`, `Active`, `Delete`, `Batch_Serial_Number_Outgoing`, `Batch_Serial_Number_Outgoing_String`, `Order_Item_ID`, `Machine`) VALUES (@ItemDataID, @UserID, @DateTimeNow, @UserID, @DateTimeNow, 1, 0, @Batch_Serial_Number_Outgoing, @Batch_Serial_Number_Outgoing_String, @Order_Item_ID, @Machine)") == 1 )
                 {
                     new Omni_Class_Endtest_Result().SetResult(int_ItemDataID, omni_Model_Endtest_Result1, str_Suffix);
                   
