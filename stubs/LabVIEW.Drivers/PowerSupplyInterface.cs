@@ -18,7 +18,7 @@ namespace NSPowerSupplyInterface
         /// <summary>
         /// Finds the power supply of type PowerSupplyDevicetype: powersupply1interface,
         /// powersupply1serialnumber. Sent with PowerSupplyInterface (Omni_Class_Measure.Powersupply),
-        /// it supplies ChargingCurrent for ChargingTime seconds there, one sample a second (without
+        /// it supplies DischarchingCurrent for DischarchingTime seconds there, one sample a second (without
         /// waiting): measuredvalue1 is the mean current (the one asked for unless Readings["Current"]
         /// is set), measuredvalue2 the mean voltage, meanokvalue1? and meanokvalue2? whether they held
         /// steady (see Instrument.cs).
@@ -31,8 +31,8 @@ namespace NSPowerSupplyInterface
                 return call.Answer("SearchPowerSupply", new[] { "measuredvalue1", "measuredvalue2", "meanokvalue1?", "meanokvalue2?" }, () =>
                 {
                     Instrument device = DriverCall.Connect(Device, call.Text("PowerSupplyInterface"));
-                    double current = call.Number("ChargingCurrent");
-                    int count = Math.Max(1, (int)Math.Ceiling(call.Number("ChargingTime")));
+                    double current = call.Number("DischarchingCurrent");
+                    int count = Math.Max(1, (int)Math.Ceiling(call.Number("DischarchingTime")));
                     double deviation1 = 0;
                     if (device.Readings.ContainsKey("Current"))
                     {

@@ -896,7 +896,7 @@ namespace BrineTro.Public_Classes
                     params_VI_Parameter_StringArray2Dim.Add(
                          new Omni_Class_VI_Parameter
                          {
-                             Name = "ChargingCurrent",
+                             Name = "DischarchingCurrent",
                              Type = ParameterTyp.Double,
                              Value = dic_EndtestSpecification[m]["1_Value"]
                          });
@@ -904,7 +904,7 @@ namespace BrineTro.Public_Classes
                     params_VI_Parameter_StringArray2Dim.Add(
                     new Omni_Class_VI_Parameter
                     {
-                        Name = "ChargingTime",
+                        Name = "DischarchingTime",
                         Type = ParameterTyp.Double,
                         Value = dic_EndtestSpecification[m]["TimeSpan_s"]
                     });
