@@ -40,22 +40,7 @@ namespace NSElectronicloadInterface
         public static ErrorCluster DischarchingTest(string[,] parameters, out string[,] results)
         {
             DriverCall call = new DriverCall(parameters);
-            return call.Answer("DischarchingTest", new[] { "measuredvalue1", "measuredvalue2", "meanokvalue1?", "meanokvalue2?" }, () =>
-            {
-                Instrument device = DriverCall.Connect(Device, call.Text("ElectronicLoadInterface"));
-                double current = call.Number("DischargingCurrent");
-                int count = Math.Max(1, (int)Math.Ceiling(call.Number("DischargingTime")));
-                double deviation1 = 0;
-                if (device.Readings.ContainsKey("Current"))
-                {
-                    current = DriverCall.Measure(device, "Current", 0, count, out deviation1);
-                }
-                double voltage = DriverCall.Measure(device, "Voltage", 0, count, out double deviation2);
-                call.Add("measuredvalue1", current);
-                call.Add("measuredvalue2", voltage);
-                call.Add("meanokvalue1?", deviation1 <= call.Number("MaxDeviationFromMeanValue1", 0));
-                call.Add("meanokvalue2?", deviation2 <= call.Number("MaxDeviationFromMeanValue2", 0));
-            }, out results);
+            return call.Answer("DischarchingTest", new[] { "measuredvalue1", "measuredvalue2", "meanokvalue1?", "meanokvalue2?" }, () => call.CurrentAndVoltage(Device, "ElectronicLoadInterface", "DischargingCurrent", "DischargingTime"), out results);
         }
     }
 }

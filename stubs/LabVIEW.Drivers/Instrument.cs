@@ -181,6 +181,29 @@ namespace LabVIEWDriverStandIn
         }
 
         /// <summary>
+        /// Drives the current named by currentParameter for timeParameter seconds through the instrument
+        /// at interfaceParameter, one sample a second (without waiting): measuredvalue1 is the mean
+        /// current (the one asked for unless Readings["Current"] is set), measuredvalue2 the mean
+        /// voltage, meanokvalue1? and meanokvalue2? whether they held steady.
+        /// </summary>
+        public void CurrentAndVoltage(Instrument attached, string interfaceParameter, string currentParameter, string timeParameter)
+        {
+            Instrument device = Connect(attached, Text(interfaceParameter));
+            double current = Number(currentParameter);
+            int count = Math.Max(1, (int)Math.Ceiling(Number(timeParameter)));
+            double deviation1 = 0;
+            if (device.Readings.ContainsKey("Current"))
+            {
+                current = Measure(device, "Current", 0, count, out deviation1);
+            }
+            double voltage = Measure(device, "Voltage", 0, count, out double deviation2);
+            Add("measuredvalue1", current);
+            Add("measuredvalue2", voltage);
+            Add("meanokvalue1?", deviation1 <= Number("MaxDeviationFromMeanValue1", 0));
+            Add("meanokvalue2?", deviation2 <= Number("MaxDeviationFromMeanValue2", 0));
+        }
+
+        /// <summary>
         /// Takes count samples of a quantity, from sample first on, and gives their mean and their
         /// largest deviation from it in percent.
         /// </summary>
