@@ -21,12 +21,7 @@ namespace NSBatterytesterInterface
         public static ErrorCluster SearchBatterytester(string[,] parameters, out string[,] results)
         {
             DriverCall call = new DriverCall(parameters);
-            return call.Answer("SearchBatterytester", new[] { "batterytester1interface", "batterytester1serialnumber" }, () =>
-            {
-                Instrument device = DriverCall.Search(Device, call.Text("BatterytesterDevicetype"));
-                call.Add("batterytester1interface", "String", device.Interface);
-                call.Add("batterytester1serialnumber", "String", device.SerialNumber);
-            }, out results);
+            return call.Answer("SearchBatterytester", new[] { "batterytester1interface", "batterytester1serialnumber" }, () => call.Search(Device, "BatterytesterDevicetype", "batterytester1"), out results);
         }
 
         /// <summary>

@@ -23,12 +23,7 @@ namespace NSElectronicloadInterface
         public static ErrorCluster SearchElectronicLoad(string[,] parameters, out string[,] results)
         {
             DriverCall call = new DriverCall(parameters);
-            return call.Answer("SearchElectronicLoad", new[] { "electronicload1interface", "electronicload1serialnumber" }, () =>
-            {
-                Instrument device = DriverCall.Search(Device, call.Text("ElectronicLoadDevicetype"));
-                call.Add("electronicload1interface", "String", device.Interface);
-                call.Add("electronicload1serialnumber", "String", device.SerialNumber);
-            }, out results);
+            return call.Answer("SearchElectronicLoad", new[] { "electronicload1interface", "electronicload1serialnumber" }, () => call.Search(Device, "ElectronicLoadDevicetype", "electronicload1"), out results);
         }
 
         /// <summary>

@@ -157,15 +157,19 @@ namespace LabVIEWDriverStandIn
         }
 
         /// <summary>
-        /// The attached instrument of the given type, switched on; else error 56.
+        /// Answers a search: the attached instrument of the type sent in devicetypeParameter,
+        /// switched on, reported as &lt;resultPrefix&gt;interface and &lt;resultPrefix&gt;serialnumber;
+        /// else error 56.
         /// </summary>
-        public static Instrument Search(Instrument device, string devicetype)
+        public void Search(Instrument device, string devicetypeParameter, string resultPrefix)
         {
+            string devicetype = Text(devicetypeParameter);
             if (device == null || !device.PoweredOn || device.Devicetype == "" || !string.Equals(device.Devicetype, devicetype, StringComparison.OrdinalIgnoreCase))
             {
                 throw new DriverException(56, "No instrument of type " + devicetype + " answers.");
             }
-            return device;
+            Add(resultPrefix + "interface", "String", device.Interface);
+            Add(resultPrefix + "serialnumber", "String", device.SerialNumber);
         }
 
         /// <summary>

@@ -20,12 +20,7 @@ namespace NSMultimeterInterface
         public static ErrorCluster SearchMultimeter(string[,] parameters, out string[,] results)
         {
             DriverCall call = new DriverCall(parameters);
-            return call.Answer("SearchMultimeter", new[] { "multimeter1interface", "multimeter1serialnumber" }, () =>
-            {
-                Instrument device = DriverCall.Search(Device, call.Text("MultimeterDevicetype"));
-                call.Add("multimeter1interface", "String", device.Interface);
-                call.Add("multimeter1serialnumber", "String", device.SerialNumber);
-            }, out results);
+            return call.Answer("SearchMultimeter", new[] { "multimeter1interface", "multimeter1serialnumber" }, () => call.Search(Device, "MultimeterDevicetype", "multimeter1"), out results);
         }
 
         /// <summary>

@@ -30,12 +30,7 @@ namespace NSPowerSupplyInterface
             {
                 return call.Answer("SearchPowerSupply", new[] { "measuredvalue1", "measuredvalue2", "meanokvalue1?", "meanokvalue2?" }, () => call.CurrentAndVoltage(Device, "PowerSupplyInterface", "DischarchingCurrent", "DischarchingTime"), out results);
             }
-            return call.Answer("SearchPowerSupply", new[] { "powersupply1interface", "powersupply1serialnumber" }, () =>
-            {
-                Instrument device = DriverCall.Search(Device, call.Text("PowerSupplyDevicetype"));
-                call.Add("powersupply1interface", "String", device.Interface);
-                call.Add("powersupply1serialnumber", "String", device.SerialNumber);
-            }, out results);
+            return call.Answer("SearchPowerSupply", new[] { "powersupply1interface", "powersupply1serialnumber" }, () => call.Search(Device, "PowerSupplyDevicetype", "powersupply1"), out results);
         }
     }
 }
