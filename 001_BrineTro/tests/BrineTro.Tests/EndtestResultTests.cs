@@ -21,11 +21,6 @@ namespace BrineTro.Tests
             return writer.ToString();
         }
 
-        private static string PackLink(string column, string serial)
-        {
-            return Scalar("SELECT CONCAT(Result_Server, ' ', Result_ID) FROM pack_ids WHERE `" + column + "` = @S", "@S", serial);
-        }
-
         private static string Result(string link, string column)
         {
             return Scalar("SELECT `" + column + "` FROM result_eol_test WHERE Result_ID = @ID", "@ID", int.Parse(link.Split(' ')[1]));

@@ -15,15 +15,10 @@ namespace BrineTro.Tests
             return time.ToShortTimeString() + " " + time.ToShortDateString() + " " + name + ": ";
         }
 
-        private static string[] PackLink(string column, string serial)
-        {
-            return Scalar("SELECT CONCAT(Result_Server, ' ', Result_ID) FROM pack_ids WHERE `" + column + "` = @S", "@S", serial).Split(' ');
-        }
-
         [Fact]
         public void KeepsTheNotesOfAnItemNewestFirst()
         {
-            int user = User("Max", "Muster");
+            int user = UserMachineRows.NewUser(out _, "Max", "Muster");
             int orderItem = UniqueNumber();
             var log = new Omni_Class_Production_Item_Log();
 
@@ -41,7 +36,7 @@ namespace BrineTro.Tests
         public void KeepsTheNotesOfAPackInItsResult()
         {
             int n = UniqueNumber();
-            int user = User("Max", "Muster");
+            int user = UserMachineRows.NewUser(out _, "Max", "Muster");
             long spsn = 900000000L + n;
             Pack("SPSN", spsn.ToString());
             Pack("SPSN", "P" + n);
@@ -50,7 +45,7 @@ namespace BrineTro.Tests
             Assert.True(log.SetLog_VellaFen_66(7, spsn, user, "Rework"));
             DateTime noted = DateTime.Now;
             Assert.True(log.SetLog_VellaFen_66(7, spsn, 0, "Geprüft"));
-            string[] link = PackLink("SPSN", spsn.ToString());
+            string[] link = PackLink("SPSN", spsn.ToString()).Split(' ');
             string notes = log.GetLog_VellaFen_66(7, spsn);
             Assert.Equal("Geprüft\r\n" + Stamp(noted, "Max Muster") + "Rework", notes);
             Assert.Equal(notes, log.GetLog_VellaFen_66(7, spsn.ToString()));
@@ -61,7 +56,7 @@ namespace BrineTro.Tests
             Pack("SN", "N" + n);
             Assert.True(log.SetLog("N" + n, 0, "erste", 5));
             Assert.True(log.SetLog("N" + n, 0, "zweite", 5));
-            link = PackLink("SN", "N" + n);
+            link = PackLink("SN", "N" + n).Split(' ');
             Assert.Equal("zweite", log.GetLog_VellaFen_66(int.Parse(link[0]), int.Parse(link[1]), true));
 
             Assert.True(log.SetLog1("P" + n, 0, "erste", 1));
@@ -85,7 +80,7 @@ namespace BrineTro.Tests
                     Assert.True(log.SetLog_VellaFen_66(7, spsn, 0, "Rework"));
                     Assert.True(log.SetLog_VellaFen_66(7, spsn, 0, "Geprüft"));
 
-                    Assert.Equal(resultServer + " 1", string.Join(" ", PackLink("SPSN", spsn.ToString())));
+                    Assert.Equal(resultServer + " 1", PackLink("SPSN", spsn.ToString()));
                     Assert.Equal("Geprüft\r\nRework", results.Scalar("SELECT Log FROM result_eol_test WHERE Result_ID = 1"));
                     Assert.Equal("Geprüft\r\nRework", log.GetLog_VellaFen_66(7, spsn));
                 }

@@ -3,6 +3,7 @@
 // when a test must tell two servers apart.
 using System;
 using System.IO;
+using BrineTro.Public_Classes;
 using MySql.Data.MySqlClient;
 using static BrineTro.Tests.TestSettings;
 
@@ -102,13 +103,10 @@ namespace BrineTro.Tests
             return pairs;
         }
 
-        /// <summary>A user with fore- and surname, for the notes that show the user's name.</summary>
-        public static int User(string forename, string surname)
+        /// <summary>"Result_Server Result_ID" of the pack row whose column holds the serial.</summary>
+        public static string PackLink(string column, string serial)
         {
-            int id = UniqueNumber();
-            Exec("INSERT INTO o_user (UserID, UserName, UserForename, UserSurname) VALUES (@ID, @Name, @Fore, @Sur)",
-                 "@ID", id, "@Name", "u" + id, "@Fore", forename, "@Sur", surname);
-            return id;
+            return Scalar("SELECT CONCAT(Result_Server, ' ', Result_ID) FROM pack_ids WHERE `" + column + "` = @S", "@S", serial);
         }
     }
 
@@ -132,32 +130,16 @@ namespace BrineTro.Tests
             TestSettings.Exec("UPDATE o_database_server SET `Database` = @Database WHERE Server_ID = @Server_ID", "@Database", Name, "@Server_ID", serverID);
         }
 
-        /// <summary>Runs statements on the second database.</summary>
+        /// <summary>Runs statements on the second database, through the server row pointed at it.</summary>
         public int Exec(string sql, params object[] nameValuePairs)
         {
-            using (MySqlConnection connection = Open(Name))
-            using (MySqlCommand cmd = new MySqlCommand(sql, connection))
-            {
-                for (int i = 0; i < nameValuePairs.Length; i += 2)
-                {
-                    cmd.Parameters.AddWithValue((string)nameValuePairs[i], nameValuePairs[i + 1]);
-                }
-                return cmd.ExecuteNonQuery();
-            }
+            return new Omni_Class_MySQL().ExecuteNonQuery(new Omni_Class_MySQL().Get_SQLServer(serverID), Parameters(nameValuePairs), sql);
         }
 
+        /// <summary>First column of the first row of a query on the second database ("" when none).</summary>
         public string Scalar(string sql, params object[] nameValuePairs)
         {
-            using (MySqlConnection connection = Open(Name))
-            using (MySqlCommand cmd = new MySqlCommand(sql, connection))
-            {
-                for (int i = 0; i < nameValuePairs.Length; i += 2)
-                {
-                    cmd.Parameters.AddWithValue((string)nameValuePairs[i], nameValuePairs[i + 1]);
-                }
-                object value = cmd.ExecuteScalar();
-                return value == null || value == DBNull.Value ? "" : value.ToString();
-            }
+            return new Omni_Class_MySQL().ExecuteReaderFirstResultFirstColumn(new Omni_Class_MySQL().Get_SQLServer(serverID), Parameters(nameValuePairs), sql);
         }
 
         public void Dispose()
@@ -175,14 +157,6 @@ namespace BrineTro.Tests
                 connection.Open();
                 cmd.ExecuteNonQuery();
             }
-        }
-
-        private static MySqlConnection Open(string database)
-        {
-            MySqlConnectionStringBuilder sb = new MySqlConnectionStringBuilder { Server = "127.0.0.1", Port = Port, Database = database, UserID = "brinetro", Password = Password };
-            MySqlConnection connection = new MySqlConnection(sb.ConnectionString);
-            connection.Open();
-            return connection;
         }
     }
 }
