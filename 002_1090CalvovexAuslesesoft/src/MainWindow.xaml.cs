@@ -92,7 +92,7 @@ namespace _1090_Calvovex_Auslesesoft
             var com = new CanCom();
             if (!com.InitializeConnection(handle))
             {
-                MessageBox.Show("Der CAN-Kanal " + device + " konnte nicht geöffnet werden.", "CAN", MessageBoxButton.OK, MessageBoxImage.Error);
+                MessageBox.Show(string.Format((string)Application.Current.Resources["CanChannelNotOpened"], device), "CAN", MessageBoxButton.OK, MessageBoxImage.Error);
                 return;
             }
             canCom = com;
@@ -111,7 +111,7 @@ namespace _1090_Calvovex_Auslesesoft
             var com = new BluetoothCom();
             if (!com.Connect(port, BluetoothBaudRate))
             {
-                MessageBox.Show("Der Port " + port + " konnte nicht geöffnet werden.", "Bluetooth", MessageBoxButton.OK, MessageBoxImage.Error);
+                MessageBox.Show(string.Format((string)Application.Current.Resources["PortNotOpened"], port), "Bluetooth", MessageBoxButton.OK, MessageBoxImage.Error);
                 return;
             }
             btCom = com;
@@ -145,12 +145,12 @@ namespace _1090_Calvovex_Auslesesoft
                     UpdateTab.Content = btCom != null ? new UpdateMode(btCom) : null;
                 }
                 EasyTab.IsSelected = true;
-                StatusTextBlock.Text = "Verbunden: " + connectionName + ", Softwarerevision " + revision;
+                StatusTextBlock.Text = string.Format((string)Application.Current.Resources["StatusConnected"], connectionName, revision);
             }
             catch (Exception ex)
             {
                 // Eine Antwort, die eine Ansicht nicht lesen kann, beendet die Verbindung
-                MessageBox.Show(ex.Message, "Fehler", MessageBoxButton.OK, MessageBoxImage.Error);
+                MessageBox.Show(ex.Message, (string)Application.Current.Resources["ErrorMessage"], MessageBoxButton.OK, MessageBoxImage.Error);
                 DisconnectButton_Click(this, new RoutedEventArgs());
             }
             finally
@@ -186,7 +186,7 @@ namespace _1090_Calvovex_Auslesesoft
             AdditionalTab.Content = null;
             ErrorTab.Content = null;
             UpdateTab.Content = null;
-            StatusTextBlock.Text = "Nicht verbunden";
+            StatusTextBlock.Text = (string)Application.Current.Resources["StatusNotConnected"];
             UpdateButtons();
         }
 
@@ -200,7 +200,7 @@ namespace _1090_Calvovex_Auslesesoft
                     return;
                 }
                 DisconnectButton_Click(this, new RoutedEventArgs());
-                StatusTextBlock.Text = "Verbindung verloren";
+                StatusTextBlock.Text = (string)Application.Current.Resources["StatusConnectionLost"];
             }));
         }
 
@@ -227,11 +227,11 @@ namespace _1090_Calvovex_Auslesesoft
                     ErrorTab.Content = errorMode;
                 }
                 EasyTab.IsSelected = true;
-                StatusTextBlock.Text = "Importiert: " + dialog.FileName;
+                StatusTextBlock.Text = string.Format((string)Application.Current.Resources["StatusImported"], dialog.FileName);
             }
             catch (Exception ex)
             {
-                MessageBox.Show(ex.Message, "Import", MessageBoxButton.OK, MessageBoxImage.Error);
+                MessageBox.Show(ex.Message, (string)Application.Current.Resources["ImportButton"], MessageBoxButton.OK, MessageBoxImage.Error);
             }
             UpdateButtons();
         }
@@ -313,11 +313,11 @@ namespace _1090_Calvovex_Auslesesoft
                 {
                     csv.WriteRecords(rows);
                 }
-                StatusTextBlock.Text = "Exportiert: " + dialog.FileName;
+                StatusTextBlock.Text = string.Format((string)Application.Current.Resources["StatusExported"], dialog.FileName);
             }
             catch (Exception ex)
             {
-                MessageBox.Show(ex.Message, "Export", MessageBoxButton.OK, MessageBoxImage.Error);
+                MessageBox.Show(ex.Message, (string)Application.Current.Resources["ExportButton"], MessageBoxButton.OK, MessageBoxImage.Error);
             }
             finally
             {

@@ -85,8 +85,8 @@ namespace _1090_Calvovex_Auslesesoft.Mods
         }
 
         /// <summary>
-        /// Waits 2 seconds before reading. It returns false on a null serial or any exception, and
-        /// never throws.
+        /// Waits 2 seconds before reading. It returns false on a failed read (null or the "Error: ..."
+        /// text of GetBMSSerialNumber) or any exception, and never throws.
         /// </summary>
         public bool CollectBMSSN()
         {
@@ -98,7 +98,7 @@ namespace _1090_Calvovex_Auslesesoft.Mods
                 {
 
                 });
-                if (serialNumberBMS != null)
+                if (serialNumberBMS != null && !serialNumberBMS.StartsWith("Error"))
                 {
                     Dispatcher.InvokeAsync(() =>
                     {
