@@ -1,8 +1,8 @@
 // The library's example: does what a station program does before it uses the library (the registry
 // settings and the o_database_server rows, pointing at the MariaDB on 127.0.0.1, port
 // BRINETRO_DB_PORT or 3306), then runs a few jobs on the local database and prints what came back:
-// an item with its serial counter, a project, an order for the item with a quantity, production
-// started with its serial range, and the quantities read back.
+// an item with its serial counter, a customer, a project for that customer, an order for the item
+// with a quantity, production started with its serial range, and the quantities read back.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -35,14 +35,21 @@ namespace BrineTro.Example
                 "INSERT INTO `o_production_item_batch_serial_outgoing` (`Item_ID`, `Batch_Serial_Praefix`, `Batch_Serial_Number`, `Batch_Serial_Number_Length`) VALUES (@Item_ID, 'K', 1000, 6)");
             Console.WriteLine("Item: " + new Omni_Class_GetProduceIDsAndNumbers().GetItemNumber(itemID) + " (Item_ID " + itemID + ")");
 
+            // The customer the project is for (every project of the library belongs to one in o_base_customer).
+            int customerID = new Omni_Class_NewID().GetNewID("o_base_customer");
+            string customerNumber = "KD-" + customerID, customerName = "Musterkunde GmbH";
+            mysql.ExecuteNonQuery("Dorlefen", Parameters("@Customer_ID", customerID, "@Customer_Number", customerNumber, "@Customer_Name1", customerName),
+                "INSERT INTO `o_base_customer` (`Customer_ID`, `Customer_Number`, `Customer_Name1`, `Active`, `Delete`) VALUES (@Customer_ID, @Customer_Number, @Customer_Name1, 1, 0)");
+            Console.WriteLine("Customer: " + customerNumber + " " + customerName + " (Customer_ID " + customerID + ")");
+
             string projectNumber = "P-" + run;
             bool projectSaved = new Omni_Class_Project().SetNewProject(UserID, new Omni_Model_Customer_Project
             {
-                pub_int_CustomerID = 0, pub_str_ProjectNumber = projectNumber, pub_datetime_Project_Date = DateTime.Today
+                pub_int_CustomerID = customerID, pub_str_ProjectNumber = projectNumber, pub_datetime_Project_Date = DateTime.Today
             });
             int projectID = Omni_Class_Convert.ToInt32(mysql.ExecuteReader("Dorlefen", Parameters("@Project_Number", projectNumber),
                 "SELECT `Project_ID` FROM `o_production_project` WHERE `Project_Number` = @Project_Number"));
-            Console.WriteLine("Project: " + projectNumber + " saved " + projectSaved + ", Project_ID " + projectID);
+            Console.WriteLine("Project: " + projectNumber + " for customer " + customerNumber + " saved " + projectSaved + ", Project_ID " + projectID);
 
             int orderID = new Omni_Class_Order().SetNewOrder(UserID, projectID, "A-" + run, "K/77");
             Console.WriteLine("Order: A-" + run + ", Order_ID " + orderID);
