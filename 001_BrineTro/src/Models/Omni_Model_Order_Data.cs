@@ -428,7 +428,9 @@ namespace BrineTro.Models
                     !(pri_dic_VellaFen66_Endtest_Data[PackID].pub_int_Station == Station) ||
                     !(pri_dic_VellaFen66_Endtest_Data[PackID].pub_int_Order_Item_ID == Order_Item_ID) ||
                     !(pri_dic_VellaFen66_Endtest_Data[PackID].pub_str_Machine == Machine) ||
+                    !(pri_dic_VellaFen66_Endtest_Data[PackID].pub_bool_isPrinted == isPrinted) ||
                     !(pri_dic_VellaFen66_Endtest_Data[PackID].pub_str_SPSN == SPSN) ||
+                    !(pri_dic_VellaFen66_Endtest_Data[PackID].pub_str_CPSN == CPSN) ||
                     !(pri_dic_VellaFen66_Endtest_Data[PackID].pub_str_SUSN == SUSN) ||
                     !(pri_dic_VellaFen66_Endtest_Data[PackID].pub_str_CUSN == CUSN) ||
                     !(pri_dic_VellaFen66_Endtest_Data[PackID].pub_str_LAN_MAC_ID == LAN_MAC_ID) ||
@@ -453,6 +455,7 @@ namespace BrineTro.Models
                     Temp_Data_For_Reassign.pub_int_Result_ID = Result_ID;
                     Temp_Data_For_Reassign.pub_int_Order_Item_ID = Order_Item_ID;
                     Temp_Data_For_Reassign.pub_str_Machine = Machine;
+                    Temp_Data_For_Reassign.pub_bool_isPrinted = isPrinted;
 
                     Temp_Data_For_Reassign.pub_str_SPSN = SPSN;
                     Temp_Data_For_Reassign.pub_str_CPSN = CPSN;

@@ -135,5 +135,17 @@ namespace BrineTro.Tests
             Assert.False(packs.ContainsKey(pack7));
             Assert.False(packs.ContainsKey(packDeleted));
         }
+
+        [Fact]
+        public void ReAddingAPackTakesANewCpsnAndPrintFlag()
+        {
+            var data = new BrineTro.Models.Omni_Class_Customer_Project_Order_Item_Data();
+            DateTime day = new DateTime(2024, 3, 14);
+            data.AddVellaFen66Endtest(1, 5, 3, 9, "S1", "C1", "U1", "K1", "", "", "", "", "", "", "", 55, 7, day, "ST-05", false, true, 0);
+            data.AddVellaFen66Endtest(1, 5, 3, 9, "S1", "C2", "U1", "K1", "", "", "", "", "", "", "", 55, 7, day, "ST-05", false, true, 0);
+            Assert.Equal("C2", data.pub_dic_VellaFen66_Endtest_Data[1].pub_str_CPSN);
+            data.AddVellaFen66Endtest(1, 5, 3, 9, "S1", "C2", "U1", "K1", "", "", "", "", "", "", "", 55, 7, day, "ST-05", true, true, 0);
+            Assert.True(data.pub_dic_VellaFen66_Endtest_Data[1].pub_bool_isPrinted);
+        }
     }
 }
