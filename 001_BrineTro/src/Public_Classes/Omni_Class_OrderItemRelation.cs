@@ -110,10 +110,8 @@ namespace BrineTro.Public_Classes
             return ReturnValue;
         }
         /// <summary>
-        /// OnlyNotProceEnable limits both the check and the update to links with CanProduce = 0.
-        /// The check also requires StartProduce to be NULL or 0, but the UPDATE does not, so a
-        /// started link that is not producible can still have its quantity changed once any row
-        /// passes the check.
+        /// OnlyNotProceEnable limits both the check and the update to links with CanProduce = 0
+        /// and StartProduce NULL or 0, so a started link keeps its quantity.
         /// </summary>
         public bool SetModifyOrderItemRelationQuantity(int UserID, int OrderID, int Quantity, bool OnlyNotProceEnable = false)
         {
@@ -150,7 +148,7 @@ namespace BrineTro.Public_Classes
                 ReturnValue = false;
                 if (OnlyNotProceEnable)
                 {
-                    if (new Omni_Class_MySQL().ExecuteNonQuery("Dorlefen", ls_mySQLParameter, "Update `o_production_order_item_relation` SET `Quantity` = @Quantity, `ChangedUserID` = @UserID, `ChangedDateTime` = @DateTimeNow WHERE (`Active` = @Active) AND (`Delete` = @Delete) AND (`CanProduce` = @CanProduce) AND (`Order_ID` = @Order_ID)") > 0)
+                    if (new Omni_Class_MySQL().ExecuteNonQuery("Dorlefen", ls_mySQLParameter, "Update `o_production_order_item_relation` SET `Quantity` = @Quantity, `ChangedUserID` = @UserID, `ChangedDateTime` = @DateTimeNow WHERE (`Active` = @Active) AND (`Delete` = @Delete) AND (`CanProduce` = @CanProduce) AND ((`StartProduce` IS NULL) OR (`StartProduce` = @StartProduce)) AND (`Order_ID` = @Order_ID)") > 0)
                     {
                         ReturnValue = true;
                     }

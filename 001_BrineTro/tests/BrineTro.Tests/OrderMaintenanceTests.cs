@@ -81,5 +81,18 @@ namespace BrineTro.Tests
             Assert.False(links.SetModifyOrderItemRelationQuantity(5, order, 99, true));
             Assert.Equal("10", Scalar("SELECT Quantity FROM o_production_order_item_relation WHERE Order_ID = @O", "@O", order));
         }
+
+        [Fact]
+        public void OnlyNotProducibleQuantityChangeLeavesAStartedLinkAlone()
+        {
+            int n = UniqueNumber();
+            int order = Order(0, "A-" + n);
+            int open = OrderItem(order, Item("I-" + n), 10);
+            int started = OrderItem(order, Item("J-" + n), 10, started: true);
+
+            Assert.True(new Omni_Class_OrderItemRelation().SetModifyOrderItemRelationQuantity(5, order, 99, true));
+            Assert.Equal("99", Scalar("SELECT Quantity FROM o_production_order_item_relation WHERE Order_Item_ID = @L", "@L", open));
+            Assert.Equal("10", Scalar("SELECT Quantity FROM o_production_order_item_relation WHERE Order_Item_ID = @L", "@L", started));
+        }
     }
 }
