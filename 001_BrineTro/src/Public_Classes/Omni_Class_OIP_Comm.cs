@@ -21,8 +21,8 @@ namespace BrineTro.Public_Classes
 
         /// <summary>
         /// Sends the two bytes Action then Case and blocks, while pumping UI messages, until the
-        /// fixture answers. Returns the shared result list, so lines from earlier calls are still
-        /// in it.
+        /// fixture answers. Returns a new list with the lines of this answer only; without an
+        /// answer within the port's read timeout the port is closed and a TimeoutException thrown.
         /// </summary>
         public List<string> ReadComm(byte Action, byte Case, string PortName = "COM4", int BaudRate = 9600, bool DtrRtsEnable = true)
         {
@@ -45,30 +45,39 @@ namespace BrineTro.Public_Classes
            
             _serialPort.Open();
 
-            // The flag must be set before the write, so an answer arriving at once is not lost to
-            // a later reset.
+            // The flag and the list must be set before the write, so an answer arriving at once is
+            // not lost to a later reset.
+            pri_list_Result = new List<string>();
             bool_Wait = true;
 
             _serialPort.Write(new byte[] { Action, Case }, 0, 2);
 
-            // Only the DataReceived handler clears the flag; if the fixture never answers, this
-            // loop never ends.
+            // Only the DataReceived handler clears the flag; if the fixture does not answer within
+            // the port's read timeout, the port is closed and the wait ends.
+            DateTime dt_Timeout = DateTime.Now.AddMilliseconds(_serialPort.ReadTimeout);
             while (bool_Wait)
             {
                 Omni_Class_DoEvents.DoEvents();
+
+                if (bool_Wait && DateTime.Now > dt_Timeout)
+                {
+                    _serialPort.Close();
+                    throw new TimeoutException("Keine Antwort an " + PortName);
+                }
             }
             
             return pri_list_Result;
         }
         /// <summary>
-        /// Same exchange with a single command byte. Any exception ends the call quietly and
-        /// returns the list as it stands.
+        /// Same exchange with a single command byte. Any exception, also no answer within the
+        /// read timeout, closes the port and ends the call quietly with the list as it stands.
         /// </summary>
         public List<string> ReadComm_1Parameter(byte Case, string PortName = "COM4", int BaudRate = 9600, bool DtrRtsEnable = true)
         {
             
             try
             {
+                pri_list_Result = new List<string>();
                 _serialPort = new SerialPort();
                 _serialPort.PortName = PortName;
                 _serialPort.BaudRate = BaudRate;
@@ -91,15 +100,21 @@ namespace BrineTro.Public_Classes
 
                 _serialPort.Write(new byte[] { Case}, 0, 1);
 
+                DateTime dt_Timeout = DateTime.Now.AddMilliseconds(_serialPort.ReadTimeout);
                 while (bool_Wait)
                 {
                     Omni_Class_DoEvents.DoEvents();
+
+                    if (bool_Wait && DateTime.Now > dt_Timeout)
+                    {
+                        throw new TimeoutException("Keine Antwort an " + PortName);
+                    }
                 }
 
             }
             catch
             {
-
+                _serialPort.Close();
             }
             return pri_list_Result;
         }

@@ -91,11 +91,27 @@ namespace BrineTro.Tests
             Assert.Equal(new byte[] { 0x01, 0x02 }, Within(command));
             Assert.Equal(new[] { "OK", "U=8.10" }, lines);
 
-            // One command byte; text after the last LF is no line. The lines of the earlier call stay in the list.
+            // One command byte; text after the last LF is no line. Each call returns the lines of its own answer.
             command = Fixture(1, "READY\r\npart");
-            lines = Within(Task.Run(() => comm.ReadComm_1Parameter(0x05, port)));
+            List<string> next = Within(Task.Run(() => comm.ReadComm_1Parameter(0x05, port)));
             Assert.Equal(new byte[] { 0x05 }, Within(command));
-            Assert.Equal(new[] { "OK", "U=8.10", "READY" }, lines);
+            Assert.Equal(new[] { "READY" }, next);
+            Assert.Equal(new[] { "OK", "U=8.10" }, lines);
+        }
+
+        [Fact]
+        public void NoAnswer_TheReadsEndAfterThePortsReadTimeout()
+        {
+            Omni_Class_OIP_Comm comm = new Omni_Class_OIP_Comm();
+
+            Task<byte[]> command = Fixture(2);
+            Task<List<string>> read = Task.Run(() => comm.ReadComm(0x01, 0x02, port));
+            Assert.Equal(new byte[] { 0x01, 0x02 }, Within(command));
+            Assert.IsType<TimeoutException>(Assert.Throws<AggregateException>(() => read.Wait(Timeout)).InnerException);
+
+            command = Fixture(1);
+            Assert.Empty(Within(Task.Run(() => comm.ReadComm_1Parameter(0x05, port))));
+            Assert.Equal(new byte[] { 0x05 }, Within(command));
         }
 
         [Fact]
