@@ -224,11 +224,11 @@ namespace BrineTro.Public_Classes
                                                                 bool blTest = false;
                                                                 if (str_CustomOrderNumber != "")
                                                                 {
-                                                                    // Keeps only the text after the first "/" and
-                                                                    // matches it as a prefix. For example, "12/345"
-                                                                    // becomes the pattern "345%", which matches order
-                                                                    // "3456".
-                                                                    if (str_CustomOrderNumber.IndexOf("/") > -1 & str_CustomOrderNumber.IndexOf("/") + 1 <= str_CustomOrderNumber.Length)
+                                                                    // Keeps only the text after the first "/", when there
+                                                                    // is any, and matches it as a prefix. For example,
+                                                                    // "12/345" becomes the pattern "345%", which matches
+                                                                    // order "3456".
+                                                                    if (str_CustomOrderNumber.IndexOf("/") > -1 & str_CustomOrderNumber.IndexOf("/") + 1 < str_CustomOrderNumber.Length)
                                                                     {
                                                                         str_CustomOrderNumber = str_CustomOrderNumber.Substring(str_CustomOrderNumber.IndexOf("/") + 1);
                                                                     }

@@ -174,8 +174,9 @@ namespace BrineTro.Tests
             // Another order: refused (203); a blank order number: 206.
             Assert.Equal(203, Check(pack, OrderNumber: "B-1").pub_int_Result_Fail_Code);
             Assert.Equal(206, Check(pack, OrderNumber: " ").pub_int_Result_Fail_Code);
-            // The customer's call-off number matches by the part after "/" as a prefix of the order.
+            // The customer's call-off number matches by the part after "/" (the whole number when nothing follows) as a prefix of the order.
             Assert.Equal(203, Check(pack, OrderNumber: "B-1", CustomOrderNumber: "K/B-").pub_int_Result_Fail_Code);
+            Assert.Equal(203, Check(pack, OrderNumber: "B-1", CustomOrderNumber: "K/").pub_int_Result_Fail_Code);
             Assert.Equal("0", Saved(pack));
             Assert.False(Check(pack, OrderNumber: "B-1", CustomOrderNumber: "K/A-").pub_bool_Result_Fail);
             Assert.Equal("1", Saved(pack));
