@@ -8,7 +8,7 @@ namespace BrineTro.Public_Classes
 	/// <summary>
 	/// Looks up one end-of-line test record by serial number in the Access databases for an item
 	/// and copies it into the MySQL table for line 66. Errors go into a single result object that
-	/// is reused, so codes and messages build up across calls on the same instance.
+	/// is reused across calls on the same instance; a record found clears its fail flag and code.
 	/// </summary>
 	public class omni_Class_Endtest_Ralmelin_66_GetNewItemFromAccess
 	{
@@ -101,6 +101,10 @@ namespace BrineTro.Public_Classes
 				}
 				if (dataTable.Rows.Count > 0)
 				{
+					// Found: fail flag and code of earlier calls, or of a source searched before
+					// without the record, no longer hold; only the save below can set them again.
+					pri_omni_Model_Result.pub_bool_Result_Fail = false;
+					pri_omni_Model_Result.pub_int_Result_Fail_Code = 0;
 					SetDataTableToMySQL(dataTable);
 				}
 				else
@@ -120,10 +124,11 @@ namespace BrineTro.Public_Classes
 		private List<string> GetTables(string str_DatabaseFile)
 		{
 			List<string> list = new List<string>();
+			System.Data.OleDb.OleDbConnection oleDbConnection = null;
 			try
 			{
 				DataTable schema = null;
-				System.Data.OleDb.OleDbConnection oleDbConnection = new System.Data.OleDb.OleDbConnection("Provider=Microsoft.Jet.OLEDB.4.0;Data Source = " + str_DatabaseFile);
+				oleDbConnection = new System.Data.OleDb.OleDbConnection("Provider=Microsoft.Jet.OLEDB.4.0;Data Source = " + str_DatabaseFile);
 				oleDbConnection.Open();
 				// The fourth restriction is the table type, so only user tables are returned, not
 				// views or system tables.
@@ -144,6 +149,7 @@ namespace BrineTro.Public_Classes
 			}
 			catch (Exception ex)
 			{
+				oleDbConnection?.Close();
 				pri_omni_Model_Result.pub_bool_Result_Fail = true;
 				pri_omni_Model_Result.pub_string_Result_Fail_Message = "Fehler: " + ex.Message;
 				pri_omni_Model_Result.pub_int_Result_Fail_Code = 101;
@@ -159,9 +165,10 @@ namespace BrineTro.Public_Classes
 		{
 			bool result = false;
 			DataTable dataTable = new DataTable();
+			System.Data.OleDb.OleDbConnection oleDbConnection = null;
 			try
 			{
-				System.Data.OleDb.OleDbConnection oleDbConnection = new System.Data.OleDb.OleDbConnection("Provider=Microsoft.Jet.OLEDB.4.0;Data Source = " + str_DatabaseFile);
+				oleDbConnection = new System.Data.OleDb.OleDbConnection("Provider=Microsoft.Jet.OLEDB.4.0;Data Source = " + str_DatabaseFile);
 				oleDbConnection.Open();
 				System.Data.OleDb.OleDbCommand oleDbCommand = new System.Data.OleDb.OleDbCommand(queryString, oleDbConnection);
 				// Jet binds parameters by position, so the name is ignored and the single ? in the
@@ -213,6 +220,7 @@ namespace BrineTro.Public_Classes
 			}
 			catch (Exception ex)
 			{
+				oleDbConnection?.Close();
 				pri_omni_Model_Result.pub_bool_Result_Fail = true;
 				pri_omni_Model_Result.pub_string_Result_Fail_Message = "Fehler: " + ex.Message;
 				pri_omni_Model_Result.pub_int_Result_Fail_Code = 102;
