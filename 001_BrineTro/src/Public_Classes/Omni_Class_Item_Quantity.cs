@@ -96,16 +96,16 @@ namespace BrineTro.Public_Classes
                             parameterListSubArray.Add(new MySQLParameter { ParameterName = "@DateTimeStop", ParameterValue = new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day, 23, 59, 59) });
 
                             // The result is keyed by `ID`, so each relation row appears once per
-                            // item. An order item returned for two different items in Item_IDs is
-                            // added to the list twice, and its count is then summed twice.
+                            // item. An order item returned again (for another item in Item_IDs or
+                            // by another relation row) is added to the list only once.
                             Dictionary<int, Dictionary<string, string>> dicdorlefen_o_production_order_item_relation = mysql.ExecuteReaderAllResultAllColumnsWithParameters("Dorlefen", "SELECT `ID`, `Order_Item_ID` FROM `o_production_order_item_relation` WHERE (`Active` = 1) AND (`Delete` = 0) AND (`Item_ID` = @Item_ID) AND (((`EndProduce` = 1) AND (`EndProduceDateTime` < @DateTimeStop) AND (`EndProduceDateTime` > @DateTimeStart)) or ((`StartProduce` = 1) AND (`StartProduceDateTime` < @DateTimeStop) AND ((`EndProduce` = 0) OR (`EndProduce` is NULL))))", "ID", parameterListSubArray);
                             foreach (Dictionary<string, string> customer in dicdorlefen_o_production_order_item_relation.Values)
                             {
                                 int Order_Items_Per_Day_Overall_ID = 0;
-                                // A relation row without a positive Order_Item_ID is skipped
-                                // rather than counted.
+                                // A relation row without a positive Order_Item_ID, or with one
+                                // already in the list, is skipped rather than counted.
                                 int.TryParse(customer["Order_Item_ID"].ToString(), out Order_Items_Per_Day_Overall_ID);
-                                if (Order_Items_Per_Day_Overall_ID > 0)
+                                if (Order_Items_Per_Day_Overall_ID > 0 && !Order_Items_Per_Day_Overall_IDs.Contains(Order_Items_Per_Day_Overall_ID))
                                 {
                                     Order_Items_Per_Day_Overall_IDs.Add(Order_Items_Per_Day_Overall_ID);
                                 }
@@ -250,7 +250,7 @@ namespace BrineTro.Public_Classes
                                         {
                                             int Order_Items_Per_Day_Overall_ID = 0;
                                             int.TryParse(itemorderrow["Order_Item_ID"].ToString(), out Order_Items_Per_Day_Overall_ID);
-                                            if (Order_Items_Per_Day_Overall_ID > 0)
+                                            if (Order_Items_Per_Day_Overall_ID > 0 && !Order_Items_Per_Day_Overall_IDs.Contains(Order_Items_Per_Day_Overall_ID))
                                             {
                                                 Order_Items_Per_Day_Overall_IDs.Add(Order_Items_Per_Day_Overall_ID);
                                             }
@@ -354,7 +354,7 @@ namespace BrineTro.Public_Classes
                             {
                                 int Order_Items_Per_Day_Overall_ID = 0;
                                 int.TryParse(customer["Order_Item_ID"].ToString(), out Order_Items_Per_Day_Overall_ID);
-                                if (Order_Items_Per_Day_Overall_ID > 0)
+                                if (Order_Items_Per_Day_Overall_ID > 0 && !Order_Items_Per_Day_Overall_IDs.Contains(Order_Items_Per_Day_Overall_ID))
                                 {
                                     Order_Items_Per_Day_Overall_IDs.Add(Order_Items_Per_Day_Overall_ID);
                                 }
@@ -443,7 +443,7 @@ namespace BrineTro.Public_Classes
                             {
                                 int Order_Items_Per_Day_Overall_ID = 0;
                                 int.TryParse(customer["Order_Item_ID"].ToString(), out Order_Items_Per_Day_Overall_ID);
-                                if (Order_Items_Per_Day_Overall_ID > 0)
+                                if (Order_Items_Per_Day_Overall_ID > 0 && !Order_Items_Per_Day_Overall_IDs.Contains(Order_Items_Per_Day_Overall_ID))
                                 {
                                     Order_Items_Per_Day_Overall_IDs.Add(Order_Items_Per_Day_Overall_ID);
                                 }
@@ -539,7 +539,7 @@ namespace BrineTro.Public_Classes
                             {
                                 int Order_Items_Per_Day_Overall_ID = 0;
                                 int.TryParse(customer["Order_Item_ID"].ToString(), out Order_Items_Per_Day_Overall_ID);
-                                if (Order_Items_Per_Day_Overall_ID > 0)
+                                if (Order_Items_Per_Day_Overall_ID > 0 && !Order_Items_Per_Day_Overall_IDs.Contains(Order_Items_Per_Day_Overall_ID))
                                 {
                                     Order_Items_Per_Day_Overall_IDs.Add(Order_Items_Per_Day_Overall_ID);
                                 }

@@ -60,7 +60,8 @@ namespace BrineTro.Tests
         [Fact]
         public void CountsThePacksOfTheStationAndOfThePackServers()
         {
-            Exec("INSERT INTO item_variants (ItemID, Station) VALUES (@Item, 3)", "@Item", item);
+            // The item in two variant rows of the station: its order items count once in the overall figure.
+            Exec("INSERT INTO item_variants (ItemID, Station) VALUES (@Item, 3), (@Item, 3)", "@Item", item);
             foreach (object[] p in new[]
             {
                 new object[] { user, here, DateTime.Now }, new object[] { user, here, DateTime.Now }, new object[] { user, "other", DateTime.Now },
