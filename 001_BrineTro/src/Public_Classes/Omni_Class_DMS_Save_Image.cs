@@ -51,7 +51,7 @@ namespace BrineTro.Public_Classes
             using (System.IO.FileStream filestream = new System.IO.FileStream(System.IO.Path.GetTempPath() + "Dorlefen\\" + str_1_File, System.IO.FileMode.Create))
             {
 
-                System.Windows.Media.Imaging.BmpBitmapEncoder encoder = new System.Windows.Media.Imaging.BmpBitmapEncoder();
+                System.Windows.Media.Imaging.PngBitmapEncoder encoder = new System.Windows.Media.Imaging.PngBitmapEncoder();
                 encoder.Frames.Add(System.Windows.Media.Imaging.BitmapFrame.Create(bitmapImage));
                 encoder.Save(filestream);
             }
@@ -71,6 +71,7 @@ namespace BrineTro.Public_Classes
                     str_Del_File = System.IO.Path.GetTempPath() + "Dorlefen\\" + str_1_File;
                     timer_DeleteFile.Interval = new System.TimeSpan(100);
                     timer_DeleteFile.Stop();
+                    timer_DeleteFile.Tick -= Timer_DeleteFile_Tick;
                     timer_DeleteFile.Tick += Timer_DeleteFile_Tick;
                     timer_DeleteFile.Start();
 
