@@ -49,6 +49,7 @@ namespace BrineTro.Public_Classes {
                             }
                         }
                     }
+                    openFileDialog.Dispose();
                     // A cancelled dialog or an empty file leaves the content empty. That gives the
                     // "could not be read" message and nothing is stored.
                     if (Omni_Model_Label.pub_str_Content.Trim() != "") {
@@ -386,10 +387,16 @@ namespace BrineTro.Public_Classes {
                             omni_Model_Label.pub_str_DataMatrix = item.pub_str_Label_Dynamic_Field_Value;
                         }
                     }
+                    NationalInstruments.LabVIEW.Interop.ErrorCluster error_out;
                     string[,] return_response;
-                    // The returned error cluster is not read here. Only the response table can
-                    // produce a printer message.
-                    LabelPrint.Desgin(omni_Class_VI_Parameter_StringArray2Dim.ToStringArray2Dim(), out return_response);
+                    // As in Label_Print, an error in the cluster gives a message and clears the
+                    // DataMatrix value; the response table below can still replace the message.
+                    error_out = LabelPrint.Desgin(omni_Class_VI_Parameter_StringArray2Dim.ToStringArray2Dim(), out return_response);
+                    if (error_out.status == true)
+                    {
+                        omni_Model_Label.pub_str_Message = "Der Drucker hat folgenden Fehler zurück gesendet:\r\n" + error_out.code.ToString() + " " + error_out.source;
+                        omni_Model_Label.pub_str_DataMatrix = "";
+                    }
                     if (return_response.GetLength(0) > 0)
                     {
                         for (int i = 0; i < return_response.GetLength(0); i++)
