@@ -122,8 +122,13 @@ namespace BrineTro.Public_Classes
 				{
 					text += text2.Substring(0, text2.IndexOf("~~"));
 					text2 = text2.Substring(text2.IndexOf("~~") + 2);
-					// An opening ~~ with no closing ~~ makes IndexOf return -1, and Substring then
-					// throws.
+					// An opening ~~ with no closing ~~ is no placeholder: it stays in the text with
+					// the rest.
+					if (text2.IndexOf("~~") < 0)
+					{
+						text2 = "~~" + text2;
+						break;
+					}
 					string text3 = text2.Substring(0, text2.IndexOf("~~"));
 					value = "";
 					if (text3.IndexOf(".") > -1)
@@ -162,9 +167,9 @@ namespace BrineTro.Public_Classes
 								Calendar calendar = cultureInfo.Calendar;
 								CalendarWeekRule calendarWeekRule = cultureInfo.DateTimeFormat.CalendarWeekRule;
 								DayOfWeek firstDayOfWeek = cultureInfo.DateTimeFormat.FirstDayOfWeek;
-								// The week number uses the clock time and the de-DE calendar
-								// rules, not the date passed in, unlike the other now.* tokens.
-								dateTime = DateTime.Now;
+								// The week number of the date passed in, like the other now.*
+								// tokens, by the de-DE calendar rules.
+								dateTime = pri_dt_DateTime;
 								num = calendar.GetWeekOfYear(dateTime, calendarWeekRule, firstDayOfWeek);
 								value = num.ToString();
 								break;
@@ -293,11 +298,11 @@ namespace BrineTro.Public_Classes
 						}
 					}
 				}
-				// Whitespace around the text after the last placeholder is trimmed, while the text
-				// before each placeholder keeps its whitespace.
+				// Whitespace at the end of the text after the last placeholder is trimmed, while the
+				// text before and between the placeholders keeps its whitespace.
 				if (text2.Trim().Length > 0)
 				{
-					text += text2.Trim();
+					text += text2.TrimEnd();
 				}
 			}
 			else
