@@ -317,6 +317,8 @@ namespace BrineTro.Public_Classes
                         }
 
                         str_Return = str_OutputFilePath;
+                        // Only the first file entry is taken, as with DotNetZip above.
+                        break;
                     }
 
                     fs.Close();
@@ -402,8 +404,6 @@ namespace BrineTro.Public_Classes
                         Stream zipStream = file.GetInputStream(zipEntry);
 
 
-                        // Every file entry is written to the same path, so the last entry is the
-                        // one that remains.
                         string str_OutputFilePath = Path.Combine(str_OutputDir, str_OutputFile);
 
                         using (FileStream unzippedFileStream = File.Create(str_OutputFilePath))
@@ -412,6 +412,8 @@ namespace BrineTro.Public_Classes
                         }
 
                         str_Return = str_OutputFilePath;
+                        // Only the first file entry is taken, as with DotNetZip above.
+                        break;
                     }
 
                     fs.Close();
@@ -491,6 +493,8 @@ namespace BrineTro.Public_Classes
                         }
 
                         str_Return = str_OutputFilePath;
+                        // Only the first file entry is taken, as with DotNetZip above.
+                        break;
                     }
 
                     fs.Close();
