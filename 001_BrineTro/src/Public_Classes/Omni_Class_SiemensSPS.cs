@@ -152,8 +152,7 @@ namespace BrineTro.Public_Classes
 
         /// <summary>
         /// ByteCount is the number of 16-bit values, and each one takes two bytes starting at
-        /// ByteStart. The length check only requires ByteStart + ByteCount bytes, but the loop
-        /// needs ByteStart + 2 * ByteCount.
+        /// ByteStart, so the buffer must hold ByteStart + 2 * ByteCount bytes.
         /// </summary>
         public Dictionary<int, Int16> SPS_Read_ShortIntoDictionary(int ByteStart, int ByteCount)
         {
@@ -167,10 +166,9 @@ namespace BrineTro.Public_Classes
 
                     myBytes = SPS_Read();
 
-                    // Example: with ByteStart 0, ByteCount 4 and 6 bytes read, the check passes.
-                    // Value 3 then reads bytes 6 and 7, which are missing, so Take returns no
-                    // bytes and the resulting exception empties the whole dictionary.
-                    if (myBytes.Length >= (ByteStart + ByteCount))
+                    // Example: with ByteStart 0, ByteCount 4 and 6 bytes read, value 3 would need
+                    // bytes 6 and 7, so nothing is read and the dictionary stays empty.
+                    if (myBytes.Length >= (ByteStart + 2 * ByteCount))
                     {
                         for (int i = 0; i < ByteCount; i++)
                         {
@@ -205,7 +203,7 @@ namespace BrineTro.Public_Classes
 
                     myBytes = SPS_Read(int_SiemensSPS_DataBlock_Byte_Start, int_SiemensSPS_DataBlock_Byte_Count);
 
-                    if (myBytes.Length >= (ByteStart + ByteCount))
+                    if (myBytes.Length >= (ByteStart + 2 * ByteCount))
                     {
                         for (int i = 0; i < ByteCount; i++)
                         {
