@@ -7,7 +7,8 @@ namespace BrineTro.Public_Classes
     {
         /// <summary>
         /// Writes the column names as a header line, then one line per row with every value wrapped
-        /// in double quotes and separated by commas. The file is overwritten, not appended.
+        /// in double quotes (a quote inside doubled) and separated by commas. The file is
+        /// overwritten, not appended.
         /// </summary>
         public void WriteToCsvFile(DataTable dataTable, string filePath)
         {
@@ -26,7 +27,7 @@ namespace BrineTro.Public_Classes
             {
                 foreach (var column in dr.ItemArray)
                 {
-                    fileContent.Append("\"" + column.ToString() + "\",");
+                    fileContent.Append("\"" + column.ToString().Replace("\"", "\"\"") + "\",");
                 }
 
                 // Turns the row's trailing comma into a line break. A row with no items has no
