@@ -191,8 +191,8 @@ namespace BrineTro.Public_Classes
                                     list_MySQLparameters1.Add(new MySQLParameter() { ParameterName = "@Order_Item_ID", ParameterValue = int_OrderItemID });
 
                                     // Counts earlier measurement rows for this serial under the
-                                    // same order item. 0 allows saving and 1 means this pack was
-                                    // already measured (code 202).
+                                    // same order item. 0 allows saving and 1 or more means this
+                                    // pack was already measured (code 202).
                                     objectResult = new Omni_Class_MySQL().ExecuteScalar("Dorlefen", list_MySQLparameters1, "SELECT COUNT(ID) FROM `o_production_item_data" + Omni_Class_Endtest_Result.SanitizeSuffix(str_Suffix) + "` WHERE (`Batch_Serial_Number_Outgoing_String` = @SPSN) AND (`Order_Item_ID` = @Order_Item_ID)");
 
                                     if ( objectResult != null )
@@ -297,6 +297,7 @@ namespace BrineTro.Public_Classes
                                                 break;
 
                                             case 1:
+                                            default:
                                                 pri_omni_Model_Result.pub_bool_Result_Fail = true;
                                                 pri_omni_Model_Result.pub_string_Result_Fail_Message = "ACHTUNG!\r\nBei einem Akku-Pack mit dieser Seriennummer\r\nwurde bereits die Spannung gemessen!\r\nEs gibt ein weiteres Pack mit gleicher Seriennummer!\r\nDer aktuelle Datensatz wurde nicht gespeichert!\r\nInformieren Sie den Produktionsleiter!";
                                                 pri_omni_Model_Result.pub_int_Result_Fail_Code = 202;

@@ -102,6 +102,9 @@ namespace BrineTro.Tests
             // Measured once: a second measurement is refused.
             Assert.Equal(202, Check(pack).pub_int_Result_Fail_Code);
             Assert.Equal("1", Saved(pack));
+            // Two rows already (one written elsewhere): refused as well, not a silent success.
+            ProductionRows.ItemData(pack.OrderItemID, pack.OrderItemID, long.Parse(pack.SPSN), serialString: pack.SPSN);
+            Assert.Equal(202, Check(pack).pub_int_Result_Fail_Code);
         }
 
         [Fact]
