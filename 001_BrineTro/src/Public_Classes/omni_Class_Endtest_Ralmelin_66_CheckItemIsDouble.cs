@@ -12,8 +12,8 @@ namespace BrineTro.Public_Classes
     public class omni_Class_Endtest_Ralmelin_66_CheckItemIsDouble
     {
         /// <summary>
-        /// A single result object is kept per instance and filled in by both this method and the
-        /// save step. Callers read the fail flag, message and code from it.
+        /// Each check starts a new result object, filled in by both that method and the save step.
+        /// Callers read the fail flag, message and code from it.
         /// </summary>
         private Omni_Model_Result pri_omni_Model_Result = new Omni_Model_Result();
 
@@ -40,6 +40,7 @@ namespace BrineTro.Public_Classes
         /// </summary>
         public Omni_Model_Result CheckItemIsDoubleAndSave(int int_UserID, int int_OrderItemID, string str_SPSN, string str_OrderNumber, string str_CustomOrderNumber, double double_Measuring,string str_BarCode ,string str_Suffix)
         {
+            pri_omni_Model_Result = new Omni_Model_Result();
             try
             {
                 if ( double_Measuring > 0 & str_SPSN.Trim() != "" )

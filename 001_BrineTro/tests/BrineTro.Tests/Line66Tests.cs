@@ -188,6 +188,12 @@ namespace BrineTro.Tests
             Pack twice = NewPack();
             InsertPackRow(twice.SPSN, twice.OrderNumber, "SUx", "CUx", "", "", "");
             Assert.Equal(212, Check(twice).pub_int_Result_Fail_Code);
+
+            // One checker for the station: a refused pack leaves no fail on the next one.
+            Pack next = NewPack();
+            var checker = new omni_Class_Endtest_Ralmelin_66_CheckItemIsDouble();
+            Assert.Equal(212, checker.CheckItemIsDoubleAndSave(5, twice.OrderItemID, twice.SPSN, twice.OrderNumber, "", 8.1, "", "").pub_int_Result_Fail_Code);
+            Assert.False(checker.CheckItemIsDoubleAndSave(5, next.OrderItemID, next.SPSN, next.OrderNumber, "", 8.1, "", "").pub_bool_Result_Fail);
         }
     }
 }
