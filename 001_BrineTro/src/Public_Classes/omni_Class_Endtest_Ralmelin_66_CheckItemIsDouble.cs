@@ -12,8 +12,8 @@ namespace BrineTro.Public_Classes
     public class omni_Class_Endtest_Ralmelin_66_CheckItemIsDouble
     {
         /// <summary>
-        /// A single result object is kept per instance and filled in by both this method and the
-        /// save step. Callers read the fail flag, message and code from it.
+        /// Each check starts a new result object, filled in by both that method and the save step.
+        /// Callers read the fail flag, message and code from it.
         /// </summary>
         private Omni_Model_Result pri_omni_Model_Result = new Omni_Model_Result();
 
@@ -40,6 +40,7 @@ namespace BrineTro.Public_Classes
         /// </summary>
         public Omni_Model_Result CheckItemIsDoubleAndSave(int int_UserID, int int_OrderItemID, string str_SPSN, string str_OrderNumber, string str_CustomOrderNumber, double double_Measuring,string str_BarCode ,string str_Suffix)
         {
+            pri_omni_Model_Result = new Omni_Model_Result();
             try
             {
                 if ( double_Measuring > 0 & str_SPSN.Trim() != "" )
@@ -191,8 +192,8 @@ namespace BrineTro.Public_Classes
                                     list_MySQLparameters1.Add(new MySQLParameter() { ParameterName = "@Order_Item_ID", ParameterValue = int_OrderItemID });
 
                                     // Counts earlier measurement rows for this serial under the
-                                    // same order item. 0 allows saving and 1 means this pack was
-                                    // already measured (code 202).
+                                    // same order item. 0 allows saving and 1 or more means this
+                                    // pack was already measured (code 202).
                                     objectResult = new Omni_Class_MySQL().ExecuteScalar("Dorlefen", list_MySQLparameters1, "SELECT COUNT(ID) FROM `o_production_item_data" + Omni_Class_Endtest_Result.SanitizeSuffix(str_Suffix) + "` WHERE (`Batch_Serial_Number_Outgoing_String` = @SPSN) AND (`Order_Item_ID` = @Order_Item_ID)");
 
                                     if ( objectResult != null )
@@ -224,11 +225,11 @@ namespace BrineTro.Public_Classes
                                                                 bool blTest = false;
                                                                 if (str_CustomOrderNumber != "")
                                                                 {
-                                                                    // Keeps only the text after the first "/" and
-                                                                    // matches it as a prefix. For example, "12/345"
-                                                                    // becomes the pattern "345%", which matches order
-                                                                    // "3456".
-                                                                    if (str_CustomOrderNumber.IndexOf("/") > -1 & str_CustomOrderNumber.IndexOf("/") + 1 <= str_CustomOrderNumber.Length)
+                                                                    // Keeps only the text after the first "/", when there
+                                                                    // is any, and matches it as a prefix. For example,
+                                                                    // "12/345" becomes the pattern "345%", which matches
+                                                                    // order "3456".
+                                                                    if (str_CustomOrderNumber.IndexOf("/") > -1 & str_CustomOrderNumber.IndexOf("/") + 1 < str_CustomOrderNumber.Length)
                                                                     {
                                                                         str_CustomOrderNumber = str_CustomOrderNumber.Substring(str_CustomOrderNumber.IndexOf("/") + 1);
                                                                     }
@@ -297,6 +298,7 @@ namespace BrineTro.Public_Classes
                                                 break;
 
                                             case 1:
+                                            default:
                                                 pri_omni_Model_Result.pub_bool_Result_Fail = true;
                                                 pri_omni_Model_Result.pub_string_Result_Fail_Message = "ACHTUNG!\r\nBei einem Akku-Pack mit dieser Seriennummer\r\nwurde bereits die Spannung gemessen!\r\nEs gibt ein weiteres Pack mit gleicher Seriennummer!\r\nDer aktuelle Datensatz wurde nicht gespeichert!\r\nInformieren Sie den Produktionsleiter!";
                                                 pri_omni_Model_Result.pub_int_Result_Fail_Code = 202;

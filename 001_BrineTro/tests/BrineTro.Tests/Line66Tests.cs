@@ -102,6 +102,9 @@ namespace BrineTro.Tests
             // Measured once: a second measurement is refused.
             Assert.Equal(202, Check(pack).pub_int_Result_Fail_Code);
             Assert.Equal("1", Saved(pack));
+            // Two rows already (one written elsewhere): refused as well, not a silent success.
+            ProductionRows.ItemData(pack.OrderItemID, pack.OrderItemID, long.Parse(pack.SPSN), serialString: pack.SPSN);
+            Assert.Equal(202, Check(pack).pub_int_Result_Fail_Code);
         }
 
         [Fact]
@@ -174,8 +177,9 @@ namespace BrineTro.Tests
             // Another order: refused (203); a blank order number: 206.
             Assert.Equal(203, Check(pack, OrderNumber: "B-1").pub_int_Result_Fail_Code);
             Assert.Equal(206, Check(pack, OrderNumber: " ").pub_int_Result_Fail_Code);
-            // The customer's call-off number matches by the part after "/" as a prefix of the order.
+            // The customer's call-off number matches by the part after "/" (the whole number when nothing follows) as a prefix of the order.
             Assert.Equal(203, Check(pack, OrderNumber: "B-1", CustomOrderNumber: "K/B-").pub_int_Result_Fail_Code);
+            Assert.Equal(203, Check(pack, OrderNumber: "B-1", CustomOrderNumber: "K/").pub_int_Result_Fail_Code);
             Assert.Equal("0", Saved(pack));
             Assert.False(Check(pack, OrderNumber: "B-1", CustomOrderNumber: "K/A-").pub_bool_Result_Fail);
             Assert.Equal("1", Saved(pack));
@@ -184,6 +188,12 @@ namespace BrineTro.Tests
             Pack twice = NewPack();
             InsertPackRow(twice.SPSN, twice.OrderNumber, "SUx", "CUx", "", "", "");
             Assert.Equal(212, Check(twice).pub_int_Result_Fail_Code);
+
+            // One checker for the station: a refused pack leaves no fail on the next one.
+            Pack next = NewPack();
+            var checker = new omni_Class_Endtest_Ralmelin_66_CheckItemIsDouble();
+            Assert.Equal(212, checker.CheckItemIsDoubleAndSave(5, twice.OrderItemID, twice.SPSN, twice.OrderNumber, "", 8.1, "", "").pub_int_Result_Fail_Code);
+            Assert.False(checker.CheckItemIsDoubleAndSave(5, next.OrderItemID, next.SPSN, next.OrderNumber, "", 8.1, "", "").pub_bool_Result_Fail);
         }
     }
 }
