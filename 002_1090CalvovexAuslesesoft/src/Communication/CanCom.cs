@@ -209,6 +209,12 @@ namespace _1090_Calvovex_Auslesesoft.Communication
                             // from earlier requests are skipped this way.
                             if (Object_Check_1 == Object_Adress_1 && Object_Check_2 == Object_Adress_2 && Object_Check_3 == SubIndex)
                             {
+                                // Command byte 0x80 is an SDO abort: bytes 4..7 hold the abort code,
+                                // not a value, so the read fails.
+                                if (Document_result.DATA[0] == 0x80)
+                                {
+                                    return -1;
+                                }
                                 string HexValueDoc;
 
                                 // For indices with high byte 0x10, the value is the single byte at
@@ -221,13 +227,23 @@ namespace _1090_Calvovex_Auslesesoft.Communication
                                 else
                                 {
                                     // Example: DATA[4]=0x34 and DATA[5]=0x12 give "1234", which is
-                                    // 4660. Only 16 bits are taken, so the result is always
-                                    // 0..65535 and can never be -1 by itself. That is why -1 can
-                                    // serve as the failure value.
+                                    // 4660. Only 16 bits are taken, so the result is 0..65535 and
+                                    // can never be -1 by itself. That is why -1 can serve as the
+                                    // failure value. The signed values below are the exception: one
+                                    // that reads -1 is retried by the getters and comes back as -1.
                                     HexValueDoc = string.Format("{0:X2}{1:X2}", Document_result.DATA[5], Document_result.DATA[4]); //ANALOG_S32 - read only
                                 }
 
                                 canReadValue = int.Parse(HexValueDoc, System.Globalization.NumberStyles.HexNumber);
+
+                                // Currents (0x23), FET and cell temperatures (0x24, 0x25) and the
+                                // lifetime temperatures (0x3403, 0x3404) are signed 16-bit. Example:
+                                // FFCE is -50, or -5.0 °C.
+                                if (Object_Adress_1 == 0x23 || Object_Adress_1 == 0x24 || Object_Adress_1 == 0x25 ||
+                                    (Object_Adress_1 == 0x34 && (Object_Adress_2 == 0x03 || Object_Adress_2 == 0x04)))
+                                {
+                                    canReadValue = (short)(int)canReadValue;
+                                }
 
 
                                 // Index high byte 0x21 holds mV. Example: 3650 becomes 3.65 V.
@@ -399,7 +415,7 @@ namespace _1090_Calvovex_Auslesesoft.Communication
 
                         // Drains every queued frame before sleeping. Frames other than the
                         // matching 0x581 answer are thrown away here, and PDO values are not
-                        // stored.
+                        // stored. An error status (e.g. the adapter is gone) also ends the drain.
                         do
                         {
                             Status = PCANBasic.Read(PcanHandle, out Document_result, out Ts_result);
@@ -415,15 +431,16 @@ namespace _1090_Calvovex_Auslesesoft.Communication
                                         // Nachricht korrekt empfangen
                                         string data = GetDataString(Document_result.DATA, Document_result.MSGTYPE, Document_result.LEN);
                                         // The error code is bytes 4 and 5, little-endian, taken
-                                        // from the spaced data text at positions 12 and 15.
-                                        errorCode = int.Parse(data.Substring(15, 2) + data.Substring(12, 2), System.Globalization.NumberStyles.HexNumber);
+                                        // from the spaced data text at positions 12 and 15. An SDO
+                                        // abort (0x80) carries an abort code there: the slot reads 0.
+                                        errorCode = Document_result.DATA[0] == 0x80 ? 0 : int.Parse(data.Substring(15, 2) + data.Substring(12, 2), System.Globalization.NumberStyles.HexNumber);
                                         // This break leaves only the drain loop. The subindex
                                         // check below ends the retry loop.
                                         break;
                                     }
                                 }
                             }
-                        } while (!Convert.ToBoolean(Status & TPCANStatus.PCAN_ERROR_QRCVEMPTY));
+                        } while (Status == TPCANStatus.PCAN_ERROR_OK);
 
                         // Auswerten: Solange man nachfragt, ausgeben
                         if (receivedSubindex == Subindex)
@@ -655,8 +672,8 @@ namespace _1090_Calvovex_Auslesesoft.Communication
                             if (idString == "581h" && receivedSubindex == subIndex && Document_result.DATA[1] == 0x1A && Document_result.DATA[2] == 0x20)
                             {
                                 // 16-bit little-endian counter from bytes 4 and 5. Example: 05 01
-                                // gives 0x0105, which is 261.
-                                errorCounterValue = (Document_result.DATA[5] << 8) | Document_result.DATA[4];
+                                // gives 0x0105, which is 261. An SDO abort (0x80) counts as 0.
+                                errorCounterValue = Document_result.DATA[0] == 0x80 ? 0 : (Document_result.DATA[5] << 8) | Document_result.DATA[4];
                                 receivedCorrectMessage = true;
                                 if (errorCounterValue > 0)
                                 {

@@ -80,6 +80,22 @@ namespace Calvovex.Tests
         }
 
         [Fact]
+        public void SignedReads_BelowZero_StayNegative()
+        {
+            Connect();
+            for (int i = 1; i <= 6; i++) PCANBasic.SetObject(0x2500, i, 0xFFFFFFCE); // -5.0 °C
+            PCANBasic.SetObject(0x2400, 1, 0xFFFFFF9C);                               // -10.0 °C
+            PCANBasic.SetObject(0x2400, 2, 0xFFFFFF9C);
+            PCANBasic.SetObject(0x2300, 1, 0xFFFFFC18);                               // -1000
+            for (int i = 1; i <= 8; i++) PCANBasic.SetObject(0x3403, i, 0xFFFFFF38);  // -20.0 °C
+
+            Assert.All(can.GetCellTemperatures(), v => Assert.Equal(-5.0, v));
+            Assert.Equal(new[] { -10.0, -10.0 }, can.GetFetTemperatures());
+            Assert.Equal(-1000, can.GetFastCurrent());
+            Assert.All(can.GetLifetimeBatteryTemperatureMin(), v => Assert.Equal(-20.0, v));
+        }
+
+        [Fact]
         public void NodeFrames_PassingDuringARead_SetLiveValues()
         {
             Connect();
@@ -127,6 +143,20 @@ namespace Calvovex.Tests
             Assert.Equal((2, false), rows["16"]);
             Assert.Equal((5, false), rows["40"]);
             Assert.Equal("Measured module voltage too low", merged.AsEnumerable().Single(r => (string)r["Errorcode"] == "16")["Beschreibung"]);
+        }
+
+        [Fact]
+        public void ErrorLog_AdapterGoneDuringTheRead_EndsTheRead()
+        {
+            Connect();
+            SetErrorLog(new() { [1] = 9 }, new() { [9] = 3 });
+            PCANBasic.LeaveUnanswered(0x2018, 1, 1000);
+
+            Task<DataTable> read = Task.Run(() => can.CAN_error_memory());
+            Thread.Sleep(300);
+            PCANBasic.Reset(); // adapter unplugged: Read answers with an error status
+
+            Assert.True(read.Wait(TimeSpan.FromSeconds(10)), "error memory read hangs");
         }
 
         [Fact]
