@@ -221,7 +221,9 @@ namespace _1090_Calvovex_Auslesesoft.Communication
                             // Nachrichten extrahieren, solange gültige Pakete vorhanden sind
                             while (receivedBytes.Count >= 6 && receivedBytes[0] == 0x40)
                             {
-                                int messageLength = receivedBytes[1];
+                                // A length byte of 0 counts as the 6 bytes waited for; else nothing
+                                // would be removed and the loop would spin holding the lock.
+                                int messageLength = receivedBytes[1] == 0 ? 6 : receivedBytes[1];
 
                                 // A length byte below 6 still passes this check, because the loop
                                 // condition already guarantees at least 6 bytes. Such a frame is
@@ -287,7 +289,8 @@ namespace _1090_Calvovex_Auslesesoft.Communication
 
         /// <summary>
         /// This polls every 100 ms and discards complete 0x40 frames as they queue up. It returns
-        /// true once the head of the buffer holds at least 6 bytes that do not start with 0x40.
+        /// true once the head of the buffer holds a whole reply that does not start with 0x40: 5
+        /// header bytes, as many data bytes as [4] gives, and the checksum.
         /// With the default 2000 ms it makes at most 20 checks.
         /// </summary>
         private bool WaitForResponse(int timeout = 2000)
@@ -304,7 +307,8 @@ namespace _1090_Calvovex_Auslesesoft.Communication
                         // Nachrichten mit dem Header 0x40 werden verworfen
                         if (receivedBytes[0] == 0x40)  // 0x40 ist der Header, der zu entfernen ist
                         {
-                            int messageLength = receivedBytes[1];
+                            // A length byte of 0 counts as 6 bytes, as in DataReceivedHandler.
+                            int messageLength = receivedBytes[1] == 0 ? 6 : receivedBytes[1];
 
                             // Wenn die gesamte Nachricht empfangen wurde, entfernen wir sie
                             if (receivedBytes.Count >= messageLength)
@@ -316,11 +320,11 @@ namespace _1090_Calvovex_Auslesesoft.Communication
                             }
                             // Unvollständige Nachricht, warten auf weitere Daten
                         }
-                        else
+                        else if (receivedBytes.Count >= 6 + receivedBytes[4])
                         {
-                            // True only means 6 or more non-0x40 bytes are buffered. The caller
-                            // must still check the length, the status byte and the checksum
-                            // itself.
+                            // True once the whole reply is buffered; a reply that arrives in
+                            // several chunks is waited for. The caller must still check the
+                            // status byte and the checksum itself.
                             return true; // Gültige Antwort erhalten
                         }
                     }
@@ -434,13 +438,12 @@ namespace _1090_Calvovex_Auslesesoft.Communication
                                         parsedValue -= 65536; // Konvertiere in vorzeichenbehaftete 16-Bit-Ganzzahl
                                     }
                                 }
-                                else if (command == 0x1C) // switchtemperatur
+                                else if (command == 0x1C) // BMS-Seriennummer
                                 {
                                     var temp = response.Skip(5).Take(2).ToArray();
-                                    // This adds the two bytes together rather than combining them
-                                    // into a 16-bit value. Example: 0x12 and 0x34 give 70, not
-                                    // 0x1234.
-                                    parsedValue = (temp[0]) + (temp[1]);
+                                    // The BMS serial number, big-endian like the branches above.
+                                    // Example: 0x12 and 0x34 give 0x1234 = 4660.
+                                    parsedValue = BitConverter.ToUInt16(new[] { temp[1], temp[0] }, 0);
                                 }
                                 else if (command == 0x1A) // specification info
                                 {
@@ -779,8 +782,8 @@ namespace _1090_Calvovex_Auslesesoft.Communication
                     // Genügend Bytes für die gesamte Antwort vorhanden?
                     if (receivedBytes.Count >= 6)
                     {
-                        // At least 8 bytes are needed for indices [5..7]. With only 6 or 7 bytes,
-                        // the ACK path throws IndexOutOfRange and nothing here catches it.
+                        // At least 8 bytes are needed for indices [5..7]: an ACK with its two
+                        // data bytes, which WaitForResponse waits for in whole.
                         byte[] response = receivedBytes.Take(receivedBytes.Count).ToArray();
 
                         receivedBytes.RemoveRange(0, receivedBytes.Count);
@@ -1419,7 +1422,7 @@ namespace _1090_Calvovex_Auslesesoft.Communication
                             .ToArray();
 
                         // Sicherstellen, dass die Antwort die erwartete Länge hat
-                        if (responseArray.Length >= 11)
+                        if (responseArray.Length >= 12)
                         {
                             // Extrahiere das Temperatur-Byte an Index 11 und konvertiere es in Dezimalgrad
                             sbyte tempMaxTemp = (sbyte)responseArray[11];
@@ -1428,7 +1431,7 @@ namespace _1090_Calvovex_Auslesesoft.Communication
                         }
                         else
                         {
-                            Console.WriteLine("Antwort zu kurz. Erwartet mindestens 11 Bytes.");
+                            Console.WriteLine("Antwort zu kurz. Erwartet mindestens 12 Bytes.");
                         }
                     }
                     catch (Exception ex)
@@ -1869,7 +1872,7 @@ namespace _1090_Calvovex_Auslesesoft.Communication
         0x45, // 'E'
         0x20, // ' '
         subcmd, // Subcommand
-        0x00,  // Befehl
+        cmd,  // Befehl
         0x00 // Länge
             };
 
@@ -1893,14 +1896,13 @@ namespace _1090_Calvovex_Auslesesoft.Communication
                         switch (response[1])
                         {
                             case 0x60: // ACK
-                                // receivedBytes was just emptied, so Count is 0 here. The check
-                                // compares the checksum of nothing (0) with response[0].
-                                if (CalculateChecksum(response.Take(receivedBytes.Count).ToArray()) != response[receivedBytes.Count])
+                                // The last byte is the checksum of all bytes before it.
+                                if (CalculateChecksum(response.Take(response.Length - 1).ToArray()) != response[response.Length - 1])
                                 {
                                     Console.WriteLine("Fehlerhafte Prüfsumme bei ReadSTM!");
                                     return "-1";
                                 }
-                                return "-1";
+                                return "ACK";
 
                             case 0x80:
                                 Console.WriteLine("NACK: Fehler unbekannt");
@@ -2427,8 +2429,8 @@ namespace _1090_Calvovex_Auslesesoft.Communication
             byte checksum = CalculateChecksum(data);
             SendCommand(data, checksum);
 
-            // This counts as success whenever any non-0x40 reply arrives, including a NACK.
-            if (WaitForResponse(2000))
+            // Only an ACK (status 0x60) counts as success; a NACK is a failure.
+            if (WaitForResponse(2000) && receivedBytes[1] == 0x60)
             {
                 Console.WriteLine("SealDevice erfolgreich!");
                 return true;
@@ -2453,7 +2455,7 @@ namespace _1090_Calvovex_Auslesesoft.Communication
             byte checksum = CalculateChecksum(data);
             SendCommand(data, checksum);
 
-            if (WaitForResponse(2000))
+            if (WaitForResponse(2000) && receivedBytes[1] == 0x60)
             {
                 Console.WriteLine("UnsealDevice erfolgreich!");
                 return true;
