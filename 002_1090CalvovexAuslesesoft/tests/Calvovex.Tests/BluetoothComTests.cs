@@ -73,29 +73,28 @@ namespace Calvovex.Tests
         }
 
         [Fact]
-        public void BlockAndMacReplies_InTwoChunks_AreReadWhole()
+        public async Task BlockAndMacReplies_InTwoChunks_AreReadWhole()
         {
             byte[] name = Reply(0x43, 0x60, 0x00, 0x21, Encoding.ASCII.GetBytes("Akku71.01-OS12P6"));
             Task device = Answer(name[..10], name[10..]);
             Assert.Equal("Akku71.01-OS12P6", bt.GetDeviceName());
-            Assert.True(device.Wait(Timeout));
+            await device.WaitAsync(Timeout);
 
             // Lifetime maximum cell voltages (MAC 0x60): 14 cells, little-endian mV.
             byte[] cells = Enumerable.Range(0, 14).SelectMany(i => BitConverter.GetBytes((ushort)(3700 + i))).ToArray();
             byte[] voltages = Reply(0x43, 0x60, 0x60, 0x00, cells);
-            Answer(voltages[..10], voltages[10..]);
+            device = Answer(voltages[..10], voltages[10..]);
             Assert.Equal(Enumerable.Range(0, 14).Select(i => (3700 + i) / 1000.0), bt.GetLifetimeMaxVoltages());
         }
 
         [Fact]
-        public void ZeroLengthPackFrame_IsDropped_AndTheReplyRead()
+        public async Task ZeroLengthPackFrame_IsDropped_AndTheReplyRead()
         {
-            Answer(new byte[] { 0x40, 0x00, 0x00, 0x00, 0x00, 0x00 }, Reply(0x45, 0x60, 0x07, 0x00, 0x02, 0x0A));
+            _ = Answer(new byte[] { 0x40, 0x00, 0x00, 0x00, 0x00, 0x00 }, Reply(0x45, 0x60, 0x07, 0x00, 0x02, 0x0A));
 
-            Task<string> read = Task.Run(() => bt.GetSoftRevision());
+            string revision = await Task.Run(() => bt.GetSoftRevision()).WaitAsync(Timeout); // TimeoutException: reception hangs
 
-            Assert.True(read.Wait(Timeout), "reception hangs");
-            Assert.Equal("2.10", read.Result);
+            Assert.Equal("2.10", revision);
         }
 
         [Fact]
@@ -109,13 +108,13 @@ namespace Calvovex.Tests
         }
 
         [Fact]
-        public void SealAndUnseal_Nack_IsAFailure()
+        public async Task SealAndUnseal_Nack_IsAFailure()
         {
             Task device = Answer(Reply(0x43, 0x84, 0x30, 0x00));
             Assert.False(bt.SealDevice());
-            Assert.True(device.Wait(Timeout));
+            await device.WaitAsync(Timeout);
 
-            Answer(Reply(0x45, 0x84, 0x05, 0x00));
+            _ = Answer(Reply(0x45, 0x84, 0x05, 0x00));
             Assert.False(bt.UnsealDevice());
         }
 

@@ -146,7 +146,7 @@ namespace Calvovex.Tests
         }
 
         [Fact]
-        public void ErrorLog_AdapterGoneDuringTheRead_EndsTheRead()
+        public async Task ErrorLog_AdapterGoneDuringTheRead_EndsTheRead()
         {
             Connect();
             SetErrorLog(new() { [1] = 9 }, new() { [9] = 3 });
@@ -156,7 +156,7 @@ namespace Calvovex.Tests
             Thread.Sleep(300);
             PCANBasic.Reset(); // adapter unplugged: Read answers with an error status
 
-            Assert.True(read.Wait(TimeSpan.FromSeconds(10)), "error memory read hangs");
+            await read.WaitAsync(TimeSpan.FromSeconds(10)); // TimeoutException: the read hangs
         }
 
         [Fact]
