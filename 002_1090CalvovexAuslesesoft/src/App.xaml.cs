@@ -90,7 +90,7 @@ namespace _1090_Calvovex_Auslesesoft
                 FlushUIQueue();
 
                 IsWaiting = false;
-                Mouse.OverrideCursor = Cursors.Arrow;
+                Mouse.OverrideCursor = null;
             });
         }
 

@@ -14,6 +14,12 @@ namespace _1090_Calvovex_Auslesesoft.IniConfig
     {
         public double TolerancePercent { get; private set; } = 1.0;
 
+        /// <summary>
+        /// Fixed part of the password that clears the error memory; the date of the day follows it.
+        /// Key ClearErrorPassword in [General]; without it the built-in default stays.
+        /// </summary>
+        public string ClearErrorPassword { get; private set; } = "Calvovex";
+
 
         public IniHandle(string filePath)
         {
@@ -155,6 +161,10 @@ namespace _1090_Calvovex_Auslesesoft.IniConfig
                         // When Tolerance appears more than once, the last value wins. Without it
                         // the default of 1.0 stays.
                         TolerancePercent = double.Parse(keyValue[1].Trim(), CultureInfo.InvariantCulture);
+                    }
+                    else if (keyValue.Length == 2 && keyValue[0].Trim() == "ClearErrorPassword")
+                    {
+                        ClearErrorPassword = keyValue[1].Trim();
                     }
                 }
             }

@@ -234,6 +234,10 @@ namespace _1090_Calvovex_Auslesesoft.Mods
         }
         public async void RefreshData(object sender, EventArgs e)
         {
+            // A tick while the last refresh still runs is skipped, so two never use the device
+            // link and the shared data at once.
+            if (isRefreshing) return;
+            isRefreshing = true;
             if (VerifyConnection())
             {
                 // The device reads run off the UI thread. Each collector marshals its own UI
@@ -251,6 +255,7 @@ namespace _1090_Calvovex_Auslesesoft.Mods
                 // Nothing in this view restarts it.
                 StopTimer();
             }
+            isRefreshing = false;
         }
 
         public bool ValidatePack()
@@ -349,6 +354,11 @@ namespace _1090_Calvovex_Auslesesoft.Mods
             else
             {
                 cellVoltages = canCom.GetCellVoltages(cellCount) ?? Array.Empty<double>();
+            }
+            // Without any voltage there is no min or max; the chart keeps the last values.
+            if (cellVoltages.Length == 0)
+            {
+                return;
             }
             // Dispatcher.Invoke blocks the calling worker until the chart update has run, so the
             // UI work happens before the method returns.
@@ -453,6 +463,11 @@ namespace _1090_Calvovex_Auslesesoft.Mods
             {
                 cellTemperatures = canCom.GetCellTemperatures() ?? Array.Empty<double>();
                 fetTemperatures = canCom.GetFetTemperatures() ?? Array.Empty<double>();
+            }
+            // Without any cell temperature there is no min or max; the chart keeps the last values.
+            if (cellTemperatures.Length == 0)
+            {
+                return;
             }
 
             // Min and max are taken before the UI update. They form the band used for the FET

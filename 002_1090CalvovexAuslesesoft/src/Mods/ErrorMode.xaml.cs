@@ -1,4 +1,5 @@
 using _1090_Calvovex_Auslesesoft.Communication;
+using _1090_Calvovex_Auslesesoft.IniConfig;
 using _1090_Calvovex_Auslesesoft.Models;
 using System;
 using System.Collections.Generic;
@@ -29,7 +30,8 @@ namespace _1090_Calvovex_Auslesesoft.Mods
         /// </summary>
         private List<ErrorDisplayItem> additionalModeData = new List<ErrorDisplayItem>();
         /// <summary>
-        /// Backs the grid's ItemsSource. LoadErrorLog clears and refills this same list.
+        /// Backs the grid's ItemsSource. LoadErrorLog clears and refills this same list and sets it
+        /// on the grid anew.
         /// </summary>
         private List<ErrorDisplayItem> errorDisplayItems = new List<ErrorDisplayItem>();
 
@@ -236,6 +238,9 @@ namespace _1090_Calvovex_Auslesesoft.Mods
                 }
 
             }
+            // Detached first: the same refilled list set again would raise no change, and the grid
+            // would keep showing the rows of the last read.
+            ErrorLogDataGrid.ItemsSource = null;
             ErrorLogDataGrid.ItemsSource = errorDisplayItems;
             ErrorLogDataGrid.Columns[0].Header = errorCodeHeader;
             ErrorLogDataGrid.Columns[1].Header = descriptionHeader;
@@ -255,10 +260,11 @@ namespace _1090_Calvovex_Auslesesoft.Mods
             if (passwordDialog.ShowDialog() == true)
             {
                 // The format gives two digits each for day, month and year; dropping the colons
-                // leaves six digits matching the example below.
-                string dateString = DateTime.Now.ToString("dd:MM:yy").Replace(":", "");
-                //Password is Calvovex then Date of the day e.g. Calvovex010520
-                string expectedPassword = "Calvovex" + dateString;
+                // leaves six digits matching the example below. Invariant, so that ':' stays a
+                // colon and the year is the Gregorian one under any culture.
+                string dateString = DateTime.Now.ToString("dd:MM:yy", System.Globalization.CultureInfo.InvariantCulture).Replace(":", "");
+                //Password is ClearErrorPassword of config.ini (default Calvovex) then Date of the day e.g. Calvovex010520
+                string expectedPassword = new IniHandle("config.ini").ClearErrorPassword + dateString;
                 // Check password
                 if (passwordDialog.Password == expectedPassword) // Use ==
                 {

@@ -26,13 +26,14 @@ namespace Calvovex.Tests
             Assert.Equal("Akku71.01-OS12P6", packs["12S6P_Bluetooth"].DeviceName);
             Assert.Equal(1.0, ini.TolerancePercent);
             Assert.Equal(0.464, ini.GetToleranceForCapacity(46.4), 6);
+            Assert.Equal("Calvovex", ini.ClearErrorPassword);
         }
 
         [Fact]
         public void ExistingFile_IsKeptAndReadWithDotDecimalsUnderCommaCulture()
         {
             string path = Path.Combine(dir, "config.ini");
-            string text = "[General]\nTolerance=2.5\n\n[15S4P]\nDeviceName=Akku-15S4P\nCellCount=15\nDesignCapacity=9.6\nVoltageCellMax=4.2\n";
+            string text = "[General]\nTolerance=2.5\nClearErrorPassword=Werkstatt\n\n[15S4P]\nDeviceName=Akku-15S4P\nCellCount=15\nDesignCapacity=9.6\nVoltageCellMax=4.2\n";
             File.WriteAllText(path, text);
             var culture = CultureInfo.CurrentCulture;
             CultureInfo.CurrentCulture = new CultureInfo("de-DE");
@@ -47,6 +48,7 @@ namespace Calvovex.Tests
                 Assert.Equal(9.6, pack.Value.DesignCapacity);
                 Assert.Equal(4.2, pack.Value.VoltageCellMax);
                 Assert.Equal(2.5, ini.TolerancePercent);
+                Assert.Equal("Werkstatt", ini.ClearErrorPassword);
                 Assert.Equal(text, File.ReadAllText(path));
             }
             finally
