@@ -54,13 +54,10 @@ namespace BrineTro.Public_Classes
           // --- + 1 of current value
           List<MySQLParameter> parameterList = new List<MySQLParameter>();
           parameterList.Add(new MySQLParameter { ParameterName = "@TableName", ParameterValue = TableName });
-          parameterList.Add(new MySQLParameter { ParameterName = "@IDValue", ParameterValue = (Convert.ToInt32(str_IDValue.Trim()) + 1) });
 
           // --- update in dorlefen database 'o_tan' column 'IDValue' to current value + 1 for row where 'TableName' is '@TableName'
-          if (new Omni_Class_MySQL().ExecuteNonQuery("dorlefen", parameterList, "UPDATE `o_tan` SET `IDValue` = @IDValue WHERE `TableName` = @TableName") == 1)
-          {
-            NewID = Convert.ToInt32(str_IDValue.Trim()) + 1;
-          }
+          // --- in one statement on the server; LAST_INSERT_ID gives this value back on the same connection, so two clients get two IDs
+          NewID = Convert.ToInt32(new Omni_Class_MySQL().ExecuteScalar("dorlefen", parameterList, "UPDATE `o_tan` SET `IDValue` = LAST_INSERT_ID(`IDValue` + 1) WHERE `TableName` = @TableName; SELECT LAST_INSERT_ID()"));
         }
 
       }

@@ -21,17 +21,17 @@ namespace BrineTro.Public_Classes
 
             if (TanNumber > 0)
             {
-                // The read and the update are separate statements with no lock, so two callers at
-                // the same time can both receive the same number.
-                TanNumber = TanNumber + 1;
-
-                new Omni_Class_MySQL().ExecuteNonQuery("Dorlefen", new List<MySQLParameter>() { new MySQLParameter { ParameterName = "@TableName", ParameterValue = TableName }, new MySQLParameter { ParameterName = "@IDValue", ParameterValue = TanNumber } }, @"UPDATE `o_tan` SET `IDValue` = @IDValue WHERE (`TableName` = @TableName)");
+                // The server counts up under the row lock of the UPDATE, and LAST_INSERT_ID hands
+                // back the value of this statement on the same connection, so two callers at the
+                // same time receive two numbers. A failure gives 0.
+                TanNumber = Convert.ToInt32(new Omni_Class_MySQL().ExecuteScalar("Dorlefen", new List<MySQLParameter>() { new MySQLParameter { ParameterName = "@TableName", ParameterValue = TableName } }, @"UPDATE `o_tan` SET `IDValue` = LAST_INSERT_ID(`IDValue` + 1) WHERE (`TableName` = @TableName); SELECT LAST_INSERT_ID()"));
             }
             else
             {
                 TanNumber = 1;
 
-                new Omni_Class_MySQL().ExecuteNonQuery("Dorlefen", new List<MySQLParameter>() { new MySQLParameter { ParameterName = "@TableName", ParameterValue = TableName }, new MySQLParameter { ParameterName = "@IDValue", ParameterValue = TanNumber } }, @"INSERT INTO `o_tan` (`TableName`, `IDValue`) VALUES (@TableName, @IDValue)");
+                // A row that another caller inserted meanwhile is counted up instead.
+                TanNumber = Convert.ToInt32(new Omni_Class_MySQL().ExecuteScalar("Dorlefen", new List<MySQLParameter>() { new MySQLParameter { ParameterName = "@TableName", ParameterValue = TableName }, new MySQLParameter { ParameterName = "@IDValue", ParameterValue = TanNumber } }, @"INSERT INTO `o_tan` (`TableName`, `IDValue`) VALUES (@TableName, LAST_INSERT_ID(@IDValue)) ON DUPLICATE KEY UPDATE `IDValue` = LAST_INSERT_ID(`IDValue` + 1); SELECT LAST_INSERT_ID()"));
             }
 
             return TanNumber;
@@ -62,13 +62,8 @@ namespace BrineTro.Public_Classes
 
             if (TanNumber > 0)
             {
-                TanNumber = TanNumber + 1;
-
-                // @TableName is already in the list, so the list now carries both parameters for
-                // the UPDATE.
-                MPAList.Add(new MySQLParameter { ParameterName = "@IDValue", ParameterValue = TanNumber });
-
-                new Omni_Class_MySQL().ExecuteNonQuery(omni_Model_MySQLServer, MPAList, @"UPDATE `tan` SET `IDValue` = @IDValue  WHERE (`TableName` = @TableName)");
+                // Counted up on the server in one statement, as in the overload above.
+                TanNumber = Convert.ToInt32(new Omni_Class_MySQL().ExecuteScalar(omni_Model_MySQLServer, MPAList, @"UPDATE `tan` SET `IDValue` = LAST_INSERT_ID(`IDValue` + 1)  WHERE (`TableName` = @TableName); SELECT LAST_INSERT_ID()"));
             }
             else
             {
@@ -76,7 +71,7 @@ namespace BrineTro.Public_Classes
 
                 MPAList.Add(new MySQLParameter { ParameterName = "@IDValue", ParameterValue = TanNumber });
 
-                new Omni_Class_MySQL().ExecuteNonQuery(omni_Model_MySQLServer, MPAList, @"INSERT INTO `tan` (`TableName`, `IDValue`) VALUES (@TableName, @IDValue)");
+                TanNumber = Convert.ToInt32(new Omni_Class_MySQL().ExecuteScalar(omni_Model_MySQLServer, MPAList, @"INSERT INTO `tan` (`TableName`, `IDValue`) VALUES (@TableName, LAST_INSERT_ID(@IDValue)) ON DUPLICATE KEY UPDATE `IDValue` = LAST_INSERT_ID(`IDValue` + 1); SELECT LAST_INSERT_ID()"));
             }
 
             return TanNumber;
