@@ -101,8 +101,8 @@ namespace BrineTro.Public_Classes
                     catch (MySqlException ex)
                     {
                         // Number 0 comes from the client when the server cannot be reached, and
-                        // 1045 is the server's access-denied code. Any other code is swallowed
-                        // with no output and the default result is returned.
+                        // 1045 is the server's access-denied code. Any other code is written out
+                        // with its message, and the default result is returned.
                         switch (ex.Number)
                         {
                             case 0:
@@ -111,6 +111,10 @@ namespace BrineTro.Public_Classes
 
                             case 1045:
                                 Console.WriteLine("Invalid username/password, please try again");
+                                break;
+
+                            default:
+                                Console.WriteLine(ex.Message);
                                 break;
                         }
                     }
@@ -228,6 +232,10 @@ namespace BrineTro.Public_Classes
                             case 1045:
                                 Console.WriteLine("Invalid username/password, please try again");
                                 break;
+
+                            default:
+                                Console.WriteLine(exc.Message);
+                                break;
                         }
                     }
                 }
@@ -317,6 +325,10 @@ namespace BrineTro.Public_Classes
                             case 1045:
                                 Console.WriteLine("Invalid username/password, please try again");
                                 break;
+
+                            default:
+                                Console.WriteLine(exc.Message);
+                                break;
                         }
                     }
                 }
@@ -396,6 +408,10 @@ namespace BrineTro.Public_Classes
 
                             case 1045:
                                 Console.WriteLine("Invalid username/password, please try again");
+                                break;
+
+                            default:
+                                Console.WriteLine(exc.Message);
                                 break;
                         }
                     }
@@ -481,6 +497,10 @@ namespace BrineTro.Public_Classes
                             case 1045:
                                 Console.WriteLine("Invalid username/password, please try again");
                                 break;
+
+                            default:
+                                Console.WriteLine(exc.Message);
+                                break;
                         }
                     }
                 }
@@ -557,6 +577,10 @@ namespace BrineTro.Public_Classes
                             case 1045:
                                 Console.WriteLine("Invalid username/password, please try again");
                                 break;
+
+                            default:
+                                Console.WriteLine(exc.Message);
+                                break;
                         }
                     }
                 }
@@ -627,6 +651,10 @@ namespace BrineTro.Public_Classes
 
                             case 1045:
                                 Console.WriteLine("Invalid username/password, please try again");
+                                break;
+
+                            default:
+                                Console.WriteLine(exc.Message);
                                 break;
                         }
                     }
@@ -711,6 +739,10 @@ namespace BrineTro.Public_Classes
                             case 1045:
                                 Console.WriteLine("Invalid username/password, please try again");
                                 break;
+
+                            default:
+                                Console.WriteLine(exc.Message);
+                                break;
                         }
                     }
                 }
@@ -791,6 +823,10 @@ namespace BrineTro.Public_Classes
 
                             case 1045:
                                 Console.WriteLine("Invalid username/password, please try again");
+                                break;
+
+                            default:
+                                Console.WriteLine(exc.Message);
                                 break;
                         }
                     }
@@ -874,6 +910,10 @@ namespace BrineTro.Public_Classes
                             case 1045:
                                 Console.WriteLine("Invalid username/password, please try again");
                                 break;
+
+                            default:
+                                Console.WriteLine(exc.Message);
+                                break;
                         }
                     }
                 }
@@ -951,6 +991,10 @@ namespace BrineTro.Public_Classes
 
                             case 1045:
                                 Console.WriteLine("Invalid username/password, please try again");
+                                break;
+
+                            default:
+                                Console.WriteLine(exc.Message);
                                 break;
                         }
                     }
@@ -1040,6 +1084,10 @@ namespace BrineTro.Public_Classes
 
                             case 1045:
                                 Console.WriteLine("Invalid username/password, please try again");
+                                break;
+
+                            default:
+                                Console.WriteLine(exc.Message);
                                 break;
                         }
                     }
@@ -1155,6 +1203,10 @@ namespace BrineTro.Public_Classes
                             case 1045:
                                 Console.WriteLine("Invalid username/password, please try again");
                                 break;
+
+                            default:
+                                Console.WriteLine(exc.Message);
+                                break;
                         }
                     }
                 }
@@ -1248,6 +1300,10 @@ namespace BrineTro.Public_Classes
                             case 1045:
                                 Console.WriteLine("Invalid username/password, please try again");
                                 break;
+
+                            default:
+                                Console.WriteLine(exc.Message);
+                                break;
                         }
                     }
                 }
@@ -1336,6 +1392,10 @@ namespace BrineTro.Public_Classes
                             case 1045:
                                 Console.WriteLine("Invalid username/password, please try again");
                                 break;
+
+                            default:
+                                Console.WriteLine(exc.Message);
+                                break;
                         }
                     }
                 }
@@ -1405,6 +1465,10 @@ namespace BrineTro.Public_Classes
 
                             case 1045:
                                 Console.WriteLine("Invalid username/password, please try again");
+                                break;
+
+                            default:
+                                Console.WriteLine(exc.Message);
                                 break;
                         }
                     }
@@ -1489,6 +1553,10 @@ namespace BrineTro.Public_Classes
                             case 1045:
                                 Console.WriteLine("Invalid username/password, please try again");
                                 break;
+
+                            default:
+                                Console.WriteLine(exc.Message);
+                                break;
                         }
                     }
                 }
@@ -1563,6 +1631,10 @@ namespace BrineTro.Public_Classes
 
                             case 1045:
                                 Console.WriteLine("Invalid username/password, please try again");
+                                break;
+
+                            default:
+                                Console.WriteLine(exc.Message);
                                 break;
                         }
                     }
@@ -1644,6 +1716,10 @@ namespace BrineTro.Public_Classes
 
                             case 1045:
                                 Console.WriteLine("Invalid username/password, please try again");
+                                break;
+
+                            default:
+                                Console.WriteLine(exc.Message);
                                 break;
                         }
                     }
@@ -1752,6 +1828,10 @@ namespace BrineTro.Public_Classes
 
                             case 1045:
                                 Console.WriteLine("Invalid username/password, please try again");
+                                break;
+
+                            default:
+                                Console.WriteLine(exc.Message);
                                 break;
                         }
                     }
@@ -1873,8 +1953,8 @@ namespace BrineTro.Public_Classes
                 sb.Port = omni_Model_MySQLServer.pub_uint_Port;
 
                 // Connection and command errors raised as MySqlException are handled by the inner
-                // switch and never reach the outer message. Codes other than 0 and 1045 produce no
-                // output, and the method returns 0.
+                // switch and never reach the outer message. Codes other than 0 and 1045 are written
+                // out with the outer message's text, and the method returns 0.
                 using (MySqlConnection connection = new MySqlConnection(sb.ConnectionString))
                 {
                     try
@@ -1912,6 +1992,10 @@ namespace BrineTro.Public_Classes
 
                             case 1045:
                                 Console.WriteLine("Invalid username/password, please try again");
+                                break;
+
+                            default:
+                                Console.WriteLine("ExecuteNonQuery 2 konnte nicht abgeschlossen werden werden !\r\n" + exc.Message);
                                 break;
                         }
                     }

@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.IO;
 using System.Linq;
 using BrineTro.Models;
 using BrineTro.Public_Classes;
@@ -77,6 +78,29 @@ namespace BrineTro.Tests
             Assert.Equal(1L, Convert.ToInt64(mysql.ExecuteScalar(server, parameters, "SELECT COUNT(*) FROM config WHERE Property = @Property")));
             Assert.Equal("42", mysql.ExecuteReader(server, parameters, "SELECT Value FROM config WHERE Property = @Property").Rows[0]["Value"].ToString());
             Assert.Equal("42", mysql.ExecuteReader(mysql.Get_SQLServer(0), null, "SELECT Value FROM config WHERE Property = '" + property + "'").Rows[0][0].ToString());
+        }
+
+        [Fact]
+        public void AFailingQueryOrWrite_IsWrittenOut()
+        {
+            Omni_Class_MySQL mysql = new Omni_Class_MySQL();
+            string table = "t_missing_" + TestSettings.UniqueNumber();
+            List<MySQLParameter> parameters = TestSettings.Parameters("@TableName", table);
+            TextWriter console = Console.Out;
+            StringWriter output = new StringWriter();
+            Console.SetOut(output);
+            try
+            {
+                Assert.Empty(mysql.ExecuteReader2Dim("Dorlefen", "SELECT * FROM " + table, true));
+                Assert.Contains(table + "' doesn't exist", output.ToString());
+                Assert.Equal(1, mysql.ExecuteNonQuery(mysql.Get_SQLServer(1), parameters, "INSERT INTO tan (TableName, IDValue) VALUES (@TableName, 1)"));
+                Assert.Equal(0, mysql.ExecuteNonQuery(mysql.Get_SQLServer(1), parameters, "INSERT INTO tan (TableName, IDValue) VALUES (@TableName, 1)"));
+                Assert.Contains("Duplicate entry '" + table + "'", output.ToString());
+            }
+            finally
+            {
+                Console.SetOut(console);
+            }
         }
 
         [Fact]
