@@ -14,9 +14,11 @@ namespace BrineTro.Public_Classes
         public string GetConfigValue(string property, string DefaultValue = "")
         {
             string output = "";
+            string StoredCount = "";
 
-            // Any failure during the read is swallowed, so it looks exactly like a missing
-            // property and triggers the default path.
+            // A failed read looks exactly like a missing property. The stored values that are not
+            // empty are counted, and only "0" takes the default path, so a read that failed does
+            // not overwrite a stored value (nor does a failed count).
             try
             {
                 List<MySQLParameter> Params = new List<MySQLParameter>();
@@ -25,7 +27,10 @@ namespace BrineTro.Public_Classes
 
                 output = new Omni_Class_MySQL().ExecuteReader("dorlefen", Params, "SELECT `value` FROM `o_config` WHERE `Property` = @Property");
 
-
+                if (output == "")
+                {
+                    StoredCount = Convert.ToString(new Omni_Class_MySQL().ExecuteScalar("dorlefen", Params, "SELECT count(`ID`) FROM `o_config` WHERE (`Property` = @Property) AND (IFNULL(`Value`, '') <> '')"));
+                }
             }
             catch
             {
@@ -35,7 +40,7 @@ namespace BrineTro.Public_Classes
             // The default is returned only if it was stored successfully. If the write fails, the
             // caller gets "". An existing but empty value is also treated as missing and is
             // overwritten with the default.
-            if ((output == "") && (DefaultValue.Trim() != ""))
+            if ((output == "") && (DefaultValue.Trim() != "") && (StoredCount == "0"))
             {
                 if (SetConfigValue(property, DefaultValue) == true)
                 {
@@ -53,7 +58,9 @@ namespace BrineTro.Public_Classes
         public string GetConfigValue(string property, int MySQLServerID, string DefaultValue = "")
         {
             string output = "";
+            string StoredCount = "";
 
+            // As above, only a count of "0" stored values takes the default path.
             try
             {
                 Omni_Model_MySQLServer MySqlServerModel = new Omni_Class_MySQL().Get_SQLServer(MySQLServerID);
@@ -64,7 +71,10 @@ namespace BrineTro.Public_Classes
 
                 output = new Omni_Class_MySQL().ExecuteReaderFirstResultFirstColumn(MySqlServerModel, Params, "SELECT`value`FROM`config`WHERE`Property` = @Property");
 
-
+                if (output == "")
+                {
+                    StoredCount = Convert.ToString(new Omni_Class_MySQL().ExecuteScalar(MySqlServerModel, Params, "SELECT count(`ID`) FROM `config` WHERE (`Property` = @Property) AND (IFNULL(`Value`, '') <> '')"));
+                }
             }
             catch
             {
@@ -73,7 +83,7 @@ namespace BrineTro.Public_Classes
 
             // Uses the non-short-circuit &, so DefaultValue.Trim() always runs. A null default
             // throws here even when a value was found.
-            if ((output == "") & (DefaultValue.Trim() != ""))
+            if ((output == "") & (DefaultValue.Trim() != "") & (StoredCount == "0"))
             {
                 if (SetConfigValue(property, DefaultValue, MySQLServerID) == true)
                 {
