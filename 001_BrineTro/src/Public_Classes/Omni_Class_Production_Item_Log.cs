@@ -84,9 +84,8 @@ namespace BrineTro.Public_Classes
                 DictSQLSever.Clear();
                 DictSQLSever = new Omni_Class_MySQL().Get_SQLServers();
 
-                // The lookup requires server key 0 to exist, yet the queries below use key 1. Both
-                // must be configured for this path to run.
-                if (DictSQLSever.ContainsKey(0))
+                // The pack lookup and its link use server key 1.
+                if (DictSQLSever.ContainsKey(1))
                 {
                     List<MySQLParameter> lMySQLParameter = new List<MySQLParameter>();
                     lMySQLParameter.Add(new MySQLParameter() { ParameterName = "@Order_Item_ID", ParameterValue = OrderItemID });
@@ -403,7 +402,7 @@ namespace BrineTro.Public_Classes
 
         }
         /// <summary>
-        /// Finds the result log through pack_ids by SPSN. It returns "" when key 0 is missing, the
+        /// Finds the result log through pack_ids by SPSN. It returns "" when key 1 is missing, the
         /// pack is unlinked, or any error occurs. OrderItemID is sent as a parameter, but no query
         /// uses it.
         /// </summary>
@@ -418,7 +417,7 @@ namespace BrineTro.Public_Classes
                 DictSQLSever.Clear();
                 DictSQLSever = new Omni_Class_MySQL().Get_SQLServers();
 
-                if (DictSQLSever.ContainsKey(0))
+                if (DictSQLSever.ContainsKey(1))
                 {
                     List<MySQLParameter> lMySQLParameter = new List<MySQLParameter>();
                     lMySQLParameter.Add(new MySQLParameter() { ParameterName = "@Order_Item_ID", ParameterValue = OrderItemID });
@@ -479,7 +478,7 @@ namespace BrineTro.Public_Classes
                 DictSQLSever.Clear();
                 DictSQLSever = new Omni_Class_MySQL().Get_SQLServers();
 
-                if (DictSQLSever.ContainsKey(0))
+                if (DictSQLSever.ContainsKey(1))
                 {
                     List<MySQLParameter> lMySQLParameter = new List<MySQLParameter>();
                     lMySQLParameter.Add(new MySQLParameter() { ParameterName = "@Order_Item_ID", ParameterValue = OrderItemID });
