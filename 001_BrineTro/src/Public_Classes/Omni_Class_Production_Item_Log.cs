@@ -163,10 +163,13 @@ namespace BrineTro.Public_Classes
                     else if (ResultSever != 0 & ResultID != 0)
                     {
                         lMySQLParameter.Add(new MySQLParameter() { ParameterName = "@Result_ID", ParameterValue = ResultID });
+                        lMySQLParameter.Add(new MySQLParameter() { ParameterName = "@Log_Read", ParameterValue = LoghVellafen66 });
 
 
-                        // Overwrites Log with the merged text; only active, undeleted rows match.
-                        if (new Omni_Class_MySQL().ExecuteNonQuery(DictSQLSever[ResultSever], lMySQLParameter, "UPDATE `result_eol_test` SET `Log` = @Log, `ChangedUserID` = @UserID, `ChangedDateTime` = @DateTimeNow WHERE (`Result_ID` = @Result_ID) AND (`Delete` = @Delete) AND (`Active` = @Active)") == 1)
+                        // Overwrites Log with the merged text; only active, undeleted rows match, and
+                        // only while Log is still the text read above: a read that failed, or a note
+                        // written meanwhile, gives false instead of losing the older notes.
+                        if (new Omni_Class_MySQL().ExecuteNonQuery(DictSQLSever[ResultSever], lMySQLParameter, "UPDATE `result_eol_test` SET `Log` = @Log, `ChangedUserID` = @UserID, `ChangedDateTime` = @DateTimeNow WHERE (`Result_ID` = @Result_ID) AND (`Delete` = @Delete) AND (`Active` = @Active) AND (IFNULL(`Log`, '') = @Log_Read)") == 1)
                             bool_RetVal = true;
                     }
                 }
