@@ -1531,8 +1531,8 @@ namespace BrineTro.Public_Classes
                     }
                 }
             }
-            catch
-            { }
+            catch (Exception ex)
+            { System.Console.WriteLine(ex.Message); }
 
             return bool_out;
         }
@@ -1619,8 +1619,8 @@ namespace BrineTro.Public_Classes
                     }
                 }
             }
-            catch
-            { }
+            catch (Exception ex)
+            { System.Console.WriteLine(ex.Message); }
 
             return bool_out;
         }
@@ -1704,8 +1704,8 @@ namespace BrineTro.Public_Classes
                     }
                 }
             }
-            catch
-            { }
+            catch (Exception ex)
+            { System.Console.WriteLine(ex.Message); }
 
             return bool_out;
         }
@@ -1723,7 +1723,7 @@ namespace BrineTro.Public_Classes
                 Dictionary<int, Omni_Model_MySQLServer> dic_Server = new Dictionary<int, Omni_Model_MySQLServer>();
                 dic_Server.Clear();
                 dic_Server = new Omni_Class_MySQL().Get_SQLServers();
-                if (dic_Server.ContainsKey(3))
+                if (dic_Server.ContainsKey(1))
                 {
                     List<MySQLParameter> lsit_MySQLParameter = new List<MySQLParameter>();
                     lsit_MySQLParameter.Add(new MySQLParameter { ParameterName = "@Order_Item_ID", ParameterValue = OrderItemID });
@@ -1788,8 +1788,8 @@ namespace BrineTro.Public_Classes
                     }
                 }
             }
-            catch
-            { }
+            catch (Exception ex)
+            { System.Console.WriteLine(ex.Message); }
 
             return bool_out;
         }
@@ -1797,8 +1797,8 @@ namespace BrineTro.Public_Classes
 
         /// <summary>
         /// Returns the stored Result_CP XML for the pack with this SPSN, or "" when anything is
-        /// missing or throws. It runs only when server key 0 is configured. The pack lookup goes to
-        /// server 1.
+        /// missing or throws (its message is written out). It runs only when server key 1, where the
+        /// pack lookup goes, is configured.
         /// </summary>
         public string GetResult_Measure(int OrderItemID, string   SerialNumber)
         {
@@ -1808,7 +1808,7 @@ namespace BrineTro.Public_Classes
                 Dictionary<int, Omni_Model_MySQLServer> dic_Server = new Dictionary<int, Omni_Model_MySQLServer>();
                 dic_Server.Clear();
                 dic_Server = new Omni_Class_MySQL().Get_SQLServers();
-                if (dic_Server.ContainsKey(0))
+                if (dic_Server.ContainsKey(1))
                 {
                     List<MySQLParameter> lsit_MySQLParameter = new List<MySQLParameter>();
                     lsit_MySQLParameter.Add(new MySQLParameter { ParameterName = "@Order_Item_ID", ParameterValue = OrderItemID });
@@ -1842,8 +1842,8 @@ namespace BrineTro.Public_Classes
                     }
                 }
             }
-            catch
-            { }
+            catch (Exception ex)
+            { System.Console.WriteLine(ex.Message); }
 
             return str_Buffer;
         }
