@@ -682,12 +682,11 @@ namespace BrineTro.Public_Classes
             flag = ((new Omni_Class_MySQL().ExecuteReaderFirstResultFirstColumnWithParameter("Dorlefen", "SELECT `SingleSignOn` FROM `o_machine`" + text, par).Trim() == "1" ? 1 : 0) != 0);
             // `SingleSignOffTemp` suspends single sign-on for one read only. When it is "1", it is
             // cleared and false is returned this time; the next call sees single sign-on again.
-            // Only_SingleSigOn skips this check and leaves the flag untouched. The clearing call
-            // always targets the row matching this computer's name, even when int_ID selected the
-            // row.
+            // Only_SingleSigOn skips this check and leaves the flag untouched. The flag is cleared
+            // on the row that was read, by int_ID or by this computer's name.
             if (!Only_SingleSigOn && flag && new Omni_Class_MySQL().ExecuteReaderFirstResultFirstColumnWithParameter("Dorlefen", "SELECT `SingleSignOffTemp` FROM `o_machine`" + text, par).Trim() == "1")
             {
-                SetSingleSignOffTemp(false);
+                new Omni_Class_MySQL().ExecuteNonQuery("Dorlefen", new List<MySQLParameter> { par }, "UPDATE `o_machine` SET `SingleSignOffTemp` = 0" + text);
                 flag = false;
             }
 
