@@ -17,7 +17,7 @@ namespace BrineTro.Public_Classes
 
             MessageData messageData = new MessageData();
 
-            // Any failure, including in the name lookups, is swallowed; the caller then gets
+            // Any failure, including in the name lookups, is written out; the caller then gets
             // whatever fields were filled before the error, or an empty object.
             try
             {
@@ -116,9 +116,9 @@ namespace BrineTro.Public_Classes
                     }
                 }
             }
-            catch
+            catch (Exception ex)
             {
-
+                Console.WriteLine(ex.Message);
             }
 
             return messageData;
