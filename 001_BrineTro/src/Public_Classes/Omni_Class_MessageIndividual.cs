@@ -46,6 +46,11 @@ namespace BrineTro.Public_Classes
                 {
                   dictionary_IndividualText.Add(position, dataRowIndividualText["IndividualText"].ToString());
                 }
+                else
+                {
+                  // --- a stored row without text is an empty text; the insert below skips the existing row
+                  dictionary_IndividualText.Add(position, "");
+                }
               }
             }
           }
