@@ -433,7 +433,7 @@ namespace BrineTro.Public_Classes
 
 
 
-                    lMySQLParameter.Add(new MySQLParameter() { ParameterName = "@SPSN", ParameterValue = SerialNumber });
+                    lMySQLParameter.Add(new MySQLParameter() { ParameterName = "@SPSN", ParameterValue = SerialNumber.ToString() });
 
                     DataTable dt = new Omni_Class_MySQL().ExecuteReader(DictSQLSever[1], lMySQLParameter, "Select `Result_Server`, `Result_ID` FROM `pack_ids` WHERE (`SPSN` = @SPSN) AND (`Delete` = @Delete)");
 
@@ -468,7 +468,7 @@ namespace BrineTro.Public_Classes
 
         }
         /// <summary>
-        /// Same as the long overload, but matches SPSN against a text serial number.
+        /// Same as the long overload, for a serial number given as text.
         /// </summary>
         public string GetLog_VellaFen_66(int OrderItemID, string SerialNumber)
         {

@@ -38,6 +38,7 @@ namespace BrineTro.Tests
             int n = UniqueNumber();
             int user = UserMachineRows.NewUser(out _, "Max", "Muster");
             long spsn = 900000000L + n;
+            Pack("SPSN", spsn + "-A");
             Pack("SPSN", spsn.ToString());
             Pack("SPSN", "P" + n);
             var log = new Omni_Class_Production_Item_Log();
