@@ -84,9 +84,8 @@ namespace BrineTro.Public_Classes
                 DictSQLSever.Clear();
                 DictSQLSever = new Omni_Class_MySQL().Get_SQLServers();
 
-                // The lookup requires server key 0 to exist, yet the queries below use key 1. Both
-                // must be configured for this path to run.
-                if (DictSQLSever.ContainsKey(0))
+                // The pack lookup and its link use server key 1.
+                if (DictSQLSever.ContainsKey(1))
                 {
                     List<MySQLParameter> lMySQLParameter = new List<MySQLParameter>();
                     lMySQLParameter.Add(new MySQLParameter() { ParameterName = "@Order_Item_ID", ParameterValue = OrderItemID });
@@ -164,10 +163,13 @@ namespace BrineTro.Public_Classes
                     else if (ResultSever != 0 & ResultID != 0)
                     {
                         lMySQLParameter.Add(new MySQLParameter() { ParameterName = "@Result_ID", ParameterValue = ResultID });
+                        lMySQLParameter.Add(new MySQLParameter() { ParameterName = "@Log_Read", ParameterValue = LoghVellafen66 });
 
 
-                        // Overwrites Log with the merged text; only active, undeleted rows match.
-                        if (new Omni_Class_MySQL().ExecuteNonQuery(DictSQLSever[ResultSever], lMySQLParameter, "UPDATE `result_eol_test` SET `Log` = @Log, `ChangedUserID` = @UserID, `ChangedDateTime` = @DateTimeNow WHERE (`Result_ID` = @Result_ID) AND (`Delete` = @Delete) AND (`Active` = @Active)") == 1)
+                        // Overwrites Log with the merged text; only active, undeleted rows match, and
+                        // only while Log is still the text read above: a read that failed, or a note
+                        // written meanwhile, gives false instead of losing the older notes.
+                        if (new Omni_Class_MySQL().ExecuteNonQuery(DictSQLSever[ResultSever], lMySQLParameter, "UPDATE `result_eol_test` SET `Log` = @Log, `ChangedUserID` = @UserID, `ChangedDateTime` = @DateTimeNow WHERE (`Result_ID` = @Result_ID) AND (`Delete` = @Delete) AND (`Active` = @Active) AND (IFNULL(`Log`, '') = @Log_Read)") == 1)
                             bool_RetVal = true;
                     }
                 }
@@ -403,7 +405,7 @@ namespace BrineTro.Public_Classes
 
         }
         /// <summary>
-        /// Finds the result log through pack_ids by SPSN. It returns "" when key 0 is missing, the
+        /// Finds the result log through pack_ids by SPSN. It returns "" when key 1 is missing, the
         /// pack is unlinked, or any error occurs. OrderItemID is sent as a parameter, but no query
         /// uses it.
         /// </summary>
@@ -418,7 +420,7 @@ namespace BrineTro.Public_Classes
                 DictSQLSever.Clear();
                 DictSQLSever = new Omni_Class_MySQL().Get_SQLServers();
 
-                if (DictSQLSever.ContainsKey(0))
+                if (DictSQLSever.ContainsKey(1))
                 {
                     List<MySQLParameter> lMySQLParameter = new List<MySQLParameter>();
                     lMySQLParameter.Add(new MySQLParameter() { ParameterName = "@Order_Item_ID", ParameterValue = OrderItemID });
@@ -431,7 +433,7 @@ namespace BrineTro.Public_Classes
 
 
 
-                    lMySQLParameter.Add(new MySQLParameter() { ParameterName = "@SPSN", ParameterValue = SerialNumber });
+                    lMySQLParameter.Add(new MySQLParameter() { ParameterName = "@SPSN", ParameterValue = SerialNumber.ToString() });
 
                     DataTable dt = new Omni_Class_MySQL().ExecuteReader(DictSQLSever[1], lMySQLParameter, "Select `Result_Server`, `Result_ID` FROM `pack_ids` WHERE (`SPSN` = @SPSN) AND (`Delete` = @Delete)");
 
@@ -466,7 +468,7 @@ namespace BrineTro.Public_Classes
 
         }
         /// <summary>
-        /// Same as the long overload, but matches SPSN against a text serial number.
+        /// Same as the long overload, for a serial number given as text.
         /// </summary>
         public string GetLog_VellaFen_66(int OrderItemID, string SerialNumber)
         {
@@ -479,7 +481,7 @@ namespace BrineTro.Public_Classes
                 DictSQLSever.Clear();
                 DictSQLSever = new Omni_Class_MySQL().Get_SQLServers();
 
-                if (DictSQLSever.ContainsKey(0))
+                if (DictSQLSever.ContainsKey(1))
                 {
                     List<MySQLParameter> lMySQLParameter = new List<MySQLParameter>();
                     lMySQLParameter.Add(new MySQLParameter() { ParameterName = "@Order_Item_ID", ParameterValue = OrderItemID });
