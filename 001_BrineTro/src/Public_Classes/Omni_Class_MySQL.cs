@@ -285,7 +285,6 @@ namespace BrineTro.Public_Classes
                                 {
                                     da.Fill(ResultDataTable);
                                     RowCount = ResultDataTable.Rows.Count;
-                                    int ColumnCount = ResultDataTable.Columns.Count;
                                 }
 
                                 // The array length always equals the row count, even when no
@@ -546,11 +545,9 @@ namespace BrineTro.Public_Classes
                         {
                             using (DataTable ResultDataTable = new DataTable())
                             {
-                                int RowCount = 0;
                                 using (MySqlDataAdapter da = new MySqlDataAdapter(Query, connection))
                                 {
                                     da.Fill(ResultDataTable);
-                                    RowCount = ResultDataTable.Rows.Count;
                                 }
 
                                 if (ResultDataTable.Rows.Count > 0)
@@ -796,7 +793,6 @@ namespace BrineTro.Public_Classes
                                     using(MySqlDataAdapter DA = new MySqlDataAdapter(cmd))
                                     {
                                         DA.Fill(DT_Temp);
-                                        int count = DT_Temp.Rows.Count;
                                     }
                                     // The table is checked after the adapter is disposed, which is
                                     // fine because Fill has already copied every row into DT_Temp.
@@ -884,7 +880,6 @@ namespace BrineTro.Public_Classes
                                     using (MySqlDataAdapter DA = new MySqlDataAdapter(cmd))
                                     {
                                         DA.Fill(DT_Temp);
-                                        int count = DT_Temp.Rows.Count;
                                     }
                                     if (DT_Temp.Rows.Count > 0)
                                     {
@@ -966,7 +961,6 @@ namespace BrineTro.Public_Classes
                                     using (MySqlDataAdapter DA = new MySqlDataAdapter(cmd))
                                     {
                                         DA.Fill(DT_Temp);
-                                        int count = DT_Temp.Rows.Count;
                                     }
                                     if (DT_Temp.Rows.Count > 0)
                                     {
@@ -1052,7 +1046,6 @@ namespace BrineTro.Public_Classes
                                     using (MySqlDataAdapter DA = new MySqlDataAdapter(cmd))
                                     {
                                         DA.Fill(DT_Temp);
-                                        int count = DT_Temp.Rows.Count;
                                     }
                                     if (DT_Temp.Rows.Count > 0)
                                     {
@@ -1145,7 +1138,6 @@ namespace BrineTro.Public_Classes
                                     using (MySqlDataAdapter DA = new MySqlDataAdapter(cmd))
                                     {
                                         DA.Fill(DT_Temp);
-                                        int count = DT_Temp.Rows.Count;
                                     }
                                     if (DT_Temp.Rows.Count > 0)
                                     {
@@ -1263,7 +1255,6 @@ namespace BrineTro.Public_Classes
                                     using (MySqlDataAdapter DA = new MySqlDataAdapter(cmd))
                                     {
                                         DA.Fill(DT_Temp);
-                                        int count = DT_Temp.Rows.Count;
                                     }
                                     if (DT_Temp.Rows.Count > 0)
                                     {
@@ -1360,7 +1351,6 @@ namespace BrineTro.Public_Classes
                                     using (MySqlDataAdapter DA = new MySqlDataAdapter(cmd))
                                     {
                                         DA.Fill(DT_Temp);
-                                        int count = DT_Temp.Rows.Count;
                                     }
                                     if (DT_Temp.Rows.Count > 0)
                                     {
@@ -1691,7 +1681,6 @@ namespace BrineTro.Public_Classes
                                     using (MySqlDataAdapter DA = new MySqlDataAdapter(cmd))
                                     {
                                         DA.Fill(DT_Temp);
-                                        int count = DT_Temp.Rows.Count;
                                     }
                                     if (DT_Temp.Rows.Count > 0)
                                     {
@@ -1776,7 +1765,6 @@ namespace BrineTro.Public_Classes
                                     using (MySqlDataAdapter DA = new MySqlDataAdapter(cmd))
                                     {
                                         DA.Fill(DT_Temp);
-                                        int count = DT_Temp.Rows.Count;
                                     }
                                     if (DT_Temp.Rows.Count > 0)
                                     {
