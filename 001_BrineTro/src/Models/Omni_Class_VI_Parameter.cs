@@ -17,11 +17,11 @@ namespace BrineTro.Models
         /// <summary>
         /// Left unset, this holds the enum's default member.
         /// </summary>
-        private ParameterTyp pri_str_Parameter_Type;
+        private ParameterTyp pri_enum_Parameter_Type;
         public ParameterTyp Type
         {
-            get { return pri_str_Parameter_Type; }
-            set { pri_str_Parameter_Type = value; }
+            get { return pri_enum_Parameter_Type; }
+            set { pri_enum_Parameter_Type = value; }
         }
 
         private string pri_str_Parameter_Value = "";
