@@ -38,34 +38,34 @@ namespace BrineTro.Models
 
                 firmware.pub_int_BQ_Firmware_ID = Firmware_ID;
                 firmware.pub_str_BQ_Firmware_Name = Firmware_Name;
-                Dictionary<int, Omni_Class_Programmer_BQ_FileType> pri_dic_BQ_FileType = new Dictionary<int, Omni_Class_Programmer_BQ_FileType>();
-                pri_dic_BQ_FileType.Add(FileType_ID, new Omni_Class_Programmer_BQ_FileType
+                Dictionary<int, Omni_Class_Programmer_BQ_FileType> dic_BQ_FileType = new Dictionary<int, Omni_Class_Programmer_BQ_FileType>();
+                dic_BQ_FileType.Add(FileType_ID, new Omni_Class_Programmer_BQ_FileType
                 {
                     pub_int_BQ_FileType_ID = FileType_ID,
                     pub_str_BQ_FileType_Name = FileType_Name,
                     pub_str_BQ_FileType_Extension = FileType_Extension
                 });
 
-                firmware.pub_dic_BQ_FileType = pri_dic_BQ_FileType;
+                firmware.pub_dic_BQ_FileType = dic_BQ_FileType;
                 pri_dic_BQ_Firmware.Add(Firmware_ID, firmware);
             }
             else
             {
                 // A known firmware ID takes the latest name passed in.
                 pri_dic_BQ_Firmware[Firmware_ID].pub_str_BQ_Firmware_Name = Firmware_Name;
-                Dictionary<int, Omni_Class_Programmer_BQ_FileType> pri_dic_BQ_FileType = pri_dic_BQ_Firmware[Firmware_ID].pub_dic_BQ_FileType;
+                Dictionary<int, Omni_Class_Programmer_BQ_FileType> dic_BQ_FileType = pri_dic_BQ_Firmware[Firmware_ID].pub_dic_BQ_FileType;
                 // A new file type is added; an existing one is replaced by a new object, so the
                 // latest name and extension win. Example: (5,"A",2,"Bin",".bin") then
                 // (5,"B",2,"Bin",".x") leaves firmware 5 named "B" with file type 2 using ".x".
-                if(!pri_dic_BQ_FileType.ContainsKey(FileType_ID))
-                    pri_dic_BQ_FileType.Add(FileType_ID, new Omni_Class_Programmer_BQ_FileType
+                if(!dic_BQ_FileType.ContainsKey(FileType_ID))
+                    dic_BQ_FileType.Add(FileType_ID, new Omni_Class_Programmer_BQ_FileType
                     {
                         pub_int_BQ_FileType_ID = FileType_ID,
                         pub_str_BQ_FileType_Name = FileType_Name,
                         pub_str_BQ_FileType_Extension = FileType_Extension
                     });
                 else
-                    pri_dic_BQ_FileType[FileType_ID] = new Omni_Class_Programmer_BQ_FileType
+                    dic_BQ_FileType[FileType_ID] = new Omni_Class_Programmer_BQ_FileType
                     {
                         pub_int_BQ_FileType_ID = FileType_ID,
                         pub_str_BQ_FileType_Name = FileType_Name,
@@ -73,7 +73,7 @@ namespace BrineTro.Models
                     };
 
                 // Same dictionary that was read above, so this assignment changes nothing.
-                pri_dic_BQ_Firmware[Firmware_ID].pub_dic_BQ_FileType = pri_dic_BQ_FileType;
+                pri_dic_BQ_Firmware[Firmware_ID].pub_dic_BQ_FileType = dic_BQ_FileType;
 
             }
         }
