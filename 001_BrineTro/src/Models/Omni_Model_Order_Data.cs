@@ -246,13 +246,13 @@ namespace BrineTro.Models
                     !(pri_dic_Order_Item_Relation_Data[Order_Item_ID].pub_int_Order_ID == Order_ID)
                     )
                 {
-                    Omni_Class_Item_Data_Depending_Order Temp_Order_Data_For_Reassign = pri_dic_Order_Item_Relation_Data[Order_Item_ID];
-                    Temp_Order_Data_For_Reassign.pub_int_ChangedUserID = User_ID;
-                    Temp_Order_Data_For_Reassign.pub_dt_ChangedDateTime = DateTime.Now;
+                    Omni_Class_Item_Data_Depending_Order Temp_Order_Item_Relation_Data_For_Reassign = pri_dic_Order_Item_Relation_Data[Order_Item_ID];
+                    Temp_Order_Item_Relation_Data_For_Reassign.pub_int_ChangedUserID = User_ID;
+                    Temp_Order_Item_Relation_Data_For_Reassign.pub_dt_ChangedDateTime = DateTime.Now;
 
-                    Temp_Order_Data_For_Reassign.pub_int_Item_ID = Item_ID;
-                    Temp_Order_Data_For_Reassign.pub_int_Order_ID = Order_ID;
-                    pri_dic_Order_Item_Relation_Data[Order_Item_ID] = Temp_Order_Data_For_Reassign;
+                    Temp_Order_Item_Relation_Data_For_Reassign.pub_int_Item_ID = Item_ID;
+                    Temp_Order_Item_Relation_Data_For_Reassign.pub_int_Order_ID = Order_ID;
+                    pri_dic_Order_Item_Relation_Data[Order_Item_ID] = Temp_Order_Item_Relation_Data_For_Reassign;
                 }
             }
         }
@@ -286,14 +286,14 @@ namespace BrineTro.Models
                     !(pri_dic_Item_Data[Item_ID].pub_str_Item_Description == Item_Description)
                     )
                 {
-                    Omni_Model_Item Temp_Order_Data_For_Reassign = pri_dic_Item_Data[Item_ID];
-                    Temp_Order_Data_For_Reassign.pub_int_ChangedUserID = User_ID;
-                    Temp_Order_Data_For_Reassign.pub_dt_ChangedDateTime = DateTime.Now;
+                    Omni_Model_Item Temp_Item_Data_For_Reassign = pri_dic_Item_Data[Item_ID];
+                    Temp_Item_Data_For_Reassign.pub_int_ChangedUserID = User_ID;
+                    Temp_Item_Data_For_Reassign.pub_dt_ChangedDateTime = DateTime.Now;
 
-                    Temp_Order_Data_For_Reassign.pub_str_Item_Number = Item_Number;
-                    Temp_Order_Data_For_Reassign.pub_str_Item_Number_Customer = Item_Number_Customer;
-                    Temp_Order_Data_For_Reassign.pub_str_Item_Description = Item_Description;
-                    pri_dic_Item_Data[Item_ID] = Temp_Order_Data_For_Reassign;
+                    Temp_Item_Data_For_Reassign.pub_str_Item_Number = Item_Number;
+                    Temp_Item_Data_For_Reassign.pub_str_Item_Number_Customer = Item_Number_Customer;
+                    Temp_Item_Data_For_Reassign.pub_str_Item_Description = Item_Description;
+                    pri_dic_Item_Data[Item_ID] = Temp_Item_Data_For_Reassign;
                 }
             }
         }
