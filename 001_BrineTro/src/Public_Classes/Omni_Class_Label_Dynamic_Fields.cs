@@ -20,33 +20,33 @@ namespace BrineTro.Public_Classes
 
 		public List<Omni_Model_Label_Dynamic_Field> Get_Label_Dynamic_Fields(int ItemID, int ChoiceID, DateTime dateTime, string SPSN = "", string MACID = "")
 		{
-			List<Omni_Model_Label_Dynamic_Field> list = new List<Omni_Model_Label_Dynamic_Field>();
+			List<Omni_Model_Label_Dynamic_Field> dynamicFields = new List<Omni_Model_Label_Dynamic_Field>();
 			pri_str_SPSN = SPSN;
 			pri_str_MACID = MACID;
 			pri_dt_DateTime = dateTime;
-			List<MySQLParameter> list2 = new List<MySQLParameter>();
-			list2.Add(new MySQLParameter
+			List<MySQLParameter> paras = new List<MySQLParameter>();
+			paras.Add(new MySQLParameter
 			{
 				ParameterName = "@Active",
 				ParameterValue = 1
 			});
-			list2.Add(new MySQLParameter
+			paras.Add(new MySQLParameter
 			{
 				ParameterName = "@Delete",
 				ParameterValue = 0
 			});
-			list2.Add(new MySQLParameter
+			paras.Add(new MySQLParameter
 			{
 				ParameterName = "@ItemID",
 				ParameterValue = ItemID
 			});
-			list2.Add(new MySQLParameter
+			paras.Add(new MySQLParameter
 			{
 				ParameterName = "@ChoiceID",
 				ParameterValue = ChoiceID
 			});
-			List<Dictionary<string, string>> list4 = new Omni_Class_MySQL().ExecuteReaderAllResultAllColumnsWithParameters("Dorlefen", list2, "SELECT `Dynamic_Field_Name`, `Dynamic_Field_Value` FROM `o_production_item_label_dynamic_field` WHERE (`Active` = @Active) AND (`Delete` = @Delete) AND (`ItemID` = @ItemID) AND (`ChoiceID` = @ChoiceID)");
-			foreach (Dictionary<string, string> item in list4)
+			List<Dictionary<string, string>> rows = new Omni_Class_MySQL().ExecuteReaderAllResultAllColumnsWithParameters("Dorlefen", paras, "SELECT `Dynamic_Field_Name`, `Dynamic_Field_Value` FROM `o_production_item_label_dynamic_field` WHERE (`Active` = @Active) AND (`Delete` = @Delete) AND (`ItemID` = @ItemID) AND (`ChoiceID` = @ChoiceID)");
+			foreach (Dictionary<string, string> item in rows)
 			{
 				Omni_Model_Label_Dynamic_Field omni_Model_Label_Dynamic_Field = new Omni_Model_Label_Dynamic_Field();
 				omni_Model_Label_Dynamic_Field.pub_str_Label_Dynamic_Field_Name = "";
@@ -57,40 +57,40 @@ namespace BrineTro.Public_Classes
 					omni_Model_Label_Dynamic_Field.pub_str_Label_Dynamic_Field_Name = item["Dynamic_Field_Name"];
 					omni_Model_Label_Dynamic_Field.pub_str_Label_Dynamic_Field_Value = Interpreter(item["Dynamic_Field_Value"]);
 				}
-				list.Add(omni_Model_Label_Dynamic_Field);
+				dynamicFields.Add(omni_Model_Label_Dynamic_Field);
 			}
-			return list;
+			return dynamicFields;
 		}
 
 		public List<Omni_Model_Label_Dynamic_Field> Get_Label_Dynamic_Fields(int ItemID, int ChoiceID, DateTime dateTime, bool ConvertDynField, string SPSN = "", string MACID = "")
 		{
-			List<Omni_Model_Label_Dynamic_Field> list = new List<Omni_Model_Label_Dynamic_Field>();
+			List<Omni_Model_Label_Dynamic_Field> dynamicFields = new List<Omni_Model_Label_Dynamic_Field>();
 			pri_str_SPSN = SPSN;
 			pri_str_MACID = MACID;
 			pri_dt_DateTime = dateTime;
-			List<MySQLParameter> list2 = new List<MySQLParameter>();
-			list2.Add(new MySQLParameter
+			List<MySQLParameter> paras = new List<MySQLParameter>();
+			paras.Add(new MySQLParameter
 			{
 				ParameterName = "@Active",
 				ParameterValue = 1
 			});
-			list2.Add(new MySQLParameter
+			paras.Add(new MySQLParameter
 			{
 				ParameterName = "@Delete",
 				ParameterValue = 0
 			});
-			list2.Add(new MySQLParameter
+			paras.Add(new MySQLParameter
 			{
 				ParameterName = "@ItemID",
 				ParameterValue = ItemID
 			});
-			list2.Add(new MySQLParameter
+			paras.Add(new MySQLParameter
 			{
 				ParameterName = "@ChoiceID",
 				ParameterValue = ChoiceID
 			});
-			List<Dictionary<string, string>> list4 = new Omni_Class_MySQL().ExecuteReaderAllResultAllColumnsWithParameters("Dorlefen", list2, "SELECT `Dynamic_Field_Name`, `Dynamic_Field_Value` FROM `o_production_item_label_dynamic_field` WHERE (`Active` = @Active) AND (`Delete` = @Delete) AND (`ItemID` = @ItemID) AND (`ChoiceID` = @ChoiceID)");
-			foreach (Dictionary<string, string> item in list4)
+			List<Dictionary<string, string>> rows = new Omni_Class_MySQL().ExecuteReaderAllResultAllColumnsWithParameters("Dorlefen", paras, "SELECT `Dynamic_Field_Name`, `Dynamic_Field_Value` FROM `o_production_item_label_dynamic_field` WHERE (`Active` = @Active) AND (`Delete` = @Delete) AND (`ItemID` = @ItemID) AND (`ChoiceID` = @ChoiceID)");
+			foreach (Dictionary<string, string> item in rows)
 			{
 				Omni_Model_Label_Dynamic_Field omni_Model_Label_Dynamic_Field = new Omni_Model_Label_Dynamic_Field();
 				omni_Model_Label_Dynamic_Field.pub_str_Label_Dynamic_Field_Name = "";
@@ -102,9 +102,9 @@ namespace BrineTro.Public_Classes
 					// placeholders still in it.
 					omni_Model_Label_Dynamic_Field.pub_str_Label_Dynamic_Field_Value = ((!ConvertDynField) ? item["Dynamic_Field_Value"] : Interpreter(item["Dynamic_Field_Value"]));
 				}
-				list.Add(omni_Model_Label_Dynamic_Field);
+				dynamicFields.Add(omni_Model_Label_Dynamic_Field);
 			}
-			return list;
+			return dynamicFields;
 		}
 
 		/// <summary>
@@ -113,44 +113,39 @@ namespace BrineTro.Public_Classes
 		/// </summary>
 		private string Interpreter(string SourceString)
 		{
-			string text = "";
+			string result = "";
 			if (SourceString.IndexOf("~~") > -1)
 			{
-				string text2 = SourceString;
+				string rest = SourceString;
 				string value;
-				for (; text2.IndexOf("~~") > -1; text += value, text2 = text2.Substring(text2.IndexOf("~~") + 2))
+				for (; rest.IndexOf("~~") > -1; result += value, rest = rest.Substring(rest.IndexOf("~~") + 2))
 				{
-					text += text2.Substring(0, text2.IndexOf("~~"));
-					text2 = text2.Substring(text2.IndexOf("~~") + 2);
+					result += rest.Substring(0, rest.IndexOf("~~"));
+					rest = rest.Substring(rest.IndexOf("~~") + 2);
 					// An opening ~~ with no closing ~~ is no placeholder: it stays in the text with
 					// the rest.
-					if (text2.IndexOf("~~") < 0)
+					if (rest.IndexOf("~~") < 0)
 					{
-						text2 = "~~" + text2;
+						rest = "~~" + rest;
 						break;
 					}
-					string text3 = text2.Substring(0, text2.IndexOf("~~"));
+					string token = rest.Substring(0, rest.IndexOf("~~"));
 					value = "";
-					if (text3.IndexOf(".") > -1)
+					if (token.IndexOf(".") > -1)
 					{
-						string[] array = text3.Split('.');
-						if (array.Length <= 1)
+						string[] tokenParts = token.Split('.');
+						if (tokenParts.Length <= 1)
 						{
 							continue;
 						}
-						string text4;
-						switch (text4 = array[0].ToLower())
+						switch (tokenParts[0].ToLower())
 						{
 						case "now":
 						{
-							DateTime dateTime;
-							int num;
-							switch (array[1].ToLower())
+							switch (tokenParts[1].ToLower())
 							{
 							case "yyyy":
-								dateTime = pri_dt_DateTime;
-								num = dateTime.Year;
-								value = num.ToString();
+								value = pri_dt_DateTime.Year.ToString();
 								break;
 							case "yy":
 								value = $"{pri_dt_DateTime:yy}";
@@ -169,9 +164,7 @@ namespace BrineTro.Public_Classes
 								DayOfWeek firstDayOfWeek = cultureInfo.DateTimeFormat.FirstDayOfWeek;
 								// The week number of the date passed in, like the other now.*
 								// tokens, by the de-DE calendar rules.
-								dateTime = pri_dt_DateTime;
-								num = calendar.GetWeekOfYear(dateTime, calendarWeekRule, firstDayOfWeek);
-								value = num.ToString();
+								value = calendar.GetWeekOfYear(pri_dt_DateTime, calendarWeekRule, firstDayOfWeek).ToString();
 								break;
 							}
 							}
@@ -183,58 +176,58 @@ namespace BrineTro.Public_Classes
 							{
 								continue;
 							}
-							string[] array2 = new string[0];
+							string[] macParts = new string[0];
 							if (pri_str_MACID.IndexOf("-") > -1)
 							{
-								array2 = pri_str_MACID.Split('-');
+								macParts = pri_str_MACID.Split('-');
 							}
 							else if (pri_str_MACID.Length > 1)
 							{
 								// A MAC address without dashes is cut into two-character pairs.
 								// For example "A1B2C3" gives A1, B2, C3. An odd trailing character
 								// is dropped.
-								array2 = new string[pri_str_MACID.Length / 2];
+								macParts = new string[pri_str_MACID.Length / 2];
 								for (int i = 0; i < pri_str_MACID.Length / 2; i++)
 								{
-									array2[i] = pri_str_MACID[i * 2].ToString() + pri_str_MACID[i * 2 + 1].ToString();
+									macParts[i] = pri_str_MACID[i * 2].ToString() + pri_str_MACID[i * 2 + 1].ToString();
 								}
 							}
-							switch (array[1].ToLower())
+							switch (tokenParts[1].ToLower())
 							{
 							case "1":
-								if (array2.Length != 0)
+								if (macParts.Length != 0)
 								{
-									value = array2[0];
+									value = macParts[0];
 								}
 								break;
 							case "2":
-								if (array2.Length > 1)
+								if (macParts.Length > 1)
 								{
-									value = array2[1];
+									value = macParts[1];
 								}
 								break;
 							case "3":
-								if (array2.Length > 2)
+								if (macParts.Length > 2)
 								{
-									value = array2[2];
+									value = macParts[2];
 								}
 								break;
 							case "4":
-								if (array2.Length > 3)
+								if (macParts.Length > 3)
 								{
-									value = array2[3];
+									value = macParts[3];
 								}
 								break;
 							case "5":
-								if (array2.Length > 4)
+								if (macParts.Length > 4)
 								{
-									value = array2[4];
+									value = macParts[4];
 								}
 								break;
 							case "6":
-								if (array2.Length > 5)
+								if (macParts.Length > 5)
 								{
-									value = array2[5];
+									value = macParts[5];
 								}
 								break;
 							}
@@ -246,7 +239,7 @@ namespace BrineTro.Public_Classes
 						// appends an empty value.
 						continue;
 					}
-					switch (text3.ToLower())
+					switch (token.ToLower())
 					{
 					case "spsn":
 						value = pri_str_SPSN;
@@ -265,34 +258,34 @@ namespace BrineTro.Public_Classes
 							break;
 						}
 						{
-							string[] array3 = new string[pri_str_MACID.Length / 2];
+							string[] macParts = new string[pri_str_MACID.Length / 2];
 							for (int j = 0; j < pri_str_MACID.Length / 2; j++)
 							{
-								array3[j] = pri_str_MACID[j * 2].ToString() + pri_str_MACID[j * 2 + 1].ToString();
+								macParts[j] = pri_str_MACID[j * 2].ToString() + pri_str_MACID[j * 2 + 1].ToString();
 							}
-							if (array3.Length != 0)
+							if (macParts.Length != 0)
 							{
-								value = array3[0];
+								value = macParts[0];
 							}
-							if (array3.Length > 1)
+							if (macParts.Length > 1)
 							{
-								value = value + "-" + array3[1];
+								value = value + "-" + macParts[1];
 							}
-							if (array3.Length > 2)
+							if (macParts.Length > 2)
 							{
-								value = value + "-" + array3[2];
+								value = value + "-" + macParts[2];
 							}
-							if (array3.Length > 3)
+							if (macParts.Length > 3)
 							{
-								value = value + "-" + array3[3];
+								value = value + "-" + macParts[3];
 							}
-							if (array3.Length > 4)
+							if (macParts.Length > 4)
 							{
-								value = value + "-" + array3[4];
+								value = value + "-" + macParts[4];
 							}
-							if (array3.Length > 5)
+							if (macParts.Length > 5)
 							{
-								value = value + "-" + array3[5];
+								value = value + "-" + macParts[5];
 							}
 							break;
 						}
@@ -300,16 +293,16 @@ namespace BrineTro.Public_Classes
 				}
 				// Whitespace at the end of the text after the last placeholder is trimmed, while the
 				// text before and between the placeholders keeps its whitespace.
-				if (text2.Trim().Length > 0)
+				if (rest.Trim().Length > 0)
 				{
-					text += text2.TrimEnd();
+					result += rest.TrimEnd();
 				}
 			}
 			else
 			{
-				text = SourceString;
+				result = SourceString;
 			}
-			return text;
+			return result;
 		}
 	}
 }
