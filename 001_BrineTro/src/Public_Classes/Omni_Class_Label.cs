@@ -91,7 +91,7 @@ namespace BrineTro.Public_Classes {
                     Type = ParameterTyp.String,
                     Value = Omni_Model_Label.pub_str_Content
                 });
-                List<Omni_Model_Label_Dynamic_Field> list = new List<Omni_Model_Label_Dynamic_Field>();
+                List<Omni_Model_Label_Dynamic_Field> dynamicFields = new List<Omni_Model_Label_Dynamic_Field>();
                 // Only the listed item IDs get dynamic fields. Any other item is sent with the
                 // fixed parameters only.
                 switch (Omni_Model_Label.pub_int_ItemID) {
@@ -101,10 +101,10 @@ namespace BrineTro.Public_Classes {
                     case 15:
                         // At init time no real serial number exists yet, so "K0000000" and the
                         // current time are used as sample values. The MAC ID is always empty here.
-                        list = new Omni_Class_Label_Dynamic_Fields().Get_Label_Dynamic_Fields(Omni_Model_Label.pub_int_ItemID, 1, System.DateTime.Now, "K0000000", "");
+                        dynamicFields = new Omni_Class_Label_Dynamic_Fields().Get_Label_Dynamic_Fields(Omni_Model_Label.pub_int_ItemID, 1, System.DateTime.Now, "K0000000", "");
                         break;
                     case 13:
-                        list = new Omni_Class_Label_Dynamic_Fields().Get_Label_Dynamic_Fields(Omni_Model_Label.pub_int_ItemID, 1, System.DateTime.Now, "K0000000", "");
+                        dynamicFields = new Omni_Class_Label_Dynamic_Fields().Get_Label_Dynamic_Fields(Omni_Model_Label.pub_int_ItemID, 1, System.DateTime.Now, "K0000000", "");
                         break;
                     case 3:
                     case 4:
@@ -112,10 +112,10 @@ namespace BrineTro.Public_Classes {
                     case 7:
                     case 8:
                     case 9:
-                        list = new Omni_Class_Label_Dynamic_Fields().Get_Label_Dynamic_Fields(Omni_Model_Label.pub_int_ItemID, 1, System.DateTime.Now, "K0000000", "");
+                        dynamicFields = new Omni_Class_Label_Dynamic_Fields().Get_Label_Dynamic_Fields(Omni_Model_Label.pub_int_ItemID, 1, System.DateTime.Now, "K0000000", "");
                         break;
                 }
-                foreach (Omni_Model_Label_Dynamic_Field item in list) {
+                foreach (Omni_Model_Label_Dynamic_Field item in dynamicFields) {
                     omni_Class_VI_Parameter_StringArray2Dim.Add(new Omni_Class_VI_Parameter {
                         Name = item.pub_str_Label_Dynamic_Field_Name,
                         Type = ParameterTyp.String,
@@ -216,7 +216,7 @@ namespace BrineTro.Public_Classes {
                         Type = ParameterTyp.String,
                         Value = omni_Model_Label.pub_str_Content
                     });
-                    List<Omni_Model_Label_Dynamic_Field> list = new List<Omni_Model_Label_Dynamic_Field>();
+                    List<Omni_Model_Label_Dynamic_Field> dynamicFields = new List<Omni_Model_Label_Dynamic_Field>();
                     // The item ID selects whether dynamic fields are filled. Items not listed are
                     // printed with the fixed parameters only.
                     switch (omni_Model_Label.pub_int_ItemID)
@@ -225,24 +225,24 @@ namespace BrineTro.Public_Classes {
                         case 2:
                         case 14:
                         case 15:
-                            list = new Omni_Class_Label_Dynamic_Fields().Get_Label_Dynamic_Fields(omni_Model_Label.pub_int_ItemID, 1, ProduceDateTime, SerienNumber, MACID);
+                            dynamicFields = new Omni_Class_Label_Dynamic_Fields().Get_Label_Dynamic_Fields(omni_Model_Label.pub_int_ItemID, 1, ProduceDateTime, SerienNumber, MACID);
                             break;
                         case 13:
-                            list = new Omni_Class_Label_Dynamic_Fields().Get_Label_Dynamic_Fields(omni_Model_Label.pub_int_ItemID, 1, ProduceDateTime, SerienNumber, MACID);
+                            dynamicFields = new Omni_Class_Label_Dynamic_Fields().Get_Label_Dynamic_Fields(omni_Model_Label.pub_int_ItemID, 1, ProduceDateTime, SerienNumber, MACID);
                             break;
                         case 3:
                         case 4:
                         case 8:
                         case 9:
-                            list = new Omni_Class_Label_Dynamic_Fields().Get_Label_Dynamic_Fields(omni_Model_Label.pub_int_ItemID, 1, ProduceDateTime, SerienNumber, MACID);
+                            dynamicFields = new Omni_Class_Label_Dynamic_Fields().Get_Label_Dynamic_Fields(omni_Model_Label.pub_int_ItemID, 1, ProduceDateTime, SerienNumber, MACID);
                             break;
                         case 6:
                         case 7:
                             // Items 6 and 7 never get a MAC ID, even when the caller passes one.
-                            list = new Omni_Class_Label_Dynamic_Fields().Get_Label_Dynamic_Fields(omni_Model_Label.pub_int_ItemID, 1, ProduceDateTime, SerienNumber, "");
+                            dynamicFields = new Omni_Class_Label_Dynamic_Fields().Get_Label_Dynamic_Fields(omni_Model_Label.pub_int_ItemID, 1, ProduceDateTime, SerienNumber, "");
                             break;
                     }
-                    foreach (Omni_Model_Label_Dynamic_Field item in list)
+                    foreach (Omni_Model_Label_Dynamic_Field item in dynamicFields)
                     {
                         omni_Class_VI_Parameter_StringArray2Dim.Add(new Omni_Class_VI_Parameter
                         {
@@ -356,7 +356,7 @@ namespace BrineTro.Public_Classes {
                         Type = ParameterTyp.String,
                         Value = omni_Model_Label.pub_str_Content
                     });
-                    List<Omni_Model_Label_Dynamic_Field> list = new List<Omni_Model_Label_Dynamic_Field>();
+                    List<Omni_Model_Label_Dynamic_Field> dynamicFields = new List<Omni_Model_Label_Dynamic_Field>();
                     // Fewer items get dynamic fields here than in Label_Print. Items 6 to 9 and 13
                     // are sent to the designer without fields.
                     switch (omni_Model_Label.pub_int_ItemID)
@@ -367,10 +367,10 @@ namespace BrineTro.Public_Classes {
                         case 4:
                         case 14:
                         case 15:
-                            list = new Omni_Class_Label_Dynamic_Fields().Get_Label_Dynamic_Fields(omni_Model_Label.pub_int_ItemID, 1, ProduceDateTime, SerienNumber, MACID);
+                            dynamicFields = new Omni_Class_Label_Dynamic_Fields().Get_Label_Dynamic_Fields(omni_Model_Label.pub_int_ItemID, 1, ProduceDateTime, SerienNumber, MACID);
                             break;
                     }
-                    foreach (Omni_Model_Label_Dynamic_Field item in list)
+                    foreach (Omni_Model_Label_Dynamic_Field item in dynamicFields)
                     {
                         omni_Class_VI_Parameter_StringArray2Dim.Add(new Omni_Class_VI_Parameter
                         {
@@ -473,12 +473,12 @@ namespace BrineTro.Public_Classes {
                     ParameterValue = Choice
                 }
             };
-            string str2 = new Omni_Class_MySQL().ExecuteReader("Dorlefen", paras, "SELECT `LabelID` FROM `o_production_item_label_relation` WHERE (`Active` = 1) AND (`Delete` = 0) AND (`ItemID`= @ItemID) AND (`Choice` = @Choice)");
-            if (str2.Trim() != "") {
+            string labelID = new Omni_Class_MySQL().ExecuteReader("Dorlefen", paras, "SELECT `LabelID` FROM `o_production_item_label_relation` WHERE (`Active` = 1) AND (`Delete` = 0) AND (`ItemID`= @ItemID) AND (`Choice` = @Choice)");
+            if (labelID.Trim() != "") {
                 paras = new List<MySQLParameter> {
                     new MySQLParameter {
                         ParameterName = "@LabelID",
-                        ParameterValue = System.Convert.ToInt32(str2.Trim())
+                        ParameterValue = System.Convert.ToInt32(labelID.Trim())
                     }
                 };
                 // In o_production_item_label, the ItemID column holds the label ID from the
@@ -504,12 +504,12 @@ namespace BrineTro.Public_Classes {
                     ParameterValue = Choice
                 }
             };
-            string str2 = new Omni_Class_MySQL().ExecuteReader("Dorlefen", paras, "SELECT `LabelID` FROM `o_production_item_label_relation` WHERE (`Active` = 1) AND (`Delete` = 0) AND (`ItemID`= @ItemID) AND (`Choice` = @Choice)");
-            if (str2.Trim() != "") {
+            string labelID = new Omni_Class_MySQL().ExecuteReader("Dorlefen", paras, "SELECT `LabelID` FROM `o_production_item_label_relation` WHERE (`Active` = 1) AND (`Delete` = 0) AND (`ItemID`= @ItemID) AND (`Choice` = @Choice)");
+            if (labelID.Trim() != "") {
                 paras = new List<MySQLParameter> {
                     new MySQLParameter {
                         ParameterName = "@LabelID",
-                        ParameterValue = System.Convert.ToInt32(str2.Trim())
+                        ParameterValue = System.Convert.ToInt32(labelID.Trim())
                     }
                 };
                 int.TryParse(new Omni_Class_MySQL().ExecuteReader("Dorlefen", paras, "SELECT `Heat` FROM `o_production_item_label` WHERE (`Active` = 1) AND (`Delete` = 0) AND (`ItemID`= @LabelID)"), out result);
@@ -533,12 +533,12 @@ namespace BrineTro.Public_Classes {
                     ParameterValue = Choice
                 }
             };
-            string str2 = new Omni_Class_MySQL().ExecuteReader("Dorlefen", paras, "SELECT `LabelID` FROM `o_production_item_label_relation` WHERE (`Active` = 1) AND (`Delete` = 0) AND (`ItemID`= @ItemID) AND (`Choice` = @Choice)");
-            if (str2.Trim() != "") {
+            string labelID = new Omni_Class_MySQL().ExecuteReader("Dorlefen", paras, "SELECT `LabelID` FROM `o_production_item_label_relation` WHERE (`Active` = 1) AND (`Delete` = 0) AND (`ItemID`= @ItemID) AND (`Choice` = @Choice)");
+            if (labelID.Trim() != "") {
                 paras = new List<MySQLParameter> {
                     new MySQLParameter {
                         ParameterName = "@LabelID",
-                        ParameterValue = System.Convert.ToInt32(str2.Trim())
+                        ParameterValue = System.Convert.ToInt32(labelID.Trim())
                     }
                 };
                 int.TryParse(new Omni_Class_MySQL().ExecuteReader("Dorlefen", paras, "SELECT `Speed` FROM `o_production_item_label` WHERE (`Active` = 1) AND (`Delete` = 0) AND (`ItemID`= @LabelID)"), out result);
@@ -662,9 +662,9 @@ namespace BrineTro.Public_Classes {
                         ParameterValue = ChoiceID
                     }
                 };
-                string str2 = new Omni_Class_MySQL().ExecuteReader("Dorlefen", paras, "SELECT `LabelID` FROM `o_production_item_label_relation` WHERE (`Active` = 1) AND (`Delete` = 0) AND (`ItemID`= @ItemID) AND (`Choice` = @Choice)");
-                if (str2.Trim() != "") {
-                    result = new Omni_Class_Save().UpdateOneValue(UserID, "o_production_item_label", "ItemID", System.Convert.ToInt32(str2.Trim()), false, "Heat", Heat);
+                string labelID = new Omni_Class_MySQL().ExecuteReader("Dorlefen", paras, "SELECT `LabelID` FROM `o_production_item_label_relation` WHERE (`Active` = 1) AND (`Delete` = 0) AND (`ItemID`= @ItemID) AND (`Choice` = @Choice)");
+                if (labelID.Trim() != "") {
+                    result = new Omni_Class_Save().UpdateOneValue(UserID, "o_production_item_label", "ItemID", System.Convert.ToInt32(labelID.Trim()), false, "Heat", Heat);
                 }
             }
             catch {
@@ -690,9 +690,9 @@ namespace BrineTro.Public_Classes {
                         ParameterValue = ChoiceID
                     }
                 };
-                string str2 = new Omni_Class_MySQL().ExecuteReader("Dorlefen", paras, "SELECT `LabelID` FROM `o_production_item_label_relation` WHERE (`Active` = 1) AND (`Delete` = 0) AND (`ItemID`= @ItemID) AND (`Choice` = @Choice)");
-                if (str2.Trim() != "") {
-                    result = new Omni_Class_Save().UpdateOneValue(UserID, "o_production_item_label", "ItemID", System.Convert.ToInt32(str2.Trim()), false, "Speed", Speed);
+                string labelID = new Omni_Class_MySQL().ExecuteReader("Dorlefen", paras, "SELECT `LabelID` FROM `o_production_item_label_relation` WHERE (`Active` = 1) AND (`Delete` = 0) AND (`ItemID`= @ItemID) AND (`Choice` = @Choice)");
+                if (labelID.Trim() != "") {
+                    result = new Omni_Class_Save().UpdateOneValue(UserID, "o_production_item_label", "ItemID", System.Convert.ToInt32(labelID.Trim()), false, "Speed", Speed);
                 }
             }
             catch {
