@@ -139,13 +139,13 @@ namespace BrineTro.Public_Classes
                 });
                 int result = 0;
                 // The count is read outside the try block, but its ToString runs inside it. A null
-                // result is logged as event 1 and leaves flag2 false, so no insert is attempted.
+                // result is logged as event 1 and leaves countRead false, so no insert is attempted.
                 object o = omni_Class_MySQL.ExecuteScalar("Dorlefen", list, "Select count(*) from `o_machine` where machine = @Machine");
-                bool flag2 = false;
+                bool countRead = false;
                 try
                 {
                     int.TryParse(o.ToString(), out result);
-                    flag2 = true;
+                    countRead = true;
                 }
                 catch (Exception ex)
                 {
@@ -153,7 +153,7 @@ namespace BrineTro.Public_Classes
                     Omni_Class_Logging.OEventLogEntry(this, 1, ex.Message, EventTyp.Error, IsLocalhost);
                 }
 
-                if (flag2)
+                if (countRead)
                 {
                     try
                     {
@@ -193,11 +193,11 @@ namespace BrineTro.Public_Classes
                         ParameterName = "@machine",
                         ParameterValue = machineName
                     });
-                    string text = omni_Class_MySQL.ExecuteReaderFirstResultFirstColumnWithParameters("Dorlefen", "SELECT `InternetAccessRequest` FROM `o_machine` where `machine`= @machine", mySQLParameterArray);
+                    string request = omni_Class_MySQL.ExecuteReaderFirstResultFirstColumnWithParameters("Dorlefen", "SELECT `InternetAccessRequest` FROM `o_machine` where `machine`= @machine", mySQLParameterArray);
                     // Accepts "1" or "true" in any letter case. Anything else, including an empty
                     // result, gives false. Database errors are written to the console and also
                     // give false.
-                    if (text == "1" || text.ToLower() == "true")
+                    if (request == "1" || request.ToLower() == "true")
                         flag = true;
                 }
             }
@@ -223,8 +223,8 @@ namespace BrineTro.Public_Classes
                         ParameterName = "@machine",
                         ParameterValue = machineName
                     });
-                    string text = omni_Class_MySQL.ExecuteReaderFirstResultFirstColumnWithParameters("Dorlefen", "SELECT `InternetAccessResponse` FROM `o_machine` where `machine`= @machine", mySQLParameterArray);
-                    if (text == "1" || text.ToLower() == "true")
+                    string response = omni_Class_MySQL.ExecuteReaderFirstResultFirstColumnWithParameters("Dorlefen", "SELECT `InternetAccessResponse` FROM `o_machine` where `machine`= @machine", mySQLParameterArray);
+                    if (response == "1" || response.ToLower() == "true")
                         flag = true;
                 }
             }
@@ -244,7 +244,7 @@ namespace BrineTro.Public_Classes
             {
                 using (Omni_Class_MySQL omni_Class_MySQL = new Omni_Class_MySQL())
                 {
-                    string text = "";
+                    string whereClause = "";
                     MySQLParameterArray mySQLParameterArray = new MySQLParameterArray();
                     // A positive int_ID selects the row by ID. Zero or a negative value falls back
                     // to this computer's name. The same pattern is used by the single sign-on and
@@ -256,7 +256,7 @@ namespace BrineTro.Public_Classes
                             ParameterName = "@ID",
                             ParameterValue = int_ID
                         });
-                        text = " WHERE `ID`= @ID";
+                        whereClause = " WHERE `ID`= @ID";
                     }
                     else
                     {
@@ -265,11 +265,11 @@ namespace BrineTro.Public_Classes
                             ParameterName = "@machine",
                             ParameterValue = machineName
                         });
-                        text = " WHERE `machine`= @machine";
+                        whereClause = " WHERE `machine`= @machine";
                     }
 
-                    string text2 = omni_Class_MySQL.ExecuteReaderFirstResultFirstColumnWithParameters("Dorlefen", "SELECT `InternetAccessPermanent` FROM `o_machine`" + text, mySQLParameterArray);
-                    if (text2 == "1" || text2.ToLower() == "true")
+                    string permanentAccess = omni_Class_MySQL.ExecuteReaderFirstResultFirstColumnWithParameters("Dorlefen", "SELECT `InternetAccessPermanent` FROM `o_machine`" + whereClause, mySQLParameterArray);
+                    if (permanentAccess == "1" || permanentAccess.ToLower() == "true")
                         flag = true;
                 }
             }
@@ -316,14 +316,14 @@ namespace BrineTro.Public_Classes
             // DNS failure is only written to the console and ends the same way.
             if (src != "")
             {
-                string text = Environment.MachineName;
+                string machineName = Environment.MachineName;
                 using (Omni_Class_MySQL omni_Class_MySQL = new Omni_Class_MySQL())
                 {
                     List<MySQLParameter> list = new List<MySQLParameter>();
                     list.Add(new MySQLParameter
                     {
                         ParameterName = "@Machine",
-                        ParameterValue = text
+                        ParameterValue = machineName
                     });
                     list.Add(new MySQLParameter
                     {
@@ -445,7 +445,7 @@ namespace BrineTro.Public_Classes
             int result = 0;
             using (Omni_Class_MySQL omni_Class_MySQL = new Omni_Class_MySQL())
             {
-                string text = omni_Class_MySQL.ExecuteReaderFirstResultFirstColumnWithParameter("Dorlefen", "SELECT `Action` FROM `o_machine` WHERE `Machine` = @Machine", new MySQLParameter
+                string action = omni_Class_MySQL.ExecuteReaderFirstResultFirstColumnWithParameter("Dorlefen", "SELECT `Action` FROM `o_machine` WHERE `Machine` = @Machine", new MySQLParameter
                 {
                     ParameterName = "@Machine",
                     ParameterValue = Environment.MachineName
@@ -453,9 +453,9 @@ namespace BrineTro.Public_Classes
                 // An empty or whitespace result, for example from a missing row, is treated as 0.
                 // Text that is not a number also ends as 0, because TryParse sets its output to 0
                 // on failure.
-                if (text.Trim() == "")
-                    text = "0";
-                int.TryParse(text, out result);
+                if (action.Trim() == "")
+                    action = "0";
+                int.TryParse(action, out result);
                 // Zero and negative values are returned without resetting the column. Only
                 // positive values count as a pending action.
                 if (result > 0)
@@ -583,7 +583,7 @@ namespace BrineTro.Public_Classes
             bool flag = false;
             using (Omni_Class_MySQL omni_Class_MySQL = new Omni_Class_MySQL())
             {
-                string text = "";
+                string whereClause = "";
                 List<MySQLParameter> list = new List<MySQLParameter>();
                 if (int_ID > 0)
                 {
@@ -592,7 +592,7 @@ namespace BrineTro.Public_Classes
                         ParameterName = "@ID",
                         ParameterValue = int_ID
                     });
-                    text = " WHERE `ID`= @ID";
+                    whereClause = " WHERE `ID`= @ID";
                 }
                 else
                 {
@@ -601,7 +601,7 @@ namespace BrineTro.Public_Classes
                         ParameterName = "@machine",
                         ParameterValue = Environment.MachineName
                     });
-                    text = " WHERE `machine`= @machine";
+                    whereClause = " WHERE `machine`= @machine";
                 }
 
                 list.Add(new MySQLParameter
@@ -612,8 +612,8 @@ namespace BrineTro.Public_Classes
                 // The update runs only when exactly one row matches. It reports success only when
                 // exactly one row was affected, so zero or duplicate matches both return false
                 // without error.
-                if (omni_Class_MySQL.ExecuteScalar("Dorlefen", list, "SELECT count(*) FROM `o_machine`" + text).ToString().Trim() == "1")
-                    flag = ((omni_Class_MySQL.ExecuteNonQuery("Dorlefen", list, "UPDATE `o_machine` SET `SingleSignOn`= @SingleSignOn" + text) == 1 ? 1 : 0) != 0);
+                if (omni_Class_MySQL.ExecuteScalar("Dorlefen", list, "SELECT count(*) FROM `o_machine`" + whereClause).ToString().Trim() == "1")
+                    flag = ((omni_Class_MySQL.ExecuteNonQuery("Dorlefen", list, "UPDATE `o_machine` SET `SingleSignOn`= @SingleSignOn" + whereClause) == 1 ? 1 : 0) != 0);
             }
 
             return flag;
@@ -657,7 +657,7 @@ namespace BrineTro.Public_Classes
         public bool GetSingleSignOn(int int_ID, bool Only_SingleSigOn = false)
         {
             bool flag = false;
-            string text = "";
+            string whereClause = "";
             MySQLParameter par = new MySQLParameter();
             if (int_ID > 0)
             {
@@ -666,7 +666,7 @@ namespace BrineTro.Public_Classes
                     ParameterName = "@ID",
                     ParameterValue = int_ID
                 };
-                text = " WHERE `ID`= @ID";
+                whereClause = " WHERE `ID`= @ID";
             }
             else
             {
@@ -675,18 +675,18 @@ namespace BrineTro.Public_Classes
                     ParameterName = "@machine",
                     ParameterValue = Environment.MachineName
                 };
-                text = " WHERE `machine`= @machine";
+                whereClause = " WHERE `machine`= @machine";
             }
 
             // Only the exact text "1" counts as on. A missing row gives false.
-            flag = ((new Omni_Class_MySQL().ExecuteReaderFirstResultFirstColumnWithParameter("Dorlefen", "SELECT `SingleSignOn` FROM `o_machine`" + text, par).Trim() == "1" ? 1 : 0) != 0);
+            flag = ((new Omni_Class_MySQL().ExecuteReaderFirstResultFirstColumnWithParameter("Dorlefen", "SELECT `SingleSignOn` FROM `o_machine`" + whereClause, par).Trim() == "1" ? 1 : 0) != 0);
             // `SingleSignOffTemp` suspends single sign-on for one read only. When it is "1", it is
             // cleared and false is returned this time; the next call sees single sign-on again.
             // Only_SingleSigOn skips this check and leaves the flag untouched. The flag is cleared
             // on the row that was read, by int_ID or by this computer's name.
-            if (!Only_SingleSigOn && flag && new Omni_Class_MySQL().ExecuteReaderFirstResultFirstColumnWithParameter("Dorlefen", "SELECT `SingleSignOffTemp` FROM `o_machine`" + text, par).Trim() == "1")
+            if (!Only_SingleSigOn && flag && new Omni_Class_MySQL().ExecuteReaderFirstResultFirstColumnWithParameter("Dorlefen", "SELECT `SingleSignOffTemp` FROM `o_machine`" + whereClause, par).Trim() == "1")
             {
-                new Omni_Class_MySQL().ExecuteNonQuery("Dorlefen", new List<MySQLParameter> { par }, "UPDATE `o_machine` SET `SingleSignOffTemp` = 0" + text);
+                new Omni_Class_MySQL().ExecuteNonQuery("Dorlefen", new List<MySQLParameter> { par }, "UPDATE `o_machine` SET `SingleSignOffTemp` = 0" + whereClause);
                 flag = false;
             }
 
@@ -698,7 +698,7 @@ namespace BrineTro.Public_Classes
         /// </summary>
         public bool GetHomeOffice(int int_ID)
         {
-            string text = "";
+            string whereClause = "";
             MySQLParameter par = new MySQLParameter();
             if (int_ID > 0)
             {
@@ -707,7 +707,7 @@ namespace BrineTro.Public_Classes
                     ParameterName = "@ID",
                     ParameterValue = int_ID
                 };
-                text = " WHERE `ID`= @ID";
+                whereClause = " WHERE `ID`= @ID";
             }
             else
             {
@@ -716,10 +716,10 @@ namespace BrineTro.Public_Classes
                     ParameterName = "@machine",
                     ParameterValue = Environment.MachineName
                 };
-                text = " WHERE `machine`= @machine";
+                whereClause = " WHERE `machine`= @machine";
             }
 
-            return new Omni_Class_MySQL().ExecuteReaderFirstResultFirstColumnWithParameter("Dorlefen", "SELECT `Homeoffice` FROM `o_machine`" + text, par).Trim() == "1";
+            return new Omni_Class_MySQL().ExecuteReaderFirstResultFirstColumnWithParameter("Dorlefen", "SELECT `Homeoffice` FROM `o_machine`" + whereClause, par).Trim() == "1";
         }
 
         /// <summary>
