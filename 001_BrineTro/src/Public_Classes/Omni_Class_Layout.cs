@@ -18,60 +18,60 @@ namespace BrineTro.Public_Classes
 			MemoryStream memoryStream = new MemoryStream();
 			LayoutGridControl.SaveLayoutToStream(memoryStream);
 			memoryStream.Position = 0L;
-			string text = "";
+			string layoutContent = "";
 			using (StreamReader streamReader = new StreamReader(memoryStream, Encoding.UTF8))
 			{
-				text = streamReader.ReadToEnd();
+				layoutContent = streamReader.ReadToEnd();
 			}
-			if (!(text != ""))
+			if (!(layoutContent != ""))
 			{
 				return;
 			}
-			List<MySQLParameter> list = new List<MySQLParameter>();
-			list.Add(new MySQLParameter
+			List<MySQLParameter> paras = new List<MySQLParameter>();
+			paras.Add(new MySQLParameter
 			{
 				ParameterName = "@UserID",
 				ParameterValue = UserID
 			});
-			list.Add(new MySQLParameter
+			paras.Add(new MySQLParameter
 			{
 				ParameterName = "@LayoutChoice",
 				ParameterValue = LayoutChoice
 			});
-			list.Add(new MySQLParameter
+			paras.Add(new MySQLParameter
 			{
 				ParameterName = "@LayoutContent",
-				ParameterValue = text
+				ParameterValue = layoutContent
 			});
 			// The count check and the insert that follows are separate statements, so two saves at
 			// the same moment can both insert a row.
-			if (Convert.ToInt32(new Omni_Class_MySQL().ExecuteScalar("dorlefen", list, "Select count(ID) from `o_user_layout` where (`UserID` = @UserID) and (`LayoutChoice` = @LayoutChoice)").ToString()) == 0)
+			if (Convert.ToInt32(new Omni_Class_MySQL().ExecuteScalar("dorlefen", paras, "Select count(ID) from `o_user_layout` where (`UserID` = @UserID) and (`LayoutChoice` = @LayoutChoice)").ToString()) == 0)
 			{
-				new Omni_Class_MySQL().ExecuteNonQuery("dorlefen", list, "Insert into `o_user_layout` (`LayoutContent`, `UserID`, `LayoutChoice`) VALUES (@LayoutContent, @UserID, @LayoutChoice)");
+				new Omni_Class_MySQL().ExecuteNonQuery("dorlefen", paras, "Insert into `o_user_layout` (`LayoutContent`, `UserID`, `LayoutChoice`) VALUES (@LayoutContent, @UserID, @LayoutChoice)");
 			}
 			else
 			{
-				new Omni_Class_MySQL().ExecuteNonQuery("dorlefen", list, "Update `o_user_layout` SET `LayoutContent` = @LayoutContent where (`UserID` = @UserID) and (`LayoutChoice` = @LayoutChoice)");
+				new Omni_Class_MySQL().ExecuteNonQuery("dorlefen", paras, "Update `o_user_layout` SET `LayoutContent` = @LayoutContent where (`UserID` = @UserID) and (`LayoutChoice` = @LayoutChoice)");
 			}
 		}
 
 		public void GetGridControlLayout(int UserID, string LayoutChoice, GridControl LayoutGridControl)
 		{
-			string text = "";
-			List<MySQLParameter> list = new List<MySQLParameter>();
-			list.Add(new MySQLParameter
+			string layoutContent = "";
+			List<MySQLParameter> paras = new List<MySQLParameter>();
+			paras.Add(new MySQLParameter
 			{
 				ParameterName = "@UserID",
 				ParameterValue = UserID
 			});
-			list.Add(new MySQLParameter
+			paras.Add(new MySQLParameter
 			{
 				ParameterName = "@LayoutChoice",
 				ParameterValue = LayoutChoice
 			});
 			// If more than one row exists, which row is read depends on ExecuteReader.
-			text = new Omni_Class_MySQL().ExecuteReader("dorlefen", list, "Select `LayoutContent` from `o_user_layout` where (`UserID` = @UserID) and (`LayoutChoice` = @LayoutChoice)");
-			if (text != null && !(text == ""))
+			layoutContent = new Omni_Class_MySQL().ExecuteReader("dorlefen", paras, "Select `LayoutContent` from `o_user_layout` where (`UserID` = @UserID) and (`LayoutChoice` = @LayoutChoice)");
+			if (layoutContent != null && !(layoutContent == ""))
 			{
 				using (MemoryStream stream = new MemoryStream())
 				{
@@ -79,7 +79,7 @@ namespace BrineTro.Public_Classes
 					// inside this block.
 					using (StreamWriter streamWriter = new StreamWriter(stream))
 					{
-						streamWriter.Write(text);
+						streamWriter.Write(layoutContent);
 						streamWriter.Flush();
 						stream.Position = 0L;
 						LayoutGridControl.RestoreLayoutFromStream(stream);
