@@ -1449,18 +1449,18 @@ namespace BrineTro.Public_Classes
                 dic_Server = new Omni_Class_MySQL().Get_SQLServers();
                 if (dic_Server.ContainsKey(1))
                 {
-                    List<MySQLParameter> lsit_MySQLParameter = new List<MySQLParameter>();
-                    lsit_MySQLParameter.Add(new MySQLParameter { ParameterName = "@Order_Item_ID", ParameterValue = OrderItemID });
-                    lsit_MySQLParameter.Add(new MySQLParameter { ParameterName = "@Delete", ParameterValue = 0 });
-                    lsit_MySQLParameter.Add(new MySQLParameter { ParameterName = "@Active", ParameterValue = 1 });
+                    List<MySQLParameter> lst_MySQLParameters = new List<MySQLParameter>();
+                    lst_MySQLParameters.Add(new MySQLParameter { ParameterName = "@Order_Item_ID", ParameterValue = OrderItemID });
+                    lst_MySQLParameters.Add(new MySQLParameter { ParameterName = "@Delete", ParameterValue = 0 });
+                    lst_MySQLParameters.Add(new MySQLParameter { ParameterName = "@Active", ParameterValue = 1 });
 
                     int Data_Server_Out = 0;
                     int Data_ID_Out = 0;
 
-                    lsit_MySQLParameter.Add(new MySQLParameter { ParameterName = "@SPSN", ParameterValue = SerialNumber });
+                    lst_MySQLParameters.Add(new MySQLParameter { ParameterName = "@SPSN", ParameterValue = SerialNumber });
 
                     // Only the first matching row is used when several packs share the SPSN.
-                    DataTable dat_Result = new Omni_Class_MySQL().ExecuteReader(dic_Server[1], lsit_MySQLParameter, "Select `Result_Server`, `Result_ID` FROM `pack_ids` WHERE (`SPSN` = @SPSN) AND (`Delete` = @Delete)");
+                    DataTable dat_Result = new Omni_Class_MySQL().ExecuteReader(dic_Server[1], lst_MySQLParameters, "Select `Result_Server`, `Result_ID` FROM `pack_ids` WHERE (`SPSN` = @SPSN) AND (`Delete` = @Delete)");
                     if (dat_Result != null && dat_Result.Rows.Count > 0)
                     {
                         DataRow dr_Result = dat_Result.Rows[0];
@@ -1476,9 +1476,9 @@ namespace BrineTro.Public_Classes
 
                     // Added after the lookup. The SELECT does not need them, but the INSERT and
                     // UPDATE below do.
-                    lsit_MySQLParameter.Add(new MySQLParameter { ParameterName = "@UserID", ParameterValue = UserID });
-                    lsit_MySQLParameter.Add(new MySQLParameter { ParameterName = "@DateTimeNow", ParameterValue = DateTime.Now });
-                    lsit_MySQLParameter.Add(new MySQLParameter { ParameterName = "@Result_CP", ParameterValue = str_XML_Endtest_Result });
+                    lst_MySQLParameters.Add(new MySQLParameter { ParameterName = "@UserID", ParameterValue = UserID });
+                    lst_MySQLParameters.Add(new MySQLParameter { ParameterName = "@DateTimeNow", ParameterValue = DateTime.Now });
+                    lst_MySQLParameters.Add(new MySQLParameter { ParameterName = "@Result_CP", ParameterValue = str_XML_Endtest_Result });
 
                     // No stored Result_ID: create a new result row, then link it from pack_ids.
                     if (Data_ID_Out == 0)
@@ -1493,16 +1493,16 @@ namespace BrineTro.Public_Classes
                             // before the insert uses it.
                             int Result_ID = new Omni_Class_TAN().GetSetTan("result_eol_test", dic_Server[Result_Server]);
 
-                            lsit_MySQLParameter.Add(new MySQLParameter { ParameterName = "@Result_Server", ParameterValue = Result_Server });
-                            lsit_MySQLParameter.Add(new MySQLParameter { ParameterName = "@Result_ID", ParameterValue = Result_ID });
+                            lst_MySQLParameters.Add(new MySQLParameter { ParameterName = "@Result_Server", ParameterValue = Result_Server });
+                            lst_MySQLParameters.Add(new MySQLParameter { ParameterName = "@Result_ID", ParameterValue = Result_ID });
 
 
                             // The new row is created with Active 1, Delete 0 and Passed_CP 1.
-                            int int_1 = new Omni_Class_MySQL().ExecuteNonQuery(dic_Server[Result_Server], lsit_MySQLParameter, @"INSERT INTO `result_eol_test` (`Result_ID`, `CreatedUserID`, `CreatedDateTime`, `ChangedUserID`, `ChangedDateTime`, `Active`, `Delete`, `Result_CP`, `Passed_CP`) VALUES (@Result_ID, @UserID, @DateTimeNow, @UserID, @DateTimeNow, 1, 0, @Result_CP, 1)");
+                            int int_1 = new Omni_Class_MySQL().ExecuteNonQuery(dic_Server[Result_Server], lst_MySQLParameters, @"INSERT INTO `result_eol_test` (`Result_ID`, `CreatedUserID`, `CreatedDateTime`, `ChangedUserID`, `ChangedDateTime`, `Active`, `Delete`, `Result_CP`, `Passed_CP`) VALUES (@Result_ID, @UserID, @DateTimeNow, @UserID, @DateTimeNow, 1, 0, @Result_CP, 1)");
 
                             // The pack_ids link is written only after the insert reports one row.
                             // Both statements must affect one row each for true.
-                            if (int_1 == 1 && new Omni_Class_MySQL().ExecuteNonQuery(dic_Server[1], lsit_MySQLParameter, @"UPDATE `pack_ids` SET `Result_Server` = @Result_Server, `Result_ID` = @Result_ID WHERE (`SPSN` = @SPSN) AND (`Delete` = @Delete)") == 1)
+                            if (int_1 == 1 && new Omni_Class_MySQL().ExecuteNonQuery(dic_Server[1], lst_MySQLParameters, @"UPDATE `pack_ids` SET `Result_Server` = @Result_Server, `Result_ID` = @Result_ID WHERE (`SPSN` = @SPSN) AND (`Delete` = @Delete)") == 1)
                             {
                                 bool_out = true;
                             }
@@ -1515,13 +1515,13 @@ namespace BrineTro.Public_Classes
                         if (Data_Server_Out != 0 && Data_ID_Out != 0)
                         {
 
-                            lsit_MySQLParameter.Add(new MySQLParameter { ParameterName = "@Result_ID", ParameterValue = Data_ID_Out });
+                            lst_MySQLParameters.Add(new MySQLParameter { ParameterName = "@Result_ID", ParameterValue = Data_ID_Out });
 
 
 
                             // The existing row is overwritten only while it is Active = 1 and
                             // Delete = 0. Passed_CP is set to @Active, that is 1.
-                            int int_1 = new Omni_Class_MySQL().ExecuteNonQuery(dic_Server[Data_Server_Out], lsit_MySQLParameter, @"UPDATE `result_eol_test` SET `Result_CP` = @Result_CP, `ChangedUserID` = @UserID, `ChangedDateTime` = @DateTimeNow, `Passed_CP` = @Active WHERE (`Result_ID` = @Result_ID) AND (`Delete` = @Delete) AND (`Active` = @Active)");
+                            int int_1 = new Omni_Class_MySQL().ExecuteNonQuery(dic_Server[Data_Server_Out], lst_MySQLParameters, @"UPDATE `result_eol_test` SET `Result_CP` = @Result_CP, `ChangedUserID` = @UserID, `ChangedDateTime` = @DateTimeNow, `Passed_CP` = @Active WHERE (`Result_ID` = @Result_ID) AND (`Delete` = @Delete) AND (`Active` = @Active)");
 
                             if (int_1 == 1)
                             {
@@ -1551,18 +1551,18 @@ namespace BrineTro.Public_Classes
                 dic_Server = new Omni_Class_MySQL().Get_SQLServers();
                 if (dic_Server.ContainsKey(Production_Server))
                 {
-                    List<MySQLParameter> lsit_MySQLParameter = new List<MySQLParameter>();
-                    lsit_MySQLParameter.Add(new MySQLParameter { ParameterName = "@Order_Item_ID", ParameterValue = OrderItemID });
-                    lsit_MySQLParameter.Add(new MySQLParameter { ParameterName = "@Delete", ParameterValue = 0 });
-                    lsit_MySQLParameter.Add(new MySQLParameter { ParameterName = "@Active", ParameterValue = 1 });
+                    List<MySQLParameter> lst_MySQLParameters = new List<MySQLParameter>();
+                    lst_MySQLParameters.Add(new MySQLParameter { ParameterName = "@Order_Item_ID", ParameterValue = OrderItemID });
+                    lst_MySQLParameters.Add(new MySQLParameter { ParameterName = "@Delete", ParameterValue = 0 });
+                    lst_MySQLParameters.Add(new MySQLParameter { ParameterName = "@Active", ParameterValue = 1 });
 
 
                     int Data_Server_Out = 0;
                     int Data_ID_Out = 0;
 
-                    lsit_MySQLParameter.Add(new MySQLParameter { ParameterName = "@SN", ParameterValue = SerialNumber });
+                    lst_MySQLParameters.Add(new MySQLParameter { ParameterName = "@SN", ParameterValue = SerialNumber });
 
-                    DataTable dat_Result = new Omni_Class_MySQL().ExecuteReader(dic_Server[Production_Server], lsit_MySQLParameter, "Select `Result_Server`, `Result_ID` FROM `pack_ids` WHERE (`SN` = @SN) AND (`Delete` = @Delete)");
+                    DataTable dat_Result = new Omni_Class_MySQL().ExecuteReader(dic_Server[Production_Server], lst_MySQLParameters, "Select `Result_Server`, `Result_ID` FROM `pack_ids` WHERE (`SN` = @SN) AND (`Delete` = @Delete)");
                     if (dat_Result != null && dat_Result.Rows.Count > 0)
                     {
                         DataRow dr_Result = dat_Result.Rows[0];
@@ -1573,9 +1573,9 @@ namespace BrineTro.Public_Classes
                         }
                     }
 
-                    lsit_MySQLParameter.Add(new MySQLParameter { ParameterName = "@UserID", ParameterValue = UserID });
-                    lsit_MySQLParameter.Add(new MySQLParameter { ParameterName = "@DateTimeNow", ParameterValue = DateTime.Now });
-                    lsit_MySQLParameter.Add(new MySQLParameter { ParameterName = "@Result_CP", ParameterValue = str_XML_Endtest_Result });
+                    lst_MySQLParameters.Add(new MySQLParameter { ParameterName = "@UserID", ParameterValue = UserID });
+                    lst_MySQLParameters.Add(new MySQLParameter { ParameterName = "@DateTimeNow", ParameterValue = DateTime.Now });
+                    lst_MySQLParameters.Add(new MySQLParameter { ParameterName = "@Result_CP", ParameterValue = str_XML_Endtest_Result });
 
                     if (Data_ID_Out == 0)
                     {
@@ -1587,14 +1587,14 @@ namespace BrineTro.Public_Classes
                         {
                             int Result_ID = new Omni_Class_TAN().GetSetTan("result_eol_test", dic_Server[Result_Server]);
 
-                            lsit_MySQLParameter.Add(new MySQLParameter { ParameterName = "@Result_Server", ParameterValue = Result_Server });
-                            lsit_MySQLParameter.Add(new MySQLParameter { ParameterName = "@Result_ID", ParameterValue = Result_ID });
+                            lst_MySQLParameters.Add(new MySQLParameter { ParameterName = "@Result_Server", ParameterValue = Result_Server });
+                            lst_MySQLParameters.Add(new MySQLParameter { ParameterName = "@Result_ID", ParameterValue = Result_ID });
 
-                            int int_1 = new Omni_Class_MySQL().ExecuteNonQuery(dic_Server[Result_Server], lsit_MySQLParameter, @"INSERT INTO `result_eol_test` (`Result_ID`, `CreatedUserID`, `CreatedDateTime`, `ChangedUserID`, `ChangedDateTime`, `Active`, `Delete`, `Result_SN`, `Passed_SN`) VALUES (@Result_ID, @UserID, @DateTimeNow, @UserID, @DateTimeNow, 1, 0, @Result_CP, 1)");
+                            int int_1 = new Omni_Class_MySQL().ExecuteNonQuery(dic_Server[Result_Server], lst_MySQLParameters, @"INSERT INTO `result_eol_test` (`Result_ID`, `CreatedUserID`, `CreatedDateTime`, `ChangedUserID`, `ChangedDateTime`, `Active`, `Delete`, `Result_SN`, `Passed_SN`) VALUES (@Result_ID, @UserID, @DateTimeNow, @UserID, @DateTimeNow, 1, 0, @Result_CP, 1)");
 
                             // The pack_ids link is written back to Production_Server, the server
                             // that was read.
-                            if (int_1 == 1 && new Omni_Class_MySQL().ExecuteNonQuery(dic_Server[Production_Server], lsit_MySQLParameter, @"UPDATE `pack_ids` SET `Result_Server` = @Result_Server, `Result_ID` = @Result_ID WHERE (`SN` = @SN) AND (`Delete` = @Delete)") == 1)
+                            if (int_1 == 1 && new Omni_Class_MySQL().ExecuteNonQuery(dic_Server[Production_Server], lst_MySQLParameters, @"UPDATE `pack_ids` SET `Result_Server` = @Result_Server, `Result_ID` = @Result_ID WHERE (`SN` = @SN) AND (`Delete` = @Delete)") == 1)
                             {
                                 bool_out = true;
                             }
@@ -1605,11 +1605,11 @@ namespace BrineTro.Public_Classes
                         if (Data_Server_Out != 0 && Data_ID_Out != 0)
                         {
 
-                            lsit_MySQLParameter.Add(new MySQLParameter { ParameterName = "@Result_ID", ParameterValue = Data_ID_Out });
+                            lst_MySQLParameters.Add(new MySQLParameter { ParameterName = "@Result_ID", ParameterValue = Data_ID_Out });
 
 
 
-                            int int_1 = new Omni_Class_MySQL().ExecuteNonQuery(dic_Server[Data_Server_Out], lsit_MySQLParameter, @"UPDATE `result_eol_test` SET `Result_SN` = @Result_CP, `ChangedUserID` = @UserID, `ChangedDateTime` = @DateTimeNow, `Passed_SN` = @Active WHERE (`Result_ID` = @Result_ID) AND (`Delete` = @Delete) AND (`Active` = @Active)");
+                            int int_1 = new Omni_Class_MySQL().ExecuteNonQuery(dic_Server[Data_Server_Out], lst_MySQLParameters, @"UPDATE `result_eol_test` SET `Result_SN` = @Result_CP, `ChangedUserID` = @UserID, `ChangedDateTime` = @DateTimeNow, `Passed_SN` = @Active WHERE (`Result_ID` = @Result_ID) AND (`Delete` = @Delete) AND (`Active` = @Active)");
 
                             if (int_1 == 1)
                             {
@@ -1640,18 +1640,18 @@ namespace BrineTro.Public_Classes
                 dic_Server = new Omni_Class_MySQL().Get_SQLServers();
                 if (dic_Server.ContainsKey(Data_Server))
                 {
-                    List<MySQLParameter> lsit_MySQLParameter = new List<MySQLParameter>();
-                    lsit_MySQLParameter.Add(new MySQLParameter { ParameterName = "@Order_Item_ID", ParameterValue = OrderItemID });
-                    lsit_MySQLParameter.Add(new MySQLParameter { ParameterName = "@Delete", ParameterValue = 0 });
-                    lsit_MySQLParameter.Add(new MySQLParameter { ParameterName = "@Active", ParameterValue = 1 });
+                    List<MySQLParameter> lst_MySQLParameters = new List<MySQLParameter>();
+                    lst_MySQLParameters.Add(new MySQLParameter { ParameterName = "@Order_Item_ID", ParameterValue = OrderItemID });
+                    lst_MySQLParameters.Add(new MySQLParameter { ParameterName = "@Delete", ParameterValue = 0 });
+                    lst_MySQLParameters.Add(new MySQLParameter { ParameterName = "@Active", ParameterValue = 1 });
 
 
                     int Data_Server_Out = 0;
                     int Data_ID_Out = 0;
 
-                    lsit_MySQLParameter.Add(new MySQLParameter { ParameterName = "@SN", ParameterValue = SerialNumber });
+                    lst_MySQLParameters.Add(new MySQLParameter { ParameterName = "@SN", ParameterValue = SerialNumber });
 
-                    DataTable dat_Result = new Omni_Class_MySQL().ExecuteReader(dic_Server[Data_Server], lsit_MySQLParameter, "Select `Result_Server`, `Result_ID` FROM `pack_ids` WHERE (`SN` = @SN) AND (`Delete` = @Delete)");
+                    DataTable dat_Result = new Omni_Class_MySQL().ExecuteReader(dic_Server[Data_Server], lst_MySQLParameters, "Select `Result_Server`, `Result_ID` FROM `pack_ids` WHERE (`SN` = @SN) AND (`Delete` = @Delete)");
                     if (dat_Result != null && dat_Result.Rows.Count > 0)
                     {
                         DataRow dr_Result = dat_Result.Rows[0];
@@ -1662,9 +1662,9 @@ namespace BrineTro.Public_Classes
                         }
                     }
 
-                    lsit_MySQLParameter.Add(new MySQLParameter { ParameterName = "@UserID", ParameterValue = UserID });
-                    lsit_MySQLParameter.Add(new MySQLParameter { ParameterName = "@DateTimeNow", ParameterValue = DateTime.Now });
-                    lsit_MySQLParameter.Add(new MySQLParameter { ParameterName = "@Result_CP", ParameterValue = str_XML_Endtest_Result });
+                    lst_MySQLParameters.Add(new MySQLParameter { ParameterName = "@UserID", ParameterValue = UserID });
+                    lst_MySQLParameters.Add(new MySQLParameter { ParameterName = "@DateTimeNow", ParameterValue = DateTime.Now });
+                    lst_MySQLParameters.Add(new MySQLParameter { ParameterName = "@Result_CP", ParameterValue = str_XML_Endtest_Result });
 
                     if (Data_ID_Out == 0)
                     {
@@ -1674,12 +1674,12 @@ namespace BrineTro.Public_Classes
                         {
                             int Result_ID = new Omni_Class_TAN().GetSetTan("result_eol_test", dic_Server[Result_Server]);
 
-                            lsit_MySQLParameter.Add(new MySQLParameter { ParameterName = "@Result_Server", ParameterValue = Result_Server });
-                            lsit_MySQLParameter.Add(new MySQLParameter { ParameterName = "@Result_ID", ParameterValue = Result_ID });
+                            lst_MySQLParameters.Add(new MySQLParameter { ParameterName = "@Result_Server", ParameterValue = Result_Server });
+                            lst_MySQLParameters.Add(new MySQLParameter { ParameterName = "@Result_ID", ParameterValue = Result_ID });
 
-                            int int_1 = new Omni_Class_MySQL().ExecuteNonQuery(dic_Server[Result_Server], lsit_MySQLParameter, @"INSERT INTO `result_eol_test` (`Result_ID`, `CreatedUserID`, `CreatedDateTime`, `ChangedUserID`, `ChangedDateTime`, `Active`, `Delete`, `Result_CP`, `Passed_CP`) VALUES (@Result_ID, @UserID, @DateTimeNow, @UserID, @DateTimeNow, 1, 0, @Result_CP, 1)");
+                            int int_1 = new Omni_Class_MySQL().ExecuteNonQuery(dic_Server[Result_Server], lst_MySQLParameters, @"INSERT INTO `result_eol_test` (`Result_ID`, `CreatedUserID`, `CreatedDateTime`, `ChangedUserID`, `ChangedDateTime`, `Active`, `Delete`, `Result_CP`, `Passed_CP`) VALUES (@Result_ID, @UserID, @DateTimeNow, @UserID, @DateTimeNow, 1, 0, @Result_CP, 1)");
 
-                            if (int_1 == 1 && new Omni_Class_MySQL().ExecuteNonQuery(dic_Server[Data_Server], lsit_MySQLParameter, @"UPDATE `pack_ids` SET `Result_Server` = @Result_Server, `Result_ID` = @Result_ID WHERE (`SN` = @SN) AND (`Delete` = @Delete)") == 1)
+                            if (int_1 == 1 && new Omni_Class_MySQL().ExecuteNonQuery(dic_Server[Data_Server], lst_MySQLParameters, @"UPDATE `pack_ids` SET `Result_Server` = @Result_Server, `Result_ID` = @Result_ID WHERE (`SN` = @SN) AND (`Delete` = @Delete)") == 1)
                             {
                                 bool_out = true;
                             }
@@ -1690,11 +1690,11 @@ namespace BrineTro.Public_Classes
                         if (Data_Server_Out != 0 && Data_ID_Out != 0)
                         {
 
-                            lsit_MySQLParameter.Add(new MySQLParameter { ParameterName = "@Result_ID", ParameterValue = Data_ID_Out });
+                            lst_MySQLParameters.Add(new MySQLParameter { ParameterName = "@Result_ID", ParameterValue = Data_ID_Out });
 
 
 
-                            int int_1 = new Omni_Class_MySQL().ExecuteNonQuery(dic_Server[Data_Server_Out], lsit_MySQLParameter, @"UPDATE `result_eol_test` SET `Result_CP` = @Result_CP, `ChangedUserID` = @UserID, `ChangedDateTime` = @DateTimeNow, `Passed_CP` = @Active WHERE (`Result_ID` = @Result_ID) AND (`Delete` = @Delete) AND (`Active` = @Active)");
+                            int int_1 = new Omni_Class_MySQL().ExecuteNonQuery(dic_Server[Data_Server_Out], lst_MySQLParameters, @"UPDATE `result_eol_test` SET `Result_CP` = @Result_CP, `ChangedUserID` = @UserID, `ChangedDateTime` = @DateTimeNow, `Passed_CP` = @Active WHERE (`Result_ID` = @Result_ID) AND (`Delete` = @Delete) AND (`Active` = @Active)");
 
                             if (int_1 == 1)
                             {
@@ -1725,17 +1725,17 @@ namespace BrineTro.Public_Classes
                 dic_Server = new Omni_Class_MySQL().Get_SQLServers();
                 if (dic_Server.ContainsKey(1))
                 {
-                    List<MySQLParameter> lsit_MySQLParameter = new List<MySQLParameter>();
-                    lsit_MySQLParameter.Add(new MySQLParameter { ParameterName = "@Order_Item_ID", ParameterValue = OrderItemID });
-                    lsit_MySQLParameter.Add(new MySQLParameter { ParameterName = "@Delete", ParameterValue = 0 });
-                    lsit_MySQLParameter.Add(new MySQLParameter { ParameterName = "@Active", ParameterValue = 1 });
+                    List<MySQLParameter> lst_MySQLParameters = new List<MySQLParameter>();
+                    lst_MySQLParameters.Add(new MySQLParameter { ParameterName = "@Order_Item_ID", ParameterValue = OrderItemID });
+                    lst_MySQLParameters.Add(new MySQLParameter { ParameterName = "@Delete", ParameterValue = 0 });
+                    lst_MySQLParameters.Add(new MySQLParameter { ParameterName = "@Active", ParameterValue = 1 });
 
                     int Data_Server_Out = 0;
                     int Data_ID_Out = 0;
 
-                    lsit_MySQLParameter.Add(new MySQLParameter { ParameterName = "@SPSN", ParameterValue = SerialNumber });
+                    lst_MySQLParameters.Add(new MySQLParameter { ParameterName = "@SPSN", ParameterValue = SerialNumber });
 
-                    DataTable dat_Result = new Omni_Class_MySQL().ExecuteReader(dic_Server[1], lsit_MySQLParameter, "Select `Result_Server`, `Result_ID` FROM `pack_ids` WHERE (`SPSN` = @SPSN) AND (`Delete` = @Delete)");
+                    DataTable dat_Result = new Omni_Class_MySQL().ExecuteReader(dic_Server[1], lst_MySQLParameters, "Select `Result_Server`, `Result_ID` FROM `pack_ids` WHERE (`SPSN` = @SPSN) AND (`Delete` = @Delete)");
                     if (dat_Result != null && dat_Result.Rows.Count > 0)
                     {
                         DataRow dr_Result = dat_Result.Rows[0];
@@ -1746,9 +1746,9 @@ namespace BrineTro.Public_Classes
                         }
                     }
 
-                    lsit_MySQLParameter.Add(new MySQLParameter { ParameterName = "@UserID", ParameterValue = UserID });
-                    lsit_MySQLParameter.Add(new MySQLParameter { ParameterName = "@DateTimeNow", ParameterValue = DateTime.Now });
-                    lsit_MySQLParameter.Add(new MySQLParameter { ParameterName = "@Result_CP", ParameterValue = str_XML_Endtest_Result });
+                    lst_MySQLParameters.Add(new MySQLParameter { ParameterName = "@UserID", ParameterValue = UserID });
+                    lst_MySQLParameters.Add(new MySQLParameter { ParameterName = "@DateTimeNow", ParameterValue = DateTime.Now });
+                    lst_MySQLParameters.Add(new MySQLParameter { ParameterName = "@Result_CP", ParameterValue = str_XML_Endtest_Result });
 
                     if (Data_ID_Out == 0)
                     {
@@ -1758,12 +1758,12 @@ namespace BrineTro.Public_Classes
                         {
                             int Result_ID = new Omni_Class_TAN().GetSetTan("result_eol_test", dic_Server[Result_Server]);
 
-                            lsit_MySQLParameter.Add(new MySQLParameter { ParameterName = "@Result_Server", ParameterValue = Result_Server });
-                            lsit_MySQLParameter.Add(new MySQLParameter { ParameterName = "@Result_ID", ParameterValue = Result_ID });
+                            lst_MySQLParameters.Add(new MySQLParameter { ParameterName = "@Result_Server", ParameterValue = Result_Server });
+                            lst_MySQLParameters.Add(new MySQLParameter { ParameterName = "@Result_ID", ParameterValue = Result_ID });
 
-                            int int_1 = new Omni_Class_MySQL().ExecuteNonQuery(dic_Server[Result_Server], lsit_MySQLParameter, @"INSERT INTO `result_eol_test` (`Result_ID`, `CreatedUserID`, `CreatedDateTime`, `ChangedUserID`, `ChangedDateTime`, `Active`, `Delete`, `Result_CP`, `Passed_CP`) VALUES (@Result_ID, @UserID, @DateTimeNow, @UserID, @DateTimeNow, 1, 0, @Result_CP, 1)");
+                            int int_1 = new Omni_Class_MySQL().ExecuteNonQuery(dic_Server[Result_Server], lst_MySQLParameters, @"INSERT INTO `result_eol_test` (`Result_ID`, `CreatedUserID`, `CreatedDateTime`, `ChangedUserID`, `ChangedDateTime`, `Active`, `Delete`, `Result_CP`, `Passed_CP`) VALUES (@Result_ID, @UserID, @DateTimeNow, @UserID, @DateTimeNow, 1, 0, @Result_CP, 1)");
 
-                            if (int_1 == 1 && new Omni_Class_MySQL().ExecuteNonQuery(dic_Server[1], lsit_MySQLParameter, @"UPDATE `pack_ids` SET `Result_Server` = @Result_Server, `Result_ID` = @Result_ID WHERE (`SPSN` = @SPSN) AND (`Delete` = @Delete)") == 1)
+                            if (int_1 == 1 && new Omni_Class_MySQL().ExecuteNonQuery(dic_Server[1], lst_MySQLParameters, @"UPDATE `pack_ids` SET `Result_Server` = @Result_Server, `Result_ID` = @Result_ID WHERE (`SPSN` = @SPSN) AND (`Delete` = @Delete)") == 1)
                             {
                                 bool_out = true;
                             }
@@ -1774,11 +1774,11 @@ namespace BrineTro.Public_Classes
                         if (Data_Server_Out != 0 && Data_ID_Out != 0)
                         {
 
-                            lsit_MySQLParameter.Add(new MySQLParameter { ParameterName = "@Result_ID", ParameterValue = Data_ID_Out });
+                            lst_MySQLParameters.Add(new MySQLParameter { ParameterName = "@Result_ID", ParameterValue = Data_ID_Out });
 
 
 
-                            int int_1 = new Omni_Class_MySQL().ExecuteNonQuery(dic_Server[Data_Server_Out], lsit_MySQLParameter, @"UPDATE `result_eol_test` SET `Result_CP` = @Result_CP, `ChangedUserID` = @UserID, `ChangedDateTime` = @DateTimeNow, `Passed_CP` = @Active WHERE (`Result_ID` = @Result_ID) AND (`Delete` = @Delete) AND (`Active` = @Active)");
+                            int int_1 = new Omni_Class_MySQL().ExecuteNonQuery(dic_Server[Data_Server_Out], lst_MySQLParameters, @"UPDATE `result_eol_test` SET `Result_CP` = @Result_CP, `ChangedUserID` = @UserID, `ChangedDateTime` = @DateTimeNow, `Passed_CP` = @Active WHERE (`Result_ID` = @Result_ID) AND (`Delete` = @Delete) AND (`Active` = @Active)");
 
                             if (int_1 == 1)
                             {
@@ -1810,17 +1810,17 @@ namespace BrineTro.Public_Classes
                 dic_Server = new Omni_Class_MySQL().Get_SQLServers();
                 if (dic_Server.ContainsKey(1))
                 {
-                    List<MySQLParameter> lsit_MySQLParameter = new List<MySQLParameter>();
-                    lsit_MySQLParameter.Add(new MySQLParameter { ParameterName = "@Order_Item_ID", ParameterValue = OrderItemID });
-                    lsit_MySQLParameter.Add(new MySQLParameter { ParameterName = "@Delete", ParameterValue = 0 });
-                    lsit_MySQLParameter.Add(new MySQLParameter { ParameterName = "@Active", ParameterValue = 1 });
+                    List<MySQLParameter> lst_MySQLParameters = new List<MySQLParameter>();
+                    lst_MySQLParameters.Add(new MySQLParameter { ParameterName = "@Order_Item_ID", ParameterValue = OrderItemID });
+                    lst_MySQLParameters.Add(new MySQLParameter { ParameterName = "@Delete", ParameterValue = 0 });
+                    lst_MySQLParameters.Add(new MySQLParameter { ParameterName = "@Active", ParameterValue = 1 });
 
                     int Data_Server_Out = 0;
                     int Data_ID_Out = 0;
 
-                    lsit_MySQLParameter.Add(new MySQLParameter { ParameterName = "@SPSN", ParameterValue = SerialNumber });
+                    lst_MySQLParameters.Add(new MySQLParameter { ParameterName = "@SPSN", ParameterValue = SerialNumber });
 
-                    DataTable dat_Result = new Omni_Class_MySQL().ExecuteReader(dic_Server[1], lsit_MySQLParameter, "Select `Result_Server`, `Result_ID` FROM `pack_ids` WHERE (`SPSN` = @SPSN) AND (`Delete` = @Delete)");
+                    DataTable dat_Result = new Omni_Class_MySQL().ExecuteReader(dic_Server[1], lst_MySQLParameters, "Select `Result_Server`, `Result_ID` FROM `pack_ids` WHERE (`SPSN` = @SPSN) AND (`Delete` = @Delete)");
                     if (dat_Result != null && dat_Result.Rows.Count > 0)
                     {
                         DataRow dr_Result = dat_Result.Rows[0];
@@ -1835,9 +1835,9 @@ namespace BrineTro.Public_Classes
                     // only its first column of the first row is returned.
                     if (Data_Server_Out != 0 && Data_ID_Out != 0)
                     {
-                        lsit_MySQLParameter.Add(new MySQLParameter { ParameterName = "@Result_ID", ParameterValue = Data_ID_Out });
+                        lst_MySQLParameters.Add(new MySQLParameter { ParameterName = "@Result_ID", ParameterValue = Data_ID_Out });
 
-                        str_Buffer = new Omni_Class_MySQL().ExecuteReaderFirstResultFirstColumn(dic_Server[Data_Server_Out], lsit_MySQLParameter, "SELECT `Result_CP` FROM `result_eol_test` WHERE (`Result_ID` = @Result_ID) AND (`Delete` = @Delete) AND (`Active` = @Active)");
+                        str_Buffer = new Omni_Class_MySQL().ExecuteReaderFirstResultFirstColumn(dic_Server[Data_Server_Out], lst_MySQLParameters, "SELECT `Result_CP` FROM `result_eol_test` WHERE (`Result_ID` = @Result_ID) AND (`Delete` = @Delete) AND (`Active` = @Active)");
 
                     }
                 }
