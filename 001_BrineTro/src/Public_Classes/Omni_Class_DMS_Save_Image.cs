@@ -24,7 +24,7 @@ namespace BrineTro.Public_Classes
         /// </summary>
         public bool SaveBitmapImage(string Database, int UserID, System.Windows.Media.Imaging.BitmapImage bitmapImage, int MatchcodeID, int DocID, int VersionID , string FileName, string Description, string Source, int SourceID)
         {
-            bool blResult1 = false;
+            bool blResult = false;
 
             string str_1_File = "Temp.png";
             // The archive folder is per matchcode. Each document version is written as
@@ -83,24 +83,24 @@ namespace BrineTro.Public_Classes
                     }
                     timer_DeleteFile.Stop();
 
-                    List<MySQLParameter> list_MySQLparameters1 = new List<MySQLParameter>();
-                    list_MySQLparameters1.Add(new MySQLParameter() { ParameterName = "@Doc_ID", ParameterValue = DocID });
-                    list_MySQLparameters1.Add(new MySQLParameter() { ParameterName = "@CreatedUserID", ParameterValue = UserID });
-                    list_MySQLparameters1.Add(new MySQLParameter() { ParameterName = "@CreatedDateTime", ParameterValue = DateTime.Now });
-                    list_MySQLparameters1.Add(new MySQLParameter() { ParameterName = "@Active", ParameterValue = 1 });
-                    list_MySQLparameters1.Add(new MySQLParameter() { ParameterName = "@Delete", ParameterValue = 0 });
-                    list_MySQLparameters1.Add(new MySQLParameter() { ParameterName = "@Matchcode_ID", ParameterValue = MatchcodeID });
-                    list_MySQLparameters1.Add(new MySQLParameter() { ParameterName = "@Version_ID", ParameterValue = VersionID });
-                    list_MySQLparameters1.Add(new MySQLParameter() { ParameterName = "@Description", ParameterValue = Description });
-                    list_MySQLparameters1.Add(new MySQLParameter() { ParameterName = "@FileName", ParameterValue = FileName });
+                    List<MySQLParameter> lst_MySQLParameters = new List<MySQLParameter>();
+                    lst_MySQLParameters.Add(new MySQLParameter() { ParameterName = "@Doc_ID", ParameterValue = DocID });
+                    lst_MySQLParameters.Add(new MySQLParameter() { ParameterName = "@CreatedUserID", ParameterValue = UserID });
+                    lst_MySQLParameters.Add(new MySQLParameter() { ParameterName = "@CreatedDateTime", ParameterValue = DateTime.Now });
+                    lst_MySQLParameters.Add(new MySQLParameter() { ParameterName = "@Active", ParameterValue = 1 });
+                    lst_MySQLParameters.Add(new MySQLParameter() { ParameterName = "@Delete", ParameterValue = 0 });
+                    lst_MySQLParameters.Add(new MySQLParameter() { ParameterName = "@Matchcode_ID", ParameterValue = MatchcodeID });
+                    lst_MySQLParameters.Add(new MySQLParameter() { ParameterName = "@Version_ID", ParameterValue = VersionID });
+                    lst_MySQLParameters.Add(new MySQLParameter() { ParameterName = "@Description", ParameterValue = Description });
+                    lst_MySQLParameters.Add(new MySQLParameter() { ParameterName = "@FileName", ParameterValue = FileName });
 
                     // The changed user and time get the same values as the created ones, so a new
                     // row reads as unchanged.
-                    if ( new Public_Classes.Omni_Class_MySQL().ExecuteNonQuery(Database, list_MySQLparameters1,"INSERT INTO `o_dms_doc` (`Doc_ID`, `CreatedUserID`, `CreatedDateTime`, `ChangedUserID`, `ChangedDateTime`, `Active`, `Delete`, `Matchcode_ID`, `Version_ID`, `Description`, `FileName`) VALUES (@Doc_ID, @CreatedUserID, @CreatedDateTime, @CreatedUserID, @CreatedDateTime, @Active, @Delete, @Matchcode_ID, @Version_ID, @Description, @FileName)") == 1 )
+                    if ( new Public_Classes.Omni_Class_MySQL().ExecuteNonQuery(Database, lst_MySQLParameters,"INSERT INTO `o_dms_doc` (`Doc_ID`, `CreatedUserID`, `CreatedDateTime`, `ChangedUserID`, `ChangedDateTime`, `Active`, `Delete`, `Matchcode_ID`, `Version_ID`, `Description`, `FileName`) VALUES (@Doc_ID, @CreatedUserID, @CreatedDateTime, @CreatedUserID, @CreatedDateTime, @Active, @Delete, @Matchcode_ID, @Version_ID, @Description, @FileName)") == 1 )
                     {
                         if ( new Public_Classes.Omni_Class_Link().SetLink(Database,UserID, Source, SourceID, "o_dms_doc", DocID) == true )
                         {
-                            blResult1 = true;
+                            blResult = true;
                         }
                         else
                         {
@@ -122,7 +122,7 @@ namespace BrineTro.Public_Classes
                 MessageBox.Show("Die Datei konnte nicht abgelegt werden!\r\n(Die temporäre Datei konnte nicht erzeugt werden.)", "Fehler", MessageBoxButton.OK, MessageBoxImage.Hand);
             }
 
-            return blResult1;
+            return blResult;
         }
 
         private string str_Del_File = "";
