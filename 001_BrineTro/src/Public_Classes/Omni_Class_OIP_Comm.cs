@@ -201,19 +201,19 @@ namespace BrineTro.Public_Classes
             byte[] ReceivedData = new byte[sp.BytesToRead];
             sp.Read(ReceivedData, 0, ReceivedData.Length);
 
-            string str = "";
+            string line = "";
 
             // Builds lines one byte per char, dropping CR and ending a line at LF. For example,
             // "OK\r\nA\r\n" adds "OK" and "A". Text after the last LF is discarded.
             foreach(byte bytData in ReceivedData)
             {
                 if(bytData != 13 & bytData != 10)
-                    str = str + ((char)bytData).ToString();
+                    line = line + ((char)bytData).ToString();
 
                 if(bytData == 10)
                 {
-                    pri_list_Result.Add(str);
-                    str = "";
+                    pri_list_Result.Add(line);
+                    line = "";
                 }
             }
 
