@@ -25,9 +25,8 @@ namespace BrineTro.Public_Classes
 				pri_omni_Model_Result.pub_string_Result_Fail_Message = "";
 				// Folder of the Access files: a setting of the library (o_config), by default the line-66 share.
 				string databaseFilePath = new Omni_Class_Config().GetConfigValue("Endtest_Ralmelin_66_Access_Path", "\\\\10.10.2.254\\Shared\\Produktion\\Labtest#66\\Datenbanken\\");
-				bool flag = false;
+				bool found = false;
 				DataTable dataTable = new DataTable();
-				List<string> list = new List<string>();
 				switch (ItemID)
 				{
 				// Item IDs other than 3, 4, 11 and 12 query nothing, so they always end in the "no
@@ -37,18 +36,18 @@ namespace BrineTro.Public_Classes
 				case 3:
 				case 4:
 				{
-					List<string> list3 = new List<string>();
-					list3.Add("SN50066.mdb");
-					list3.Add("SN50666.mdb");
+					List<string> databaseFiles = new List<string>();
+					databaseFiles.Add("SN50066.mdb");
+					databaseFiles.Add("SN50666.mdb");
 					{
 						// The database files are searched in list order, and the search stops at
 						// the first one that holds a matching row.
-						foreach (string item in list3)
+						foreach (string databaseFile in databaseFiles)
 						{
-							List<string> tables = GetTables(databaseFilePath + item);
+							List<string> tables = GetTables(databaseFilePath + databaseFile);
 							// This replaces the message rather than appending to it, so only the
 							// last database searched is named in a later failure text.
-							pri_omni_Model_Result.pub_string_Result_Fail_Message = "Database:" + item + "/Table Counts:" + tables.Count + "\r\n";
+							pri_omni_Model_Result.pub_string_Result_Fail_Message = "Database:" + databaseFile + "/Table Counts:" + tables.Count + "\r\n";
 							for (int j = 0; j < tables.Count; j++)
 							{
 								// Tables are walked from the last schema entry to the first, so
@@ -56,13 +55,13 @@ namespace BrineTro.Public_Classes
 								string table = tables[tables.Count - 1 - j];
 								// Status "3", the table name (as OrderNumber) and the database
 								// name are added to every row this query returns.
-								flag = GetDataTable(ref dataTable, item, table, "3", databaseFilePath + item, "SELECT [Corepack], [SU], [CU], [MACID], [CANID], [WLANSN], [SPSN], [PRT50], [PRT55], [Testresult], [Zellcharge], [ChargeBoden], [ChargeDeckel], [ChargeHalter], [Datum] as ProduceDate FROM " + table + " WHERE ([SPSN] = ?)", SPSN);
-								if (flag)
+								found = GetDataTable(ref dataTable, databaseFile, table, "3", databaseFilePath + databaseFile, "SELECT [Corepack], [SU], [CU], [MACID], [CANID], [WLANSN], [SPSN], [PRT50], [PRT55], [Testresult], [Zellcharge], [ChargeBoden], [ChargeDeckel], [ChargeHalter], [Datum] as ProduceDate FROM " + table + " WHERE ([SPSN] = ?)", SPSN);
+								if (found)
 								{
 									break;
 								}
 							}
-							if (flag)
+							if (found)
 							{
 								break;
 							}
@@ -73,25 +72,25 @@ namespace BrineTro.Public_Classes
 				case 11:
 				case 12:
 				{
-					List<string> list2 = new List<string>();
-					list2.Add("SN50465_50468.mdb");
-					foreach (string item2 in list2)
+					List<string> databaseFiles = new List<string>();
+					databaseFiles.Add("SN50465_50468.mdb");
+					foreach (string databaseFile in databaseFiles)
 					{
-						List<string> tables2 = GetTables(databaseFilePath + item2);
-						pri_omni_Model_Result.pub_string_Result_Fail_Message = "Database:" + item2 + "/Table Counts:" + tables2.Count + "\r\n";
-						for (int k = 0; k < tables2.Count; k++)
+						List<string> tables = GetTables(databaseFilePath + databaseFile);
+						pri_omni_Model_Result.pub_string_Result_Fail_Message = "Database:" + databaseFile + "/Table Counts:" + tables.Count + "\r\n";
+						for (int k = 0; k < tables.Count; k++)
 						{
-							string table2 = tables2[tables2.Count - 1 - k];
+							string table = tables[tables.Count - 1 - k];
 							// These databases store the test result and date under TLU column
 							// names, and the aliases map them onto the same Testresult and
 							// ProduceDate columns as items 3 and 4.
-							flag = GetDataTable(ref dataTable, item2, table2, "3", databaseFilePath + item2, "SELECT [Corepack], [SU], [CU], [SPSN], [TestresultTLU] as Testresult, [Zellcharge], [ChargeBoden], [ChargeDeckel], [ChargeHalter], [DatumTLU] as ProduceDate FROM " + table2 + " WHERE ([SPSN] = ?)", SPSN);
-							if (flag)
+							found = GetDataTable(ref dataTable, databaseFile, table, "3", databaseFilePath + databaseFile, "SELECT [Corepack], [SU], [CU], [SPSN], [TestresultTLU] as Testresult, [Zellcharge], [ChargeBoden], [ChargeDeckel], [ChargeHalter], [DatumTLU] as ProduceDate FROM " + table + " WHERE ([SPSN] = ?)", SPSN);
+							if (found)
 							{
 								break;
 							}
 						}
-						if (flag)
+						if (found)
 						{
 							break;
 						}
@@ -123,7 +122,7 @@ namespace BrineTro.Public_Classes
 		/// </summary>
 		private List<string> GetTables(string str_DatabaseFile)
 		{
-			List<string> list = new List<string>();
+			List<string> tableNames = new List<string>();
 			System.Data.OleDb.OleDbConnection oleDbConnection = null;
 			try
 			{
@@ -144,7 +143,7 @@ namespace BrineTro.Public_Classes
 				for (int i = 0; i < schema.Rows.Count; i++)
 				{
 					// Column 2 of the schema row holds TABLE_NAME.
-					list.Add(schema.Rows[i][2].ToString());
+					tableNames.Add(schema.Rows[i][2].ToString());
 				}
 			}
 			catch (Exception ex)
@@ -154,7 +153,7 @@ namespace BrineTro.Public_Classes
 				pri_omni_Model_Result.pub_string_Result_Fail_Message = "Fehler: " + ex.Message;
 				pri_omni_Model_Result.pub_int_Result_Fail_Code = 101;
 			}
-			return list;
+			return tableNames;
 		}
 
 		/// <summary>
@@ -241,14 +240,14 @@ namespace BrineTro.Public_Classes
 				for (int i = 0; i < dataTable.Rows.Count; i++)
 				{
 					// Rows with no Corepack value are never written.
-					if (dataTable.Rows[i]["Corepack"] == DBNull.Value || !(dataTable.Rows[i]["Corepack"].ToString().Trim() != ""))
+					if (dataTable.Rows[i]["Corepack"] == DBNull.Value || dataTable.Rows[i]["Corepack"].ToString().Trim() == "")
 					{
 						continue;
 					}
-					string text = "(";
-					string text2 = "(";
-					string text3 = "";
-					List<MySQLParameter> list = new List<MySQLParameter>();
+					string columnList = "(";
+					string valueList = "(";
+					string whereClause = "";
+					List<MySQLParameter> parameters = new List<MySQLParameter>();
 					for (int j = 0; j < dataTable.Columns.Count; j++)
 					{
 						if (dataTable.Rows[i][dataTable.Columns[j].ColumnName] != DBNull.Value)
@@ -257,13 +256,13 @@ namespace BrineTro.Public_Classes
 							// DateTime.MinValue, which is stored as 0001-01-01 00:00:00.
 							if (dataTable.Columns[j].ColumnName.Trim() == "ProduceDate" && dataTable.Rows[i][dataTable.Columns[j].ColumnName].ToString().Trim() != "")
 							{
-								string text4 = "";
+								string produceDate = "";
 								try
 								{
-									string s = dataTable.Rows[i][dataTable.Columns[j].ColumnName].ToString().Replace("// ", "");
-									DateTime result2 = default(DateTime);
-									DateTime.TryParse(s, out result2);
-									text4 = result2.ToString("yyyy-MM-dd HH:mm:ss");
+									string dateText = dataTable.Rows[i][dataTable.Columns[j].ColumnName].ToString().Replace("// ", "");
+									DateTime parsedDate = default(DateTime);
+									DateTime.TryParse(dateText, out parsedDate);
+									produceDate = parsedDate.ToString("yyyy-MM-dd HH:mm:ss");
 								}
 								catch (Exception ex)
 								{
@@ -271,50 +270,50 @@ namespace BrineTro.Public_Classes
 									pri_omni_Model_Result.pub_string_Result_Fail_Message = "Probleme beim konvertieren des Datums!\r\nFehler: " + ex.Message + "\r\nDas Datum, welches gewandelt werden soll, lautet: " + dataTable.Rows[i][dataTable.Columns[j].ColumnName].ToString();
 									pri_omni_Model_Result.pub_int_Result_Fail_Code = 104;
 								}
-								dataTable.Rows[i][dataTable.Columns[j].ColumnName] = text4;
+								dataTable.Rows[i][dataTable.Columns[j].ColumnName] = produceDate;
 							}
-							list.Add(new MySQLParameter
+							parameters.Add(new MySQLParameter
 							{
 								ParameterName = "@" + dataTable.Columns[j].ColumnName,
 								ParameterValue = dataTable.Rows[i][dataTable.Columns[j].ColumnName]
 							});
-							text = text + "`" + dataTable.Columns[j].ColumnName + "`,";
-							text2 = text2 + "@" + dataTable.Columns[j].ColumnName + ",";
+							columnList = columnList + "`" + dataTable.Columns[j].ColumnName + "`,";
+							valueList = valueList + "@" + dataTable.Columns[j].ColumnName + ",";
 							// The WHERE clause compares every column, so a row counts as a
 							// duplicate only when all of its fields match exactly.
-							text3 = text3 + "(`" + dataTable.Columns[j].ColumnName + "` = @" + dataTable.Columns[j].ColumnName + ") AND ";
+							whereClause = whereClause + "(`" + dataTable.Columns[j].ColumnName + "` = @" + dataTable.Columns[j].ColumnName + ") AND ";
 						}
 						else
 						{
-							text3 = text3 + "(`" + dataTable.Columns[j].ColumnName + "` IS NULL) AND ";
+							whereClause = whereClause + "(`" + dataTable.Columns[j].ColumnName + "` IS NULL) AND ";
 						}
 					}
 					// Each list ends with a trailing comma, which is cut off here. For example
 					// "(`A`,`B`," becomes "(`A`,`B`)". The WHERE clause loses its trailing " AND
 					// ", which is 5 characters.
-					text = text.Substring(0, text.Length - 1);
-					text2 = text2.Substring(0, text2.Length - 1);
-					text += ")";
-					text2 += ")";
-					text3 = text3.Substring(0, text3.Length - 5);
-					int result3 = 0;
-					object obj = new Omni_Class_MySQL().ExecuteScalar("Dorlefen", list, "SELECT Count(ID) FROM `o_production_item_batch_serial_line_66` WHERE " + text3);
-					if (obj != null)
+					columnList = columnList.Substring(0, columnList.Length - 1);
+					valueList = valueList.Substring(0, valueList.Length - 1);
+					columnList += ")";
+					valueList += ")";
+					whereClause = whereClause.Substring(0, whereClause.Length - 5);
+					int count = 0;
+					object countResult = new Omni_Class_MySQL().ExecuteScalar("Dorlefen", parameters, "SELECT Count(ID) FROM `o_production_item_batch_serial_line_66` WHERE " + whereClause);
+					if (countResult != null)
 					{
-						int.TryParse(obj.ToString(), out result3);
+						int.TryParse(countResult.ToString(), out count);
 					}
-					if (result3 != 0)
+					if (count != 0)
 					{
 						continue;
 					}
-					int num = new Omni_Class_MySQL().ExecuteNonQuery("Dorlefen", list, "INSERT INTO `o_production_item_batch_serial_line_66` " + text + " VALUES " + text2);
-					if (num == 0)
+					int rowsWritten = new Omni_Class_MySQL().ExecuteNonQuery("Dorlefen", parameters, "INSERT INTO `o_production_item_batch_serial_line_66` " + columnList + " VALUES " + valueList);
+					if (rowsWritten == 0)
 					{
 						pri_omni_Model_Result.pub_bool_Result_Fail = true;
 						pri_omni_Model_Result.pub_string_Result_Fail_Message = "Datensatz konnte nicht abgespeichert werden!\r\nBitte informieren Sie den Produktionsleiter!";
 						pri_omni_Model_Result.pub_int_Result_Fail_Code = 105;
 					}
-					if (num > 1)
+					if (rowsWritten > 1)
 					{
 						pri_omni_Model_Result.pub_bool_Result_Fail = true;
 						pri_omni_Model_Result.pub_string_Result_Fail_Message = "Es gibt doppelte Datensätze!\r\nBitte informieren Sie den Produktionsleiter!";
@@ -323,10 +322,10 @@ namespace BrineTro.Public_Classes
 				}
 				result = true;
 			}
-			catch (Exception ex2)
+			catch (Exception ex)
 			{
 				pri_omni_Model_Result.pub_bool_Result_Fail = true;
-				pri_omni_Model_Result.pub_string_Result_Fail_Message = "Fehler: " + ex2.Message;
+				pri_omni_Model_Result.pub_string_Result_Fail_Message = "Fehler: " + ex.Message;
 				pri_omni_Model_Result.pub_int_Result_Fail_Code = 107;
 			}
 			return result;
