@@ -55,13 +55,13 @@ namespace BrineTro.Public_Classes
 
                     if ( objectResult != null )
                     {
-                        int hb = 0;
-                        int.TryParse(objectResult.ToString(), out hb);
+                        int int_SPSN_Count = 0;
+                        int.TryParse(objectResult.ToString(), out int_SPSN_Count);
 
                         // The serial must occur exactly once in the line 66 table. Zero
                         // occurrences give code 201 and more than one give code 212, and neither
                         // case saves anything.
-                        switch ( hb )
+                        switch ( int_SPSN_Count )
                         {
                             case 0:
                                 pri_omni_Model_Result.pub_bool_Result_Fail = true;
@@ -198,10 +198,10 @@ namespace BrineTro.Public_Classes
 
                                     if ( objectResult != null )
                                     {
-                                        int hb2 = 0;
-                                        int.TryParse(objectResult.ToString(), out hb2);
+                                        int int_Measured_Count = 0;
+                                        int.TryParse(objectResult.ToString(), out int_Measured_Count);
 
-                                        switch ( hb2 )
+                                        switch ( int_Measured_Count )
                                         {
                                             case 0:
                                                 // A blank order number fails with 206 without
@@ -222,7 +222,7 @@ namespace BrineTro.Public_Classes
                                                         switch ( int_1 )
                                                         {
                                                             case 0:
-                                                                bool blTest = false;
+                                                                bool blCustomOrderChecked = false;
                                                                 if (str_CustomOrderNumber != "")
                                                                 {
                                                                     // Keeps only the text after the first "/", when there
@@ -242,7 +242,7 @@ namespace BrineTro.Public_Classes
                                                                         // Marks that the customer-number query returned a
                                                                         // value, which prevents the generic 203 message
                                                                         // below.
-                                                                        blTest = true;
+                                                                        blCustomOrderChecked = true;
 
                                                                         int int_2 = 0;
                                                                         int.TryParse(objectResult.ToString(), out int_2);
@@ -271,7 +271,7 @@ namespace BrineTro.Public_Classes
                                                                 // Reached when no customer order number was given or
                                                                 // its query returned null. Either way the record is
                                                                 // treated as belonging to another order.
-                                                                if (blTest == false)
+                                                                if (blCustomOrderChecked == false)
                                                                 {
                                                                     pri_omni_Model_Result.pub_bool_Result_Fail = true;
                                                                     pri_omni_Model_Result.pub_string_Result_Fail_Message = "ACHTUNG!\r\nDer Datensatz wurde unter einem anderen Auftrag gespeichert!\r\nDer aktuelle Datensatz wurde nicht gespeichert!\r\nInformieren Sie den Produktionsleiter!";
@@ -367,10 +367,10 @@ namespace BrineTro.Public_Classes
         {
             try
             {
-                Int64 int_1 = 0;
+                Int64 long_SPSN = 0;
                 // The numeric column receives 0 when the serial is not purely digits. The string
                 // column below always keeps the serial as scanned.
-                Int64.TryParse(str_SPSN, out int_1);
+                Int64.TryParse(str_SPSN, out long_SPSN);
 
                 int int_ItemID = new Omni_Class_GetProduceIDsAndNumbers().GetItemID(int_OrderItemID);
 
@@ -411,7 +411,7 @@ namespace BrineTro.Public_Classes
                 int int_ItemDataID = new Omni_Class_TAN().GetSetTan("o_production_item_data");
                 
                 List<MySQLParameter> list_MySQLparameters1 = new List<MySQLParameter>();
-                list_MySQLparameters1.Add(new MySQLParameter() { ParameterName = "@Batch_Serial_Number_Outgoing", ParameterValue = int_1 });
+                list_MySQLparameters1.Add(new MySQLParameter() { ParameterName = "@Batch_Serial_Number_Outgoing", ParameterValue = long_SPSN });
                 list_MySQLparameters1.Add(new MySQLParameter() { ParameterName = "@Order_Item_ID", ParameterValue = int_OrderItemID });
 
                 list_MySQLparameters1.Add(new MySQLParameter() { ParameterName = "@ItemDataID", ParameterValue = int_ItemDataID });
@@ -428,13 +428,13 @@ namespace BrineTro.Public_Classes
                 {
                     new Omni_Class_Endtest_Result().SetResult(int_ItemDataID, omni_Model_Endtest_Result1, str_Suffix);
                   
-                    new Public_Classes.Omni_Class_Production_Item_Log().SetLog(int_OrderItemID, int_1, int_UserID, "Spannung gemessen, Seriennummer gescannt");
+                    new Omni_Class_Production_Item_Log().SetLog(int_OrderItemID, long_SPSN, int_UserID, "Spannung gemessen, Seriennummer gescannt");
 
                     if ( this.pub_bool_Allow_Double_CANIDs == true )
                     {
                         // Logged under the approving user, not the operator, so the approval stays
                         // traceable.
-                        new Omni_Class_Production_Item_Log().SetLog(int_OrderItemID, int_1, this.pub_int_Allow_Double_CANIDs_UserID, "ACHTUNG! Doppelte CAN-ID zugelassen!");
+                        new Omni_Class_Production_Item_Log().SetLog(int_OrderItemID, long_SPSN, this.pub_int_Allow_Double_CANIDs_UserID, "ACHTUNG! Doppelte CAN-ID zugelassen!");
                     }
 
                     new Omni_Class_Production_Item_Label_Print_Flag().SetLabelPrintFlag(int_ItemDataID, true, str_Suffix);
