@@ -99,12 +99,12 @@ namespace BrineTro.Public_Classes
                             // item. An order item returned again (for another item in Item_IDs or
                             // by another relation row) is added to the list only once.
                             Dictionary<int, Dictionary<string, string>> dicdorlefen_o_production_order_item_relation = mysql.ExecuteReaderAllResultAllColumnsWithParameters("Dorlefen", "SELECT `ID`, `Order_Item_ID` FROM `o_production_order_item_relation` WHERE (`Active` = 1) AND (`Delete` = 0) AND (`Item_ID` = @Item_ID) AND (((`EndProduce` = 1) AND (`EndProduceDateTime` < @DateTimeStop) AND (`EndProduceDateTime` > @DateTimeStart)) or ((`StartProduce` = 1) AND (`StartProduceDateTime` < @DateTimeStop) AND ((`EndProduce` = 0) OR (`EndProduce` is NULL))))", "ID", parameterListSubArray);
-                            foreach (Dictionary<string, string> customer in dicdorlefen_o_production_order_item_relation.Values)
+                            foreach (Dictionary<string, string> relationrow in dicdorlefen_o_production_order_item_relation.Values)
                             {
                                 int Order_Items_Per_Day_Overall_ID = 0;
                                 // A relation row without a positive Order_Item_ID, or with one
                                 // already in the list, is skipped rather than counted.
-                                int.TryParse(customer["Order_Item_ID"].ToString(), out Order_Items_Per_Day_Overall_ID);
+                                int.TryParse(relationrow["Order_Item_ID"].ToString(), out Order_Items_Per_Day_Overall_ID);
                                 if (Order_Items_Per_Day_Overall_ID > 0 && !Order_Items_Per_Day_Overall_IDs.Contains(Order_Items_Per_Day_Overall_ID))
                                 {
                                     Order_Items_Per_Day_Overall_IDs.Add(Order_Items_Per_Day_Overall_ID);
@@ -350,10 +350,10 @@ namespace BrineTro.Public_Classes
                             // set of related order items does not depend on which server holds the
                             // packed counts.
                             Dictionary<int, Dictionary<string, string>> dicdorlefen_o_production_order_item_relation = mysql.ExecuteReaderAllResultAllColumnsWithParameters("Dorlefen", "SELECT `ID`, `Order_Item_ID` FROM `o_production_order_item_relation` WHERE (`Active` = 1) AND (`Delete` = 0) AND (`Item_ID` = @Item_ID) AND (((`EndProduce` = 1) AND (`EndProduceDateTime` < @DateTimeStop) AND (`EndProduceDateTime` > @DateTimeStart)) or ((`StartProduce` = 1) AND (`StartProduceDateTime` < @DateTimeStop) AND ((`EndProduce` = 0) OR (`EndProduce` is NULL))))", "ID", parameterListSubArray);
-                            foreach (Dictionary<string, string> customer in dicdorlefen_o_production_order_item_relation.Values)
+                            foreach (Dictionary<string, string> relationrow in dicdorlefen_o_production_order_item_relation.Values)
                             {
                                 int Order_Items_Per_Day_Overall_ID = 0;
-                                int.TryParse(customer["Order_Item_ID"].ToString(), out Order_Items_Per_Day_Overall_ID);
+                                int.TryParse(relationrow["Order_Item_ID"].ToString(), out Order_Items_Per_Day_Overall_ID);
                                 if (Order_Items_Per_Day_Overall_ID > 0 && !Order_Items_Per_Day_Overall_IDs.Contains(Order_Items_Per_Day_Overall_ID))
                                 {
                                     Order_Items_Per_Day_Overall_IDs.Add(Order_Items_Per_Day_Overall_ID);
@@ -439,10 +439,10 @@ namespace BrineTro.Public_Classes
                             parameterListSubArray.Add(new MySQLParameter { ParameterName = "@DateTimeStop", ParameterValue = new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day, 23, 59, 59) });
 
                             Dictionary<int, Dictionary<string, string>> dicdorlefen_o_production_order_item_relation = mysql.ExecuteReaderAllResultAllColumnsWithParameters("Dorlefen", "SELECT `ID`, `Order_Item_ID` FROM `o_production_order_item_relation` WHERE (`Active` = 1) AND (`Delete` = 0) AND (`Item_ID` = @Item_ID) AND (((`EndProduce` = 1) AND (`EndProduceDateTime` < @DateTimeStop) AND (`EndProduceDateTime` > @DateTimeStart)) or ((`StartProduce` = 1) AND (`StartProduceDateTime` < @DateTimeStop) AND ((`EndProduce` = 0) OR (`EndProduce` is NULL))))", "ID", parameterListSubArray);
-                            foreach (Dictionary<string, string> customer in dicdorlefen_o_production_order_item_relation.Values)
+                            foreach (Dictionary<string, string> relationrow in dicdorlefen_o_production_order_item_relation.Values)
                             {
                                 int Order_Items_Per_Day_Overall_ID = 0;
-                                int.TryParse(customer["Order_Item_ID"].ToString(), out Order_Items_Per_Day_Overall_ID);
+                                int.TryParse(relationrow["Order_Item_ID"].ToString(), out Order_Items_Per_Day_Overall_ID);
                                 if (Order_Items_Per_Day_Overall_ID > 0 && !Order_Items_Per_Day_Overall_IDs.Contains(Order_Items_Per_Day_Overall_ID))
                                 {
                                     Order_Items_Per_Day_Overall_IDs.Add(Order_Items_Per_Day_Overall_ID);
@@ -535,10 +535,10 @@ namespace BrineTro.Public_Classes
                             parameterListSubArray.Add(new MySQLParameter { ParameterName = "@DateTimeStop", ParameterValue = new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day, 23, 59, 59) });
 
                             Dictionary<int, Dictionary<string, string>> dicdorlefen_o_production_order_item_relation = mysql.ExecuteReaderAllResultAllColumnsWithParameters("Dorlefen", "SELECT `ID`, `Order_Item_ID` FROM `o_production_order_item_relation` WHERE (`Active` = 1) AND (`Delete` = 0) AND (`Item_ID` = @Item_ID) AND (((`EndProduce` = 1) AND (`EndProduceDateTime` < @DateTimeStop) AND (`EndProduceDateTime` > @DateTimeStart)) or ((`StartProduce` = 1) AND (`StartProduceDateTime` < @DateTimeStop) AND ((`EndProduce` = 0) OR (`EndProduce` is NULL))))", "ID", parameterListSubArray);
-                            foreach (Dictionary<string, string> customer in dicdorlefen_o_production_order_item_relation.Values)
+                            foreach (Dictionary<string, string> relationrow in dicdorlefen_o_production_order_item_relation.Values)
                             {
                                 int Order_Items_Per_Day_Overall_ID = 0;
-                                int.TryParse(customer["Order_Item_ID"].ToString(), out Order_Items_Per_Day_Overall_ID);
+                                int.TryParse(relationrow["Order_Item_ID"].ToString(), out Order_Items_Per_Day_Overall_ID);
                                 if (Order_Items_Per_Day_Overall_ID > 0 && !Order_Items_Per_Day_Overall_IDs.Contains(Order_Items_Per_Day_Overall_ID))
                                 {
                                     Order_Items_Per_Day_Overall_IDs.Add(Order_Items_Per_Day_Overall_ID);
