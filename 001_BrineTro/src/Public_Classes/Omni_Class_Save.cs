@@ -33,10 +33,10 @@ namespace BrineTro.Public_Classes
                     lst_Garretor_Admin_Parameters.Add(new MySQLParameter { ParameterName = "@DateTimeNow", ParameterValue = DateTime.Now });
                     lst_Garretor_Admin_Parameters.Add(new MySQLParameter { ParameterName = "@NewValue", ParameterValue = NewValue });
 
-                    string str_Production_RecipeID = "0";
+                    string str_RowID = "0";
                     // If no active row matches, this holds no ID, the copy below inserts nothing
                     // and the method stops with false.
-                    str_Production_RecipeID = new Omni_Class_MySQL().ExecuteReaderFirstResultFirstColumnWithParameters("Dorlefen", lst_Garretor_Admin_Parameters, "SELECT `ID` from `" + EscapeIdentifier(TableName) + "` where (`" + EscapeIdentifier(IDField) + "` = @IDField) AND (`Active` = 1) AND (`Delete` = 0)");
+                    str_RowID = new Omni_Class_MySQL().ExecuteReaderFirstResultFirstColumnWithParameters("Dorlefen", lst_Garretor_Admin_Parameters, "SELECT `ID` from `" + EscapeIdentifier(TableName) + "` where (`" + EscapeIdentifier(IDField) + "` = @IDField) AND (`Active` = 1) AND (`Delete` = 0)");
 
                     string str_CommandInsert = "";
                     foreach (string str_ColumnName in lst_Columns)
@@ -52,7 +52,7 @@ namespace BrineTro.Public_Classes
                     // false.
                     str_CommandInsert = str_CommandInsert.Substring(0, str_CommandInsert.Length - 1);
 
-                    List<MySQLParameter> lst_ID_Parameters = new List<MySQLParameter> { new MySQLParameter { ParameterName = "@ID", ParameterValue = str_Production_RecipeID } };
+                    List<MySQLParameter> lst_ID_Parameters = new List<MySQLParameter> { new MySQLParameter { ParameterName = "@ID", ParameterValue = str_RowID } };
 
                     // The copy is an exact duplicate, including Active = 1, so after this step two
                     // active rows match IDField until the original is deleted or deactivated.
@@ -120,10 +120,10 @@ namespace BrineTro.Public_Classes
                     lst_Garretor_Admin_Parameters.Add(new MySQLParameter { ParameterName = "@DateTimeNow", ParameterValue = DateTime.Now });
                     lst_Garretor_Admin_Parameters.Add(new MySQLParameter { ParameterName = "@NewValue", ParameterValue = NewValue });
 
-                    string str_Production_RecipeID = "0";
+                    string str_RowID = "0";
                     // Only the first matching ID is read; if several active rows match both keys,
                     // only that one is copied and retired.
-                    str_Production_RecipeID = new Omni_Class_MySQL().ExecuteReaderFirstResultFirstColumnWithParameters("Dorlefen", lst_Garretor_Admin_Parameters, "SELECT `ID` from `" + EscapeIdentifier(TableName) + "` where (`" + EscapeIdentifier(IDField) + "` = @IDField) AND (`"+ EscapeIdentifier(ChoiceIDField) + "` = @ChoiceIDField) AND (`Active` = 1) AND (`Delete` = 0)");
+                    str_RowID = new Omni_Class_MySQL().ExecuteReaderFirstResultFirstColumnWithParameters("Dorlefen", lst_Garretor_Admin_Parameters, "SELECT `ID` from `" + EscapeIdentifier(TableName) + "` where (`" + EscapeIdentifier(IDField) + "` = @IDField) AND (`"+ EscapeIdentifier(ChoiceIDField) + "` = @ChoiceIDField) AND (`Active` = 1) AND (`Delete` = 0)");
 
                     string str_CommandInsert = "";
                     foreach (string str_ColumnName in lst_Columns)
@@ -136,7 +136,7 @@ namespace BrineTro.Public_Classes
 
                     str_CommandInsert = str_CommandInsert.Substring(0, str_CommandInsert.Length - 1);
 
-                    List<MySQLParameter> lst_ID_Parameters = new List<MySQLParameter> { new MySQLParameter { ParameterName = "@ID", ParameterValue = str_Production_RecipeID } };
+                    List<MySQLParameter> lst_ID_Parameters = new List<MySQLParameter> { new MySQLParameter { ParameterName = "@ID", ParameterValue = str_RowID } };
 
                     int int_InsertCopyReturn = new Omni_Class_MySQL().ExecuteNonQuery("Dorlefen", lst_ID_Parameters, "Insert Into `" + EscapeIdentifier(TableName) + "` (" + str_CommandInsert + ")(Select " + str_CommandInsert + " From `" + EscapeIdentifier(TableName) + "` where ID=@ID)");
                     int int_ExecuteReturnCopyDelete = 0;

@@ -33,14 +33,14 @@ namespace BrineTro.Public_Classes
 
                 string str_Serial_Number = long_SerialNumber.ToString();
 
-                int int_Serial_Number = str_Serial_Number.Length;
+                int int_Serial_Number_Length = str_Serial_Number.Length;
 
-                if((int_Batch_Serial_Number_Length - int_Serial_Number) > 0)
+                if((int_Batch_Serial_Number_Length - int_Serial_Number_Length) > 0)
                 {
                     // Pads with zeros to the set length. Example: length 6 and serial 42 add 4
                     // zeros, giving "000042". A serial already as long as the length or longer is
                     // left as it is.
-                    for (int i = 0; i < (int_Batch_Serial_Number_Length - int_Serial_Number); i++)
+                    for (int i = 0; i < (int_Batch_Serial_Number_Length - int_Serial_Number_Length); i++)
                     {
                         str_Serial_Number = "0" + str_Serial_Number;
                     }
@@ -82,31 +82,31 @@ namespace BrineTro.Public_Classes
                 int int_ItemData_ID = 0;
                 int.TryParse(str_ItemData_ID.Trim(), out int_ItemData_ID);
 
-                MySQLParameterArray lst_Parameters1 = new MySQLParameterArray();
-                lst_Parameters1.Add(new MySQLParameter { ParameterName = "@ItemDataID", ParameterValue = str_ItemData_ID });
+                MySQLParameterArray lst_ItemData_Parameters = new MySQLParameterArray();
+                lst_ItemData_Parameters.Add(new MySQLParameter { ParameterName = "@ItemDataID", ParameterValue = str_ItemData_ID });
 
                 Dictionary<int, Dictionary<string, string>> dic_Production_Item_Data = new Omni_Class_MySQL().ExecuteReaderAllResultAllColumnsWithParameters("Dorlefen", 
                     "Select `ID`, `Order_Item_ID`, `Batch_Serial_Number_Outgoing`, `Batch_Serial_Number_Outgoing_String`, `CreatedDateTime`, `Machine` " +
                     "from `o_production_item_data" + EscapeIdentifier(str_Suffix) + "` where (`Active` = 1) AND (`Delete` = 0) AND (`ItemDataID` = @ItemDataID) " +
-                    "order by `Batch_Serial_Number_Outgoing` DESC", "ID", lst_Parameters1);
+                    "order by `Batch_Serial_Number_Outgoing` DESC", "ID", lst_ItemData_Parameters);
 
                 foreach (Dictionary<string, string> dic_ItemData in dic_Production_Item_Data.Values)
                 {
                     int int_ItemData_ID_SN = 0;
                     // Values that fail to parse stay 0, or DateTime.MinValue for the date, and are
                     // not reported as errors.
-                    int.TryParse(dic_ItemData["ID"].ToString(), out int_ItemData_ID_SN);
+                    int.TryParse(dic_ItemData["ID"], out int_ItemData_ID_SN);
 
                     int int_Order_Item_ID = 0;
-                    int.TryParse(dic_ItemData["Order_Item_ID"].ToString(), out int_Order_Item_ID);
+                    int.TryParse(dic_ItemData["Order_Item_ID"], out int_Order_Item_ID);
 
-                    long int_Batch_Serial_Number_Outgoing = 0;
-                    long.TryParse(dic_ItemData["Batch_Serial_Number_Outgoing"].ToString(), out int_Batch_Serial_Number_Outgoing);
+                    long long_Batch_Serial_Number_Outgoing = 0;
+                    long.TryParse(dic_ItemData["Batch_Serial_Number_Outgoing"], out long_Batch_Serial_Number_Outgoing);
 
                     DateTime dt_CreatedDateTime = new DateTime();
-                    DateTime.TryParse(dic_ItemData["CreatedDateTime"].ToString(), out dt_CreatedDateTime);
+                    DateTime.TryParse(dic_ItemData["CreatedDateTime"], out dt_CreatedDateTime);
 
-                    string str_Batch_Serial_Number_Outgoing_String = dic_ItemData["Batch_Serial_Number_Outgoing_String"].ToString();
+                    string str_Batch_Serial_Number_Outgoing_String = dic_ItemData["Batch_Serial_Number_Outgoing_String"];
 
                     pub_Result.pub_str_SerialNumberPack = str_Batch_Serial_Number_Outgoing_String;
 
