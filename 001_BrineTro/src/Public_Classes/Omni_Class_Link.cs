@@ -13,56 +13,55 @@ namespace BrineTro.Public_Classes
 		public bool SetLink(string Database, int UserID, string Source, int Source_ID, string Destination, int Destination_ID)
 		{
 			bool result = false;
-			List<MySQLParameter> list = new List<MySQLParameter>();
-			list.Add(new MySQLParameter
+			List<MySQLParameter> parameterList = new List<MySQLParameter>();
+			parameterList.Add(new MySQLParameter
 			{
 				ParameterName = "@CreatedUserID",
 				ParameterValue = UserID
 			});
-			list.Add(new MySQLParameter
+			parameterList.Add(new MySQLParameter
 			{
 				ParameterName = "@CreatedDateTime",
 				ParameterValue = DateTime.Now
 			});
-			list.Add(new MySQLParameter
+			parameterList.Add(new MySQLParameter
 			{
 				ParameterName = "@Active",
 				ParameterValue = 1
 			});
-			list.Add(new MySQLParameter
+			parameterList.Add(new MySQLParameter
 			{
 				ParameterName = "@Delete",
 				ParameterValue = 0
 			});
-			list.Add(new MySQLParameter
+			parameterList.Add(new MySQLParameter
 			{
 				ParameterName = "@Source",
 				ParameterValue = Source
 			});
-			list.Add(new MySQLParameter
+			parameterList.Add(new MySQLParameter
 			{
 				ParameterName = "@Source_ID",
 				ParameterValue = Source_ID
 			});
-			list.Add(new MySQLParameter
+			parameterList.Add(new MySQLParameter
 			{
 				ParameterName = "@Destination",
 				ParameterValue = Destination
 			});
-			list.Add(new MySQLParameter
+			parameterList.Add(new MySQLParameter
 			{
 				ParameterName = "@Destination_ID",
 				ParameterValue = Destination_ID
 			});
 			// The created user and time are also written as the changed user and time.
-			string str = "INSERT INTO `o_link` (`CreatedUserID`, `CreatedDateTime`, `ChangedUserID`, `ChangedDateTime`, `Active`, `Delete`, `Source`, `Source_ID`, `Destination`, `Destination_ID`) VALUES (@CreatedUserID, @CreatedDateTime, @CreatedUserID, @CreatedDateTime, @Active, @Delete, @Source, @Source_ID, @Destination, @Destination_ID)";
-			if (new Omni_Class_MySQL().ExecuteNonQuery(Database, list, str + "") == 1)
+			string query_Forward = "INSERT INTO `o_link` (`CreatedUserID`, `CreatedDateTime`, `ChangedUserID`, `ChangedDateTime`, `Active`, `Delete`, `Source`, `Source_ID`, `Destination`, `Destination_ID`) VALUES (@CreatedUserID, @CreatedDateTime, @CreatedUserID, @CreatedDateTime, @Active, @Delete, @Source, @Source_ID, @Destination, @Destination_ID)";
+			if (new Omni_Class_MySQL().ExecuteNonQuery(Database, parameterList, query_Forward) == 1)
 			{
-				Omni_Class_MySQL omni_Class_MySQL = new Omni_Class_MySQL();
-				string query = "INSERT INTO `o_link` (`CreatedUserID`, `CreatedDateTime`, `ChangedUserID`, `ChangedDateTime`, `Active`, `Delete`, `Source`, `Source_ID`, `Destination`, `Destination_ID`) VALUES (@CreatedUserID, @CreatedDateTime, @CreatedUserID, @CreatedDateTime, @Active, @Delete, @Destination, @Destination_ID, @Source, @Source_ID)";
+				string query_Backward = "INSERT INTO `o_link` (`CreatedUserID`, `CreatedDateTime`, `ChangedUserID`, `ChangedDateTime`, `Active`, `Delete`, `Source`, `Source_ID`, `Destination`, `Destination_ID`) VALUES (@CreatedUserID, @CreatedDateTime, @CreatedUserID, @CreatedDateTime, @Active, @Delete, @Destination, @Destination_ID, @Source, @Source_ID)";
 				// If this second insert fails, the first row stays in place, because both inserts
 				// run outside any transaction.
-				if (omni_Class_MySQL.ExecuteNonQuery(Database, list, query) == 1)
+				if (new Omni_Class_MySQL().ExecuteNonQuery(Database, parameterList, query_Backward) == 1)
 				{
 					result = true;
 				}

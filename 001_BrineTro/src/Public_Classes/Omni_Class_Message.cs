@@ -22,7 +22,7 @@ namespace BrineTro.Public_Classes
             try
             {
 
-                using (Omni_Class_MySQL dib = new Omni_Class_MySQL())
+                using (Omni_Class_MySQL omniMySQL = new Omni_Class_MySQL())
                 {
                     MySQLParameterArray parms = new MySQLParameterArray();
                     parms.Add(new MySQLParameter { ParameterName = "@UserID_To", ParameterValue = UserID_To });
@@ -40,7 +40,7 @@ namespace BrineTro.Public_Classes
 
                     // Only the fixed filter text is concatenated into the SQL; user and station
                     // values stay bound as parameters.
-                    DataTable data = dib.ExecuteReaderDataTableResultsWithParameters("Dorlefen", "SELECT `ID`, `UserID_From`, `UserID_To`, `Machine_From`, `Machine_To`, `UserReaded`, `MessageDateTime`, `MessageContent` FROM `dorlefen`.`o_user_message` WHERE  (`UserID_To` = @UserID_To) AND (`Machine_To` = @Machine_To) " + Readed + " order by `MessageDateTime` ASC", parms);
+                    DataTable data = omniMySQL.ExecuteReaderDataTableResultsWithParameters("Dorlefen", "SELECT `ID`, `UserID_From`, `UserID_To`, `Machine_From`, `Machine_To`, `UserReaded`, `MessageDateTime`, `MessageContent` FROM `dorlefen`.`o_user_message` WHERE  (`UserID_To` = @UserID_To) AND (`Machine_To` = @Machine_To) " + Readed + " order by `MessageDateTime` ASC", parms);
                     // With no matching row the returned object keeps its defaults, so callers
                     // cannot tell "no message" from a failed query.
                     if (data != null && data.Rows.Count > 0)

@@ -25,9 +25,9 @@ namespace BrineTro.Public_Classes
             try
             {
                 // Append new lines of text to the file
-                using (StreamWriter sw1 = File.AppendText(textFile))
+                using (StreamWriter sw = File.AppendText(textFile))
                 {
-                    sw1.WriteLine(DateTime.Now.ToLongTimeString() + ": " + Text);
+                    sw.WriteLine(DateTime.Now.ToLongTimeString() + ": " + Text);
                 }
             }
             catch
