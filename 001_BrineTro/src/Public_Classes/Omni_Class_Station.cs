@@ -16,12 +16,7 @@ namespace BrineTro.Public_Classes
 
             try
             {
-                Dictionary<int, Omni_Model_MySQLServer> dict_Servers = new Dictionary<int, Omni_Model_MySQLServer>();
-                // Clearing the dictionary has no effect, because the variable is reassigned on the
-                // next line.
-                dict_Servers.Clear();
-
-                dict_Servers = new Omni_Class_MySQL().Get_SQLServers();
+                Dictionary<int, Omni_Model_MySQLServer> dict_Servers = new Omni_Class_MySQL().Get_SQLServers();
 
                 if (dict_Servers.ContainsKey(1))
                 {

@@ -39,7 +39,7 @@ namespace BrineTro.Public_Classes
           string passwordStr = "";
           if (str_UserPassword.Trim() != "")
           {
-            passwordStr = Omni_Class_Crypt.DeserializeBase64Omni(str_UserPassword.ToString());
+            passwordStr = Omni_Class_Crypt.DeserializeBase64Omni(str_UserPassword);
           }
           if (passwordStr == UserPassword)
           {
@@ -55,7 +55,7 @@ namespace BrineTro.Public_Classes
             string PINStr = "";
             if (str_UserPIN.Trim() != "")
             {
-              PINStr = Omni_Class_Crypt.DeserializeBase64Omni(str_UserPIN.ToString());
+              PINStr = Omni_Class_Crypt.DeserializeBase64Omni(str_UserPIN);
             }
             if (PINStr != "" && PINStr == UserPassword)
             {

@@ -10,8 +10,7 @@ namespace BrineTro.Public_Classes
     public string Endtest_XML_Serialize(Omni_Model_Endtest_Result omni_Model_Endtest_Result)
     {
       StringWriter writer = new StringWriter();
-      Type Type = omni_Model_Endtest_Result.GetType();
-      XmlSerializer serializer = new XmlSerializer(Type);
+      XmlSerializer serializer = new XmlSerializer(omni_Model_Endtest_Result.GetType());
       serializer.Serialize(writer, omni_Model_Endtest_Result);
       return writer.ToString();
     }
@@ -19,8 +18,7 @@ namespace BrineTro.Public_Classes
     public string Endtest_XML_Serialize(Omni_Model_Endtest_Corepack_Result omni_Model_Endtest_Corepack_Result)
     {
       StringWriter writer = new StringWriter();
-      Type Type = omni_Model_Endtest_Corepack_Result.GetType();
-      XmlSerializer serializer = new XmlSerializer(Type);
+      XmlSerializer serializer = new XmlSerializer(omni_Model_Endtest_Corepack_Result.GetType());
       serializer.Serialize(writer, omni_Model_Endtest_Corepack_Result);
       return writer.ToString();
     }
@@ -28,8 +26,7 @@ namespace BrineTro.Public_Classes
     public string Endtest_XML_Serialize(Omni_Model_Preparation_Result omni_Model_Preparation_Result)
     {
       StringWriter writer = new StringWriter();
-      Type Type = omni_Model_Preparation_Result.GetType();
-      XmlSerializer serializer = new XmlSerializer(Type);
+      XmlSerializer serializer = new XmlSerializer(omni_Model_Preparation_Result.GetType());
       serializer.Serialize(writer, omni_Model_Preparation_Result);
       return writer.ToString();
     }
