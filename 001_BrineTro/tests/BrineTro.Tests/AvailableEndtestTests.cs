@@ -1,4 +1,4 @@
-// Job 14: what a station may produce now (the items set up for the machine against the order-item
+// What a station may produce now (the items set up for the machine against the order-item
 // lists).
 using System.Collections.Generic;
 using System.Linq;

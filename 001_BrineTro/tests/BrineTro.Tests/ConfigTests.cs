@@ -1,4 +1,4 @@
-// Job 3: key/value configuration, local (o_config) and per server (config), and the old variant.
+// Key/value configuration, local (o_config) and per server (config), and the old variant.
 using BrineTro.Public_Classes;
 using Xunit;
 

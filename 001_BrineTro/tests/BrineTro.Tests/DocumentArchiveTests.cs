@@ -1,4 +1,4 @@
-// Job: the document archive (Omni_Class_ZIP, Omni_Class_Link, Omni_Class_DMS_Save_Image, Omni_Class_Images).
+// The document archive (Omni_Class_ZIP, Omni_Class_Link, Omni_Class_DMS_Save_Image, Omni_Class_Images).
 // Omni_Class_DMS_Save_Image.SaveBitmapImage encodes a WPF BitmapImage and Omni_Class_Images turns bytes into one:
 // PresentationCore is not in Mono, so those methods cannot run here. The tests take the steps SaveBitmapImage
 // joins (zip the image file into <AppServer>\Archive\<Matchcode>\<DocID>_<VersionID>.omn, link it to its source)

@@ -1,4 +1,4 @@
-// Job: the end-test results grid (Omni_Class_DataGrid_Paging.FetchRowsAsync, as the grid's virtual source calls
+// The end-test results grid (Omni_Class_DataGrid_Paging.FetchRowsAsync, as the grid's virtual source calls
 // it, with Omni_Class_Endtest_Data_GridService, IssueFilter and IssueSortOrder underneath). The rows come from
 // the caller's list, so these tests need no database.
 using System;

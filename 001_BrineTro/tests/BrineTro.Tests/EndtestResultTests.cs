@@ -1,4 +1,4 @@
-// Job 17: end-of-line results stored and read back as XML, in the item data and in result_eol_test
+// End-of-line results stored and read back as XML, in the item data and in result_eol_test
 // (linked from pack_ids).
 using System;
 using System.IO;

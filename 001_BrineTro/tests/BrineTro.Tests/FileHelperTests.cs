@@ -1,4 +1,4 @@
-// Job: the small file helpers, text log append (Omni_Class_TextFile_Append) and table to CSV
+// The small file helpers, text log append (Omni_Class_TextFile_Append) and table to CSV
 // (Omni_Class_SetDataTableToCSV), on files of their own in the temp folder.
 using System;
 using System.Data;

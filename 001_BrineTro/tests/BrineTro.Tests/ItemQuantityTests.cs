@@ -1,4 +1,4 @@
-// Job 15: quantity counters of an order item (ordered, produced, open, today, this machine, this
+// Quantity counters of an order item (ordered, produced, open, today, this machine, this
 // user, today over all running order items of the items), from item data and from the lines' packs.
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// Job 19: labels (Omni_Class_Label, Omni_Class_VI, Omni_Class_Label_Dynamic_Fields,
+// Labels (Omni_Class_Label, Omni_Class_VI, Omni_Class_Label_Dynamic_Fields,
 // Omni_Class_VI_Parameter_StringArray2Dim, Omni_Class_Production_Item_Label_Print_Flag): printer
 // address and type of this workstation, template, heat and speed, dynamic fields, and the label
 // printer stand-in (stubs/LabVIEW.Drivers/LabelPrint.cs) on this machine's address.

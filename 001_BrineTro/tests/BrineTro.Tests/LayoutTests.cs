@@ -1,4 +1,4 @@
-// Job 7: a user's grid layout saved and restored (Omni_Class_Layout, o_user_layout), through the
+// A user's grid layout saved and restored (Omni_Class_Layout, o_user_layout), through the
 // GridControl stand-in.
 using System.Linq;
 using BrineTro.Public_Classes;

@@ -1,4 +1,4 @@
-// Job 23: line 66 packs. The import from the line's Access files (omni_Class_Endtest_Ralmelin_66_
+// Line 66 packs. The import from the line's Access files (omni_Class_Endtest_Ralmelin_66_
 // GetNewItemFromAccess) needs the Jet OLEDB provider, which Mono has not (its OleDbConnection throws
 // NotImplementedException, even from its finalizer): only the parts before Jet run here (the folder
 // setting, an item without Access files). The duplicate check and save of the final voltage test

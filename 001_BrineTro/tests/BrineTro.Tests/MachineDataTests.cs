@@ -1,4 +1,4 @@
-// Job 8: workstation records and remote control (Omni_Class_MachineData on o_machine). Most calls
+// Workstation records and remote control (Omni_Class_MachineData on o_machine). Most calls
 // work on the row of this computer (Environment.MachineName); the calls by ID also on a row of
 // another workstation that the test makes.
 using System;

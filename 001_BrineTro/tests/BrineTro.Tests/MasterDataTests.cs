@@ -1,4 +1,4 @@
-// Job 10: load the master data (customers, projects, orders, order items, items, end tests,
+// Load the master data (customers, projects, orders, order items, items, end tests,
 // incoming serials) and look up IDs and numbers.
 using System;
 using System.Linq;

@@ -1,4 +1,4 @@
-// Job 20: the instruments of a test station (Omni_Class_Measure): multimeter, electronic load, power
+// The instruments of a test station (Omni_Class_Measure): multimeter, electronic load, power
 // supply and battery tester, each found by its *_Init and then read, through the stand-in drivers in
 // stubs/LabVIEW.Drivers (an Instrument attached to the driver, with what its probes read).
 using System.Collections.Generic;

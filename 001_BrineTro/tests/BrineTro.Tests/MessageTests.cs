@@ -1,4 +1,4 @@
-// Job 6: messages between users and stations (Omni_Class_Message) and the quick texts of a user
+// Messages between users and stations (Omni_Class_Message) and the quick texts of a user
 // (Omni_Class_MessageIndividual).
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// Job 1: the MySQL access core (Omni_Class_MySQL) on the registry database and on the servers of
+// The MySQL access core (Omni_Class_MySQL) on the registry database and on the servers of
 // o_database_server, and the empty results it gives when a server cannot be reached.
 using System;
 using System.Collections.Generic;

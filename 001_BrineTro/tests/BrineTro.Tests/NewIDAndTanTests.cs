@@ -1,4 +1,4 @@
-// Job 2: table IDs and sequence numbers (Omni_Class_NewID.GetNewID, Omni_Class_TAN.GetSetTan) in
+// Table IDs and sequence numbers (Omni_Class_NewID.GetNewID, Omni_Class_TAN.GetSetTan) in
 // o_tan of the registry database and in `tan` of a server from o_database_server.
 using System;
 using System.Threading;

@@ -1,4 +1,4 @@
-// Job 22: the serial fixture (Omni_Class_OIP_Comm). A socat pseudo-terminal pair stands in for the COM
+// The serial fixture (Omni_Class_OIP_Comm). A socat pseudo-terminal pair stands in for the COM
 // port and the fixture: the library opens one end by its path, the test answers as the fixture on
 // the other. The protocol, from OIP_Comm's code: the station sends its command bytes (action and
 // case, or one byte), the fixture answers with text lines ending in LF (a CR is dropped); a write

@@ -1,4 +1,4 @@
-// Job 13: order-item lists with the open quantity per line (local item data, line 66 station,
+// Order-item lists with the open quantity per line (local item data, line 66 station,
 // TORBENO 671, Corvus, end-test server).
 using System.Linq;
 using BrineTro.Models;

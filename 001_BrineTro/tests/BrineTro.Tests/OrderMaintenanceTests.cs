@@ -1,4 +1,4 @@
-// Job 11: create and maintain projects, orders and order-item links.
+// Create and maintain projects, orders and order-item links.
 using System;
 using BrineTro.Models;
 using BrineTro.Public_Classes;

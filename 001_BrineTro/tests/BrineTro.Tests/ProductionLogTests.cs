@@ -1,4 +1,4 @@
-// Job 18: production notes of an item (o_production_item_user_log) and of a pack (the Log of its
+// Production notes of an item (o_production_item_user_log) and of a pack (the Log of its
 // result in result_eol_test, linked from pack_ids).
 using System;
 using BrineTro.Public_Classes;

@@ -1,4 +1,4 @@
-// Job 12: release, start and finish the production of an order item, reserving its serial range.
+// Release, start and finish the production of an order item, reserving its serial range.
 using System.Collections.Generic;
 using BrineTro.Public_Classes;
 using Xunit;

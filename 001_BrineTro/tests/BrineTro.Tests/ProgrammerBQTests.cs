@@ -1,4 +1,4 @@
-// Job: the catalogue of the BQ chip programmer (Omni_Class_Programmer_BQ.Get_Programmer_BQ_Datas).
+// The catalogue of the BQ chip programmer (Omni_Class_Programmer_BQ.Get_Programmer_BQ_Datas).
 using System.Collections.Generic;
 using System.Linq;
 using BrineTro.Models;

@@ -1,4 +1,4 @@
-// Job: versioned edit and generic insert of a row (Omni_Class_Save), on the tables its callers use
+// Versioned edit and generic insert of a row (Omni_Class_Save), on the tables its callers use
 // (Omni_Class_Label: o_production_item_label; Omni_Class_VI: o_production_item_label_dynamic_field).
 using System.Collections.Generic;
 using BrineTro.Public_Classes;

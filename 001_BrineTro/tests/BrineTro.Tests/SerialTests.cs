@@ -1,4 +1,4 @@
-// Job 16: serial numbers (outgoing string, incoming serial to production data, ItemDataID from the
+// Serial numbers (outgoing string, incoming serial to production data, ItemDataID from the
 // outgoing serial, WLAN MAC from the pack serial).
 using System;
 using BrineTro.Public_Classes;

@@ -1,4 +1,4 @@
-// Job 21: the Siemens PLC of a station (Omni_Class_SiemensSPS) through the S7.Net stand-in, whose
+// The Siemens PLC of a station (Omni_Class_SiemensSPS) through the S7.Net stand-in, whose
 // PLCs live in memory by address (stubs/S7.Net). The PLC is always this machine (127.0.0.1): by the
 // item's settings of this workstation (o_machine_endtest_relation) or by that address.
 using System;

@@ -1,4 +1,4 @@
-// Job: state of charge from a voltage (Omni_Class_SoC.GetStateOfCharge over o_production_item_soc).
+// State of charge from a voltage (Omni_Class_SoC.GetStateOfCharge over o_production_item_soc).
 using BrineTro.Public_Classes;
 using Xunit;
 

@@ -1,4 +1,4 @@
-// Job 9: per-station item settings (Omni_Class_MachineData.GetMachineItem*, o_machine_endtest_relation)
+// Per-station item settings (Omni_Class_MachineData.GetMachineItem*, o_machine_endtest_relation)
 // and station identity (Omni_Class_Station.GetStationName on server 1, Omni_Class_Item_Quantity.Get_Station_ID).
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// Rows that the tests of the user, message and workstation jobs make for themselves, each with a
+// Rows that the user, message and workstation tests make for themselves, each with a
 // number of its own (TestSettings.UniqueNumber).
 using System;
 using System.Net;

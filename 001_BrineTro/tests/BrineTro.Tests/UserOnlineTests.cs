@@ -1,4 +1,4 @@
-// Job 5: presence of users online per device (o_user_online), through Omni_Class_UserData and the
+// Presence of users online per device (o_user_online), through Omni_Class_UserData and the
 // same calls in Omni_Class_Customer_Project_Order_Item.
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// Job 4: users - login by password or PIN, single sign-on, chip key, rights parameters, user ID,
+// Users - login by password or PIN, single sign-on, chip key, rights parameters, user ID,
 // names and user data (Omni_Class_UserRights, Omni_Class_GetUserID, Omni_Class_GetUserForenameSurname,
 // Omni_Class_UserData, Omni_Class_Customer_Project_Order_Item.SetUserData).
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// Job 24: the test racks of line 66 (Omni_Class_VellaFen_66_TLU): racks, boards and cups from the
+// The test racks of line 66 (Omni_Class_VellaFen_66_TLU): racks, boards and cups from the
 // tlu_* tables of the line's server (server 1), and the IDs that pack rack, board and cup.
 using System.Collections.Generic;
 using BrineTro.Models;
