@@ -143,12 +143,12 @@ namespace _1090_Calvovex_Auslesesoft.Communication
                 double canReadValue = 0;
                 int timeoutTest;
                 TPCANStatus Status;
-                TPCANMsg Document;
+                TPCANMsg Message;
                 double returnValue;
                 bool answered = false;
 
                 // Write Request and Receive Answer
-                Document = new TPCANMsg
+                Message = new TPCANMsg
                 {
                     DATA = new byte[8],
                     ID = 0x601,
@@ -158,22 +158,22 @@ namespace _1090_Calvovex_Auslesesoft.Communication
                 // 0x40 is the SDO upload (read) request. The 16-bit index goes in little-endian
                 // order: low byte (Object_Adress_2) in byte 1, high byte (Object_Adress_1) in byte
                 // 2. Example: index 0x2100 sub 3 gives 40 00 21 03 00 00 00 00.
-                Document.DATA[0] = 0x40;
+                Message.DATA[0] = 0x40;
                 // Convert.ToByte throws for arguments outside 0..255.
-                Document.DATA[1] = Convert.ToByte(Object_Adress_2);
-                Document.DATA[2] = Convert.ToByte(Object_Adress_1);
-                Document.DATA[3] = Convert.ToByte(SubIndex);
-                Document.DATA[4] = 0;
-                Document.DATA[5] = 0;
-                Document.DATA[6] = 0;
-                Document.DATA[7] = 0;
+                Message.DATA[1] = Convert.ToByte(Object_Adress_2);
+                Message.DATA[2] = Convert.ToByte(Object_Adress_1);
+                Message.DATA[3] = Convert.ToByte(SubIndex);
+                Message.DATA[4] = 0;
+                Message.DATA[5] = 0;
+                Message.DATA[6] = 0;
+                Message.DATA[7] = 0;
                 timeoutTest = 0;
-                TPCANMsg Document_result;
+                TPCANMsg Message_result;
                 TPCANTimestamp Ts_result;
 
                 // A failed write reports a lost connection and returns -1 at once, without waiting
                 // for an answer.
-                Status = PCANBasic.Write(PcanHandle, ref Document);
+                Status = PCANBasic.Write(PcanHandle, ref Message);
                 if (Status != TPCANStatus.PCAN_ERROR_OK)
                 {
                     OnConnectionLost();
@@ -186,24 +186,24 @@ namespace _1090_Calvovex_Auslesesoft.Communication
                 do
                 {
                     timeoutTest++;
-                    Status = PCANBasic.Read(PcanHandle, out Document_result, out Ts_result);
+                    Status = PCANBasic.Read(PcanHandle, out Message_result, out Ts_result);
                     // Any status other than "queue empty" is treated as a received frame, and its
                     // contents are processed.
                     if (Status != TPCANStatus.PCAN_ERROR_QRCVEMPTY)
                     {
-                        string idString = GetIdString(Document_result.ID, Document_result.MSGTYPE);
-                        int Object_Check_1 = Document_result.DATA[2];
-                        int Object_Check_2 = Document_result.DATA[1];
-                        int Object_Check_3 = Document_result.DATA[3];
+                        string idString = GetIdString(Message_result.ID, Message_result.MSGTYPE);
+                        int Object_Check_1 = Message_result.DATA[2];
+                        int Object_Check_2 = Message_result.DATA[1];
+                        int Object_Check_3 = Message_result.DATA[3];
 
                         // Only a standard-ID 0x581 frame gives this exact text. An extended ID
                         // 0x581 formats as eight digits and never matches.
                         if (idString == "581h")
                         {
                             Console.WriteLine("CAN-Nachricht 581h empfangen");
-                            Object_Check_1 = Document_result.DATA[2];
-                            Object_Check_2 = Document_result.DATA[1];
-                            Object_Check_3 = Document_result.DATA[3];
+                            Object_Check_1 = Message_result.DATA[2];
+                            Object_Check_2 = Message_result.DATA[1];
+                            Object_Check_3 = Message_result.DATA[3];
 
                             // The answer must echo the same index and subindex. Answers left over
                             // from earlier requests are skipped this way.
@@ -211,18 +211,18 @@ namespace _1090_Calvovex_Auslesesoft.Communication
                             {
                                 // Command byte 0x80 is an SDO abort: bytes 4..7 hold the abort code,
                                 // not a value, so the read fails.
-                                if (Document_result.DATA[0] == 0x80)
+                                if (Message_result.DATA[0] == 0x80)
                                 {
                                     return -1;
                                 }
-                                string HexValueDoc;
+                                string HexValueMsg;
 
                                 // For indices with high byte 0x10, the value is the single byte at
                                 // DATA[6]. All other indices use the 16-bit little-endian value in
                                 // bytes 4 and 5.
                                 if (Object_Check_1 == 0x10)
                                 {
-                                    HexValueDoc = string.Format("{0:X2}", Document_result.DATA[6]); //BYTE - read only
+                                    HexValueMsg = string.Format("{0:X2}", Message_result.DATA[6]); //BYTE - read only
                                 }
                                 else
                                 {
@@ -231,10 +231,10 @@ namespace _1090_Calvovex_Auslesesoft.Communication
                                     // can never be -1 by itself. That is why -1 can serve as the
                                     // failure value. The signed values below are the exception: one
                                     // that reads -1 is retried by the getters and comes back as -1.
-                                    HexValueDoc = string.Format("{0:X2}{1:X2}", Document_result.DATA[5], Document_result.DATA[4]); //ANALOG_S32 - read only
+                                    HexValueMsg = string.Format("{0:X2}{1:X2}", Message_result.DATA[5], Message_result.DATA[4]); //ANALOG_S32 - read only
                                 }
 
-                                canReadValue = int.Parse(HexValueDoc, System.Globalization.NumberStyles.HexNumber);
+                                canReadValue = int.Parse(HexValueMsg, System.Globalization.NumberStyles.HexNumber);
 
                                 // Currents (0x23), FET and cell temperatures (0x24, 0x25) and the
                                 // lifetime temperatures (0x3403, 0x3404) are signed 16-bit. Example:
@@ -274,7 +274,7 @@ namespace _1090_Calvovex_Auslesesoft.Communication
                             // The data text is "XX " per byte, so byte n starts at position 3n.
                             // Each value puts the high byte (n+1) before the low byte (n).
                             // Example: "D0 07 ..." gives "07D0", which is 2000, or 2.0 Ah.
-                            string data = GetDataString(Document_result.DATA, Document_result.MSGTYPE, Document_result.LEN);
+                            string data = GetDataString(Message_result.DATA, Message_result.MSGTYPE, Message_result.LEN);
 
                             // Parse Design Capacity (Bytes 0-1)
                             int designCapacityValue = int.Parse(data.Substring(3, 2) + data.Substring(0, 2), System.Globalization.NumberStyles.HexNumber);
@@ -297,7 +297,7 @@ namespace _1090_Calvovex_Auslesesoft.Communication
                             // Once the spaces are removed, byte n starts at position 2n. The four
                             // bytes are joined in reverse order, so each 32-bit value is read
                             // little-endian.
-                            string data1 = GetDataString(Document_result.DATA, Document_result.MSGTYPE, Document_result.LEN);
+                            string data1 = GetDataString(Message_result.DATA, Message_result.MSGTYPE, Message_result.LEN);
                             // Bytes erlangen
 
                             data1 = data1.Replace(" ", "");
@@ -321,7 +321,7 @@ namespace _1090_Calvovex_Auslesesoft.Communication
 
                         if (idString == "481h")
                         {
-                            string data1 = GetDataString(Document_result.DATA, Document_result.MSGTYPE, Document_result.LEN);
+                            string data1 = GetDataString(Message_result.DATA, Message_result.MSGTYPE, Message_result.LEN);
                             // Bytes erlangen
                             int error_number = int.Parse(data1.Substring(15, 2) + data1.Substring(12, 2), System.Globalization.NumberStyles.HexNumber);
                             // Status word from bytes 0 and 1, read little-endian. Bit 0x4 means
@@ -382,29 +382,29 @@ namespace _1090_Calvovex_Auslesesoft.Communication
                 errorCode = 0;
                 int receivedSubindex = -1;
                 // Request-Nachricht erstellen
-                TPCANMsg Document = new TPCANMsg
+                TPCANMsg Message = new TPCANMsg
                 {
                     DATA = new byte[8],
                     ID = 0x601,
                     LEN = 8,
                     MSGTYPE = TPCANMessageType.PCAN_MESSAGE_STANDARD
                 };
-                Document.DATA[0] = 0x40;
-                Document.DATA[1] = 0x18; // (18h) Index Low
-                Document.DATA[2] = 0x20; // (20h) Index High
-                Document.DATA[3] = (byte)Subindex;
-                Document.DATA[4] = 0;
-                Document.DATA[5] = 0;
-                Document.DATA[6] = 0;
-                Document.DATA[7] = 0;
-                TPCANStatus Status = PCANBasic.Write(PcanHandle, ref Document);
+                Message.DATA[0] = 0x40;
+                Message.DATA[1] = 0x18; // (18h) Index Low
+                Message.DATA[2] = 0x20; // (20h) Index High
+                Message.DATA[3] = (byte)Subindex;
+                Message.DATA[4] = 0;
+                Message.DATA[5] = 0;
+                Message.DATA[6] = 0;
+                Message.DATA[7] = 0;
+                TPCANStatus Status = PCANBasic.Write(PcanHandle, ref Message);
                 if (Status != TPCANStatus.PCAN_ERROR_OK)
                 {
                     Console.WriteLine("Fehler beim Senden der CAN-Nachricht: " + GetFormattedError(Status));
                 }
                 else
                 {
-                    TPCANMsg Document_result;
+                    TPCANMsg Message_result;
                     TPCANTimestamp Ts_result;
                     int maxRetries = 300;
                     int retries = 0;
@@ -418,22 +418,22 @@ namespace _1090_Calvovex_Auslesesoft.Communication
                         // stored. An error status (e.g. the adapter is gone) also ends the drain.
                         do
                         {
-                            Status = PCANBasic.Read(PcanHandle, out Document_result, out Ts_result);
+                            Status = PCANBasic.Read(PcanHandle, out Message_result, out Ts_result);
                             if (Status != TPCANStatus.PCAN_ERROR_QRCVEMPTY)
                             {
                                 // Nachricht empfangen, prüfen ob es le Antwort ist (ID 0x581)
-                                string idString = GetIdString(Document_result.ID, Document_result.MSGTYPE);
+                                string idString = GetIdString(Message_result.ID, Message_result.MSGTYPE);
                                 if (idString == "581h")
                                 {
-                                    receivedSubindex = Document_result.DATA[3]; // Subindex aus Antwortnachricht abrufen
+                                    receivedSubindex = Message_result.DATA[3]; // Subindex aus Antwortnachricht abrufen
                                     if (receivedSubindex == Subindex)
                                     {
                                         // Nachricht korrekt empfangen
-                                        string data = GetDataString(Document_result.DATA, Document_result.MSGTYPE, Document_result.LEN);
+                                        string data = GetDataString(Message_result.DATA, Message_result.MSGTYPE, Message_result.LEN);
                                         // The error code is bytes 4 and 5, little-endian, taken
                                         // from the spaced data text at positions 12 and 15. An SDO
                                         // abort (0x80) carries an abort code there: the slot reads 0.
-                                        errorCode = Document_result.DATA[0] == 0x80 ? 0 : int.Parse(data.Substring(15, 2) + data.Substring(12, 2), System.Globalization.NumberStyles.HexNumber);
+                                        errorCode = Message_result.DATA[0] == 0x80 ? 0 : int.Parse(data.Substring(15, 2) + data.Substring(12, 2), System.Globalization.NumberStyles.HexNumber);
                                         // This break leaves only the drain loop. The subindex
                                         // check below ends the retry loop.
                                         break;
@@ -631,23 +631,23 @@ namespace _1090_Calvovex_Auslesesoft.Communication
                 int maxRetries = 300;
                 bool receivedCorrectMessage = false;
 
-                TPCANMsg Document = new TPCANMsg
+                TPCANMsg Message = new TPCANMsg
                 {
                     DATA = new byte[8],
                     ID = 0x601,
                     LEN = 8,
                     MSGTYPE = TPCANMessageType.PCAN_MESSAGE_STANDARD
                 };
-                Document.DATA[0] = 0x40;
-                Document.DATA[1] = 0x1A;
-                Document.DATA[2] = 0x20;
-                Document.DATA[3] = Convert.ToByte(subIndex);
-                Document.DATA[4] = 0x00;
-                Document.DATA[5] = 0x00;
-                Document.DATA[6] = 0x00;
-                Document.DATA[7] = 0x00;
+                Message.DATA[0] = 0x40;
+                Message.DATA[1] = 0x1A;
+                Message.DATA[2] = 0x20;
+                Message.DATA[3] = Convert.ToByte(subIndex);
+                Message.DATA[4] = 0x00;
+                Message.DATA[5] = 0x00;
+                Message.DATA[6] = 0x00;
+                Message.DATA[7] = 0x00;
 
-                TPCANStatus Status = PCANBasic.Write(PcanHandle, ref Document);
+                TPCANStatus Status = PCANBasic.Write(PcanHandle, ref Message);
                 if (Status != TPCANStatus.PCAN_ERROR_OK)
                 {
                     Console.WriteLine("Error sending CAN message: " + GetFormattedError(Status));
@@ -658,22 +658,22 @@ namespace _1090_Calvovex_Auslesesoft.Communication
                     // only on an empty queue. Frames with other IDs are used up and thrown away.
                     for (int retries = 0; retries < maxRetries && !receivedCorrectMessage; retries++)
                     {
-                        TPCANMsg Document_result;
+                        TPCANMsg Message_result;
                         TPCANTimestamp Ts_result;
 
-                        Status = PCANBasic.Read(PcanHandle, out Document_result, out Ts_result);
+                        Status = PCANBasic.Read(PcanHandle, out Message_result, out Ts_result);
                         if (Status != TPCANStatus.PCAN_ERROR_QRCVEMPTY)
                         {
-                            string idString = GetIdString(Document_result.ID, Document_result.MSGTYPE);
+                            string idString = GetIdString(Message_result.ID, Message_result.MSGTYPE);
                             // Read before the ID check, so a non-0x581 frame also sets this. Only
                             // the combined check below decides whether the frame is the answer.
-                            receivedSubindex = Document_result.DATA[3];
+                            receivedSubindex = Message_result.DATA[3];
 
-                            if (idString == "581h" && receivedSubindex == subIndex && Document_result.DATA[1] == 0x1A && Document_result.DATA[2] == 0x20)
+                            if (idString == "581h" && receivedSubindex == subIndex && Message_result.DATA[1] == 0x1A && Message_result.DATA[2] == 0x20)
                             {
                                 // 16-bit little-endian counter from bytes 4 and 5. Example: 05 01
                                 // gives 0x0105, which is 261. An SDO abort (0x80) counts as 0.
-                                errorCounterValue = Document_result.DATA[0] == 0x80 ? 0 : (Document_result.DATA[5] << 8) | Document_result.DATA[4];
+                                errorCounterValue = Message_result.DATA[0] == 0x80 ? 0 : (Message_result.DATA[5] << 8) | Message_result.DATA[4];
                                 receivedCorrectMessage = true;
                                 if (errorCounterValue > 0)
                                 {
@@ -716,7 +716,7 @@ namespace _1090_Calvovex_Auslesesoft.Communication
         {
             for (int subIndex = 1; subIndex <= 16; subIndex++)
             {
-                TPCANMsg Document = new TPCANMsg
+                TPCANMsg Message = new TPCANMsg
                 {
                     DATA = new byte[8],
                     ID = 0x601,
@@ -724,16 +724,16 @@ namespace _1090_Calvovex_Auslesesoft.Communication
                     MSGTYPE = TPCANMessageType.PCAN_MESSAGE_STANDARD
                 };
                 // 0x2F is an expedited download carrying one data byte (byte 4).
-                Document.DATA[0] = 0x2F; // SDO download (1 byte)
-                Document.DATA[1] = 0x18; // Index Low (18h)
-                Document.DATA[2] = 0x20; // Index High (20h)
-                Document.DATA[3] = (byte)subIndex; // SubIndex
-                Document.DATA[4] = 0x00; // Data: 0
-                Document.DATA[5] = 0x00;
-                Document.DATA[6] = 0x00;
-                Document.DATA[7] = 0x00;
+                Message.DATA[0] = 0x2F; // SDO download (1 byte)
+                Message.DATA[1] = 0x18; // Index Low (18h)
+                Message.DATA[2] = 0x20; // Index High (20h)
+                Message.DATA[3] = (byte)subIndex; // SubIndex
+                Message.DATA[4] = 0x00; // Data: 0
+                Message.DATA[5] = 0x00;
+                Message.DATA[6] = 0x00;
+                Message.DATA[7] = 0x00;
 
-                TPCANStatus Status = PCANBasic.Write(PcanHandle, ref Document);
+                TPCANStatus Status = PCANBasic.Write(PcanHandle, ref Message);
                 if (Status != TPCANStatus.PCAN_ERROR_OK)
                 {
                     // A failed write is only logged. The loop still goes on to the remaining
