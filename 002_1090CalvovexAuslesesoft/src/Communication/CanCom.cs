@@ -249,11 +249,11 @@ namespace _1090_Calvovex_Auslesesoft.Communication
                                 // Index high byte 0x21 holds mV. Example: 3650 becomes 3.65 V.
                                 if (Object_Adress_1 == 0x21)
                                 {
-                                    canReadValue = Convert.ToDouble(canReadValue) / (double)1000; //Convert to Volts
+                                    canReadValue = canReadValue / 1000; //Convert to Volts
                                 }
                                 else if (Object_Adress_1 == 0x25 || Object_Adress_1 == 0x24)
                                 {
-                                    canReadValue = Convert.ToDouble(canReadValue) / (double)10; //Convert to °C
+                                    canReadValue = canReadValue / 10; //Convert to °C
                                 }
                                 // Only a matching answer ends the loop early. The PDO branches
                                 // below never do.
@@ -624,7 +624,6 @@ namespace _1090_Calvovex_Auslesesoft.Communication
 
             for (int subIndex = 1; subIndex <= 65; subIndex++)
             {
-                int keyErrorCode = subIndex;
                 int errorCounterValue = 0;
                 int receivedSubindex = 0;
 
@@ -697,7 +696,7 @@ namespace _1090_Calvovex_Auslesesoft.Communication
                     {
                         errorCounters.Add(new ErrorCounter
                         {
-                            Errorcode = keyErrorCode.ToString(),
+                            Errorcode = subIndex.ToString(),
                             CounterValue = errorCounterValue
                         });
                     }
@@ -1199,28 +1198,23 @@ namespace _1090_Calvovex_Auslesesoft.Communication
         public double GetVoltage()
         {
             // Rounded to 2 decimals for display. The stored field keeps full precision.
-            double roundedVoltage = Math.Round(voltageInVolts, 2);
-            return roundedVoltage;
+            return Math.Round(voltageInVolts, 2);
         }
         public double GetCurrent()
         {
-            double roundedCurrent = Math.Round(currentInAmps, 2);
-            return roundedCurrent;
+            return Math.Round(currentInAmps, 2);
         }
         public double GetDesignCapacity()
         {
-            double roundedDesignCapacity = Math.Round(designCapacity, 2);
-            return roundedDesignCapacity;
+            return Math.Round(designCapacity, 2);
         }
         public double GetFullChargeCapacity()
         {
-            double roundedFullChargeCapacity = Math.Round(fullChargeCapacity, 2);
-            return roundedFullChargeCapacity;
+            return Math.Round(fullChargeCapacity, 2);
         }
         public double GetRemainingCapacity()
         {
-            double roundedRemainingCapacity = Math.Round(remainingCapacity, 2);
-            return roundedRemainingCapacity;
+            return Math.Round(remainingCapacity, 2);
         }
         /// <summary>
         /// Counters at index 0x2900, subindices 1..10. The raw 16-bit value is returned unscaled,
