@@ -297,11 +297,11 @@ namespace _1090_Calvovex_Auslesesoft.Communication
                             // Once the spaces are removed, byte n starts at position 2n. The four
                             // bytes are joined in reverse order, so each 32-bit value is read
                             // little-endian.
-                            string data1 = GetDataString(Message_result.DATA, Message_result.MSGTYPE, Message_result.LEN);
+                            string data = GetDataString(Message_result.DATA, Message_result.MSGTYPE, Message_result.LEN);
                             // Bytes erlangen
 
-                            data1 = data1.Replace(" ", "");
-                            uint voltage = uint.Parse(data1.Substring(6, 2) + data1.Substring(4, 2) + data1.Substring(2, 2) + data1.Substring(0, 2), System.Globalization.NumberStyles.HexNumber);
+                            data = data.Replace(" ", "");
+                            uint voltage = uint.Parse(data.Substring(6, 2) + data.Substring(4, 2) + data.Substring(2, 2) + data.Substring(0, 2), System.Globalization.NumberStyles.HexNumber);
                             // mV to V. Example: bytes 10 C2 00 00 give 0x0000C210, which is 49680,
                             // or 49.68 V.
                             voltageInVolts = voltage / (double)1000;
@@ -312,7 +312,7 @@ namespace _1090_Calvovex_Auslesesoft.Communication
                             // int.Parse with HexNumber reads eight hex digits as two's complement,
                             // so a current in the negative direction stays negative. Example:
                             // FFFFFC18 is -1000, or -1.0 A.
-                            int current = int.Parse(data1.Substring(14, 2) + data1.Substring(12, 2) + data1.Substring(10, 2) + data1.Substring(8, 2), System.Globalization.NumberStyles.HexNumber);
+                            int current = int.Parse(data.Substring(14, 2) + data.Substring(12, 2) + data.Substring(10, 2) + data.Substring(8, 2), System.Globalization.NumberStyles.HexNumber);
                             currentInAmps = current / (double)1000;
 
                             // Zeige den Wert von current in der Konsole an
@@ -321,20 +321,20 @@ namespace _1090_Calvovex_Auslesesoft.Communication
 
                         if (idString == "481h")
                         {
-                            string data1 = GetDataString(Message_result.DATA, Message_result.MSGTYPE, Message_result.LEN);
+                            string data = GetDataString(Message_result.DATA, Message_result.MSGTYPE, Message_result.LEN);
                             // Bytes erlangen
-                            int error_number = int.Parse(data1.Substring(15, 2) + data1.Substring(12, 2), System.Globalization.NumberStyles.HexNumber);
+                            int error_number = int.Parse(data.Substring(15, 2) + data.Substring(12, 2), System.Globalization.NumberStyles.HexNumber);
                             // Status word from bytes 0 and 1, read little-endian. Bit 0x4 means
                             // charging, 0x8 discharging and 0x40 full.
-                            int status_1 = int.Parse(data1.Substring(3, 2) + data1.Substring(0, 2), System.Globalization.NumberStyles.HexNumber);
+                            int status_word = int.Parse(data.Substring(3, 2) + data.Substring(0, 2), System.Globalization.NumberStyles.HexNumber);
 
-                            isCharging = (status_1 & 0x4) > 0;
+                            isCharging = (status_word & 0x4) > 0;
                             Console.WriteLine($"Akkus wird geladen: {isCharging}");
 
-                            isDischarging = (status_1 & 0x8) > 0;
+                            isDischarging = (status_word & 0x8) > 0;
                             Console.WriteLine($"Akkus wird entladen: {isDischarging}");
 
-                            isFull = (status_1 & 0x40) > 0;
+                            isFull = (status_word & 0x40) > 0;
                             Console.WriteLine($"Akkus ist voll: {isFull}");
 
                             // Bit 0x4000 of the error word means module fault.
