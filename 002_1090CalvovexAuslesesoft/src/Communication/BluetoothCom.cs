@@ -422,14 +422,14 @@ namespace _1090_Calvovex_Auslesesoft.Communication
                                 // 0x0E10 = 3600.
                                 if (command == 0x09 || readingCells == true || command == 0x18 || command == 0x0F || command == 0x10)
                                 {
-                                    var temp = response.Skip(5).Take(2).ToArray();
-                                    parsedValue = BitConverter.ToUInt16(new[] { temp[1], temp[0] }, 0);
+                                    var dataBytes = response.Skip(5).Take(2).ToArray();
+                                    parsedValue = BitConverter.ToUInt16(new[] { dataBytes[1], dataBytes[0] }, 0);
                                 }
 
                                 else if (command == 0x0A) // Spezialbehandlung für Befehl 10
                                 {
-                                    var temp = response.Skip(5).Take(2).ToArray();
-                                    parsedValue = BitConverter.ToUInt16(new[] { temp[1], temp[0] }, 0); // Parsen wie üblich
+                                    var dataBytes = response.Skip(5).Take(2).ToArray();
+                                    parsedValue = BitConverter.ToUInt16(new[] { dataBytes[1], dataBytes[0] }, 0); // Parsen wie üblich
                                     // Reinterprets the value as signed 16-bit so a negative
                                     // current parses correctly. Example: 0xFF38 = 65336 becomes
                                     // -200.
@@ -440,15 +440,15 @@ namespace _1090_Calvovex_Auslesesoft.Communication
                                 }
                                 else if (command == 0x1C) // BMS-Seriennummer
                                 {
-                                    var temp = response.Skip(5).Take(2).ToArray();
+                                    var dataBytes = response.Skip(5).Take(2).ToArray();
                                     // The BMS serial number, big-endian like the branches above.
                                     // Example: 0x12 and 0x34 give 0x1234 = 4660.
-                                    parsedValue = BitConverter.ToUInt16(new[] { temp[1], temp[0] }, 0);
+                                    parsedValue = BitConverter.ToUInt16(new[] { dataBytes[1], dataBytes[0] }, 0);
                                 }
                                 else if (command == 0x1A) // specification info
                                 {
-                                    var temp = response.Skip(5).Take(2).ToArray();
-                                    parsedValue = BitConverter.ToUInt16(new[] { temp[1], temp[0] }, 0);
+                                    var dataBytes = response.Skip(5).Take(2).ToArray();
+                                    parsedValue = BitConverter.ToUInt16(new[] { dataBytes[1], dataBytes[0] }, 0);
                                     // This returns early with a plain unsigned decimal.
                                     // GetSpecificationInfo parses it with ushort.Parse, so the
                                     // format must stay an integer in the range 0 to 65535.
@@ -456,18 +456,18 @@ namespace _1090_Calvovex_Auslesesoft.Communication
                                 }
                                 else if (command == 0x4F || command == 0x0D || command == 0x17) // SoH, SoC oder Zyklenzahl
                                 {
-                                    var temp = response.Skip(5).Take(2).ToArray();
+                                    var dataBytes = response.Skip(5).Take(2).ToArray();
                                     // Only the second data byte is used, so results are limited to
                                     // 0 to 255.
-                                    parsedValue = temp[1];
+                                    parsedValue = dataBytes[1];
                                 }
                                 else
                                 {
                                     // Restliche Befehle werden normal behandelt
-                                    var temp = response.Skip(5).Take(2).ToArray();
+                                    var dataBytes = response.Skip(5).Take(2).ToArray();
                                     // BitConverter follows the machine's byte order (little-endian
                                     // on Windows), unlike the explicit big-endian branches above.
-                                    parsedValue = BitConverter.ToUInt16(temp, 0);
+                                    parsedValue = BitConverter.ToUInt16(dataBytes, 0);
                                 }
                                 return parsedValue.ToString();
                             case 0x80:
