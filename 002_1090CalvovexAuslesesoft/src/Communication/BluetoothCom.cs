@@ -805,8 +805,7 @@ namespace _1090_Calvovex_Auslesesoft.Communication
                                 {
                                     // Big-endian 16-bit decimal. GetManufactoryDate decodes this
                                     // packed value.
-                                    int test = (response[5] << 8) | response[6];
-                                    return test.ToString();
+                                    return ((response[5] << 8) | response[6]).ToString();
                                 } else if (subcmd == 0x30)
                                 {
                                     // Two hex bytes separated by a space. GetBatteryChargeStatus
@@ -822,9 +821,9 @@ namespace _1090_Calvovex_Auslesesoft.Communication
                                 {
                                     // Same value as the 0x04 branch: big-endian unsigned 16-bit,
                                     // from 0 to 65535.
-                                    uint x1 = response[5];
-                                    int x2 = response[6];
-                                    return ((x1 * 256) + x2).ToString();
+                                    uint highByte = response[5];
+                                    int lowByte = response[6];
+                                    return ((highByte * 256) + lowByte).ToString();
                                 }
 
                             case 0x80:
