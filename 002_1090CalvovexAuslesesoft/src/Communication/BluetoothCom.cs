@@ -1521,8 +1521,7 @@ namespace _1090_Calvovex_Auslesesoft.Communication
         {
             var response = ReadSTM(0x00, 0x0A);
             var response2 = ReadSTM(0x00, 0x0B);
-            // Contains("-1") also rejects any real count whose digits include "-1". The two
-            // subcommands are added together into a single overcurrent total.
+            // The two subcommands are added together into a single overcurrent total.
             if (string.IsNullOrEmpty(response) || response.Contains("-1") || response.Contains("Error") ||
                 string.IsNullOrEmpty(response2) || response2.Contains("-1") || response2.Contains("Error"))
             {
