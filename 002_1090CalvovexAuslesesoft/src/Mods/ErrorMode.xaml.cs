@@ -28,7 +28,7 @@ namespace _1090_Calvovex_Auslesesoft.Mods
         /// <summary>
         /// Rows handed in by the import constructor; they are copied, not read from a device.
         /// </summary>
-        private List<ErrorDisplayItem> additionalModeData = new List<ErrorDisplayItem>();
+        private List<ErrorDisplayItem> importedErrorData = new List<ErrorDisplayItem>();
         /// <summary>
         /// Backs the grid's ItemsSource. LoadErrorLog clears and refills this same list and sets it
         /// on the grid anew.
@@ -38,7 +38,7 @@ namespace _1090_Calvovex_Auslesesoft.Mods
 
         private BluetoothCom btCom;
         private bool isBluetoothMode;
-        private bool isDataLoaded;
+        private bool isLoading;
         private bool isImportMode;
         /// <summary>
         /// MinValue lets the first click pass the cooldown check.
@@ -88,7 +88,7 @@ namespace _1090_Calvovex_Auslesesoft.Mods
         public ErrorMode(List<ErrorDisplayItem> errorData)
         {
             InitializeComponent();
-            additionalModeData = errorData;
+            importedErrorData = errorData;
             isImportMode = true;
             ReadErrorButton.IsEnabled = false;
             isBluetoothMode = false;
@@ -114,9 +114,9 @@ namespace _1090_Calvovex_Auslesesoft.Mods
                 return;
             }
 
-            // isDataLoaded is true only while LoadErrorLog runs, so this blocks a second load from
+            // isLoading is true only while LoadErrorLog runs, so this blocks a second load from
             // starting in the middle of one.
-            if (!isDataLoaded)
+            if (!isLoading)
             {
                 LoadErrorLog();
                 // The cooldown starts only after a real load, not after a skipped click.
@@ -129,7 +129,7 @@ namespace _1090_Calvovex_Auslesesoft.Mods
         private void LoadImportedErrorLog()
         {
             // With null or empty data the grid keeps hidden headers and no source.
-            if (additionalModeData == null || additionalModeData.Count == 0)
+            if (importedErrorData == null || importedErrorData.Count == 0)
             {
                 return;
             }
@@ -143,7 +143,7 @@ namespace _1090_Calvovex_Auslesesoft.Mods
 
             errorDisplayItems = new List<ErrorDisplayItem>();
 
-            foreach (var item in additionalModeData)
+            foreach (var item in importedErrorData)
             {
                 errorDisplayItems.Add(new ErrorDisplayItem
                 {
@@ -175,7 +175,7 @@ namespace _1090_Calvovex_Auslesesoft.Mods
         {
             errorDisplayItems.Clear();
             ReadErrorButton.IsEnabled = false;
-            isDataLoaded = true;
+            isLoading = true;
             string activeStatus = (Application.Current.Resources["ActiveStatus"]?.ToString() ?? "Active");
             string inactiveStatus = (Application.Current.Resources["InactiveStatus"]?.ToString() ?? "Inactive");
             string errorCodeHeader = Application.Current.Resources["ErrorCodeHeader"]?.ToString() ?? "Error Code";
@@ -215,7 +215,7 @@ namespace _1090_Calvovex_Auslesesoft.Mods
                 errorDisplayItems.Clear();
                 ErrorLogDataGrid.ItemsSource = null;
                 // Bluetooth rows carry no code, so codes are numbered 1, 2, 3… in row order.
-                int ErrorCode = 1;
+                int errorCode = 1;
                 foreach (DataRow row in errorData.Rows)
                 {
                     var description = row["Beschreibung"]?.ToString();
@@ -227,13 +227,13 @@ namespace _1090_Calvovex_Auslesesoft.Mods
                     isReaded = true;
                     errorDisplayItems.Add(new ErrorDisplayItem
                     {
-                        ErrorCode = ErrorCode,
+                        ErrorCode = errorCode,
                         Description = description,
                         Counter = counter,
                         Status = isActive ? "🔴 " + activeStatus : "⚪ " + inactiveStatus,
                         RowColor = counter > 0 ? System.Drawing.Brushes.Red : System.Drawing.Brushes.Gray
                     });
-                    ErrorCode++;
+                    errorCode++;
                     isActive = false;
                 }
 
@@ -251,7 +251,7 @@ namespace _1090_Calvovex_Auslesesoft.Mods
             ClearErrorButton.IsEnabled = errorDisplayItems.Any();
             ReadErrorButton.IsEnabled = true;
             // Resets the re-entry guard so the next click can load again.
-            isDataLoaded = false;
+            isLoading = false;
         }
 
         private void ClearErrorButton_Click(object sender, RoutedEventArgs e)
@@ -308,7 +308,6 @@ namespace _1090_Calvovex_Auslesesoft.Mods
         /// </summary>
         public List<ErrorDisplayItem> GetErrorList()
         {
-            var count = errorDisplayItems.Count; // Get the count of error items
             if (!isImportMode) LoadErrorLog();
             return errorDisplayItems;
         }
