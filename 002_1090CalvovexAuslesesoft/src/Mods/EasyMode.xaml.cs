@@ -88,7 +88,7 @@ namespace _1090_Calvovex_Auslesesoft.Mods
         {
             if (isImportMode)
             {
-                Fet2TextBox.Visibility = Visibility.Visible;
+                Fet2Item.Visibility = Visibility.Visible;
                // Imported data is shown once. No pack validation, device reads or timer happen in
                // this mode.
                LoadImportedData();
@@ -96,7 +96,7 @@ namespace _1090_Calvovex_Auslesesoft.Mods
             }
             else if (isBluetoothMode)
             {
-                Fet2TextBox.Visibility = Visibility.Collapsed;
+                Fet2Item.Visibility = Visibility.Collapsed;
             }
 
             // Hole die Packdaten und Temperaturdaten
@@ -139,13 +139,13 @@ namespace _1090_Calvovex_Auslesesoft.Mods
             }
             Application.Current.Dispatcher.Invoke(() =>
             {
-                var seriesLeft = (BarSideBySideSeries2D)chartZellenspannung.Diagram.Series[0];
+                var series = (BarSideBySideSeries2D)chartZellenspannung.Diagram.Series[0];
 
                 // Datenpunkte zum Balkendiagramm hinzufügen
-                seriesLeft.Points.Clear();
+                series.Points.Clear();
                 for (int i = 0; i < cellVoltagesCounter; i++)
                 {
-                    seriesLeft.Points.Add(new SeriesPoint((i + 1).ToString(), easyModeData.CellVoltages[i]));
+                    series.Points.Add(new SeriesPoint((i + 1).ToString(), easyModeData.CellVoltages[i]));
                 }
                 MinVoltageTextBox.Text = easyModeData.MinVoltage.ToString() + " V";
                 MaxVoltageTextBox.Text = easyModeData.MaxVoltage.ToString() + " V";
@@ -153,14 +153,14 @@ namespace _1090_Calvovex_Auslesesoft.Mods
 
             Application.Current.Dispatcher.Invoke(() =>
             {
-                var seriesLeft = (BarSideBySideSeries2D)chartZellentemperatur.Diagram.Series[0];
+                var series = (BarSideBySideSeries2D)chartZellentemperatur.Diagram.Series[0];
 
                 // Datenpunkte zum Balkendiagramm hinzufügen
-                seriesLeft.Points.Clear();
+                series.Points.Clear();
 
                 for (int i = 0; i < cellTemperaturesCounter; i++)
                 {
-                    seriesLeft.Points.Add(new SeriesPoint((i + 1).ToString(), easyModeData.CellTemperatures[i]));
+                    series.Points.Add(new SeriesPoint((i + 1).ToString(), easyModeData.CellTemperatures[i]));
                 }
                 Fet1TempBox.Text = easyModeData.FetTemperatures[0].ToString() + " °C";
                 if(easyModeData.FetTemperatures.Length > 1 && easyModeData.FetTemperatures[1] > 0)
@@ -170,7 +170,7 @@ namespace _1090_Calvovex_Auslesesoft.Mods
                 }
                 else
                 {
-                    Fet2TextBox.Visibility = Visibility.Collapsed;
+                    Fet2Item.Visibility = Visibility.Collapsed;
                 }
             });
 
@@ -364,10 +364,10 @@ namespace _1090_Calvovex_Auslesesoft.Mods
             // UI work happens before the method returns.
             Application.Current.Dispatcher.Invoke(() =>
             {
-                var seriesLeft = (BarSideBySideSeries2D)chartZellenspannung.Diagram.Series[0];
+                var series = (BarSideBySideSeries2D)chartZellenspannung.Diagram.Series[0];
 
                 // Datenpunkte zum Balkendiagramm hinzufügen
-                seriesLeft.Points.Clear();
+                series.Points.Clear();
 
                 // Minimum und Maximum bestimmen
                 double minVoltage = cellVoltages.Min();
@@ -412,7 +412,7 @@ namespace _1090_Calvovex_Auslesesoft.Mods
 
 
 
-                    seriesLeft.Points.Add(point);
+                    series.Points.Add(point);
                 }
                 easyModeData.CellVoltages = cellVoltages;
                 easyModeData.MinVoltage = minVoltage;
@@ -479,10 +479,10 @@ namespace _1090_Calvovex_Auslesesoft.Mods
 
             Application.Current.Dispatcher.Invoke(() =>
             {
-                var seriesLeft = (BarSideBySideSeries2D)chartZellentemperatur.Diagram.Series[0];
+                var series = (BarSideBySideSeries2D)chartZellentemperatur.Diagram.Series[0];
 
                 // Datenpunkte zum Balkendiagramm hinzufügen
-                seriesLeft.Points.Clear();
+                series.Points.Clear();
                 for (int i = 0; i < cellTemperatures.Length; i++)
                 {
                     var value = cellTemperatures[i];
@@ -492,7 +492,7 @@ namespace _1090_Calvovex_Auslesesoft.Mods
                     {
                         point.Brush = new SolidColorBrush(Colors.Red);
                     }
-                    seriesLeft.Points.Add(point);
+                    series.Points.Add(point);
                 }
 
 
