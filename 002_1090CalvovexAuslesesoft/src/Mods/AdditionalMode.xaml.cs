@@ -618,16 +618,12 @@ namespace _1090_Calvovex_Auslesesoft.Mods
             // The x-axis labels are 1-based cell numbers. Index 0 is drawn as "1".
             for (int i = 0; i < dataMax.Length; i++)
             {
-                var dataPoint = dataMax[i];
-                var seriesPoint = new DevExpress.Xpf.Charts.SeriesPoint((i + 1).ToString(), dataPoint);
-                seriesMax.Points.Add(seriesPoint);
+                seriesMax.Points.Add(new DevExpress.Xpf.Charts.SeriesPoint((i + 1).ToString(), dataMax[i]));
             }
 
             for (int i = 0; i < dataMin.Length; i++)
             {
-                var dataPoint = dataMin[i];
-                var seriesPoint = new DevExpress.Xpf.Charts.SeriesPoint((i + 1).ToString(), dataPoint);
-                seriesMin.Points.Add(seriesPoint);
+                seriesMin.Points.Add(new DevExpress.Xpf.Charts.SeriesPoint((i + 1).ToString(), dataMin[i]));
             }
         }
 
