@@ -28,9 +28,6 @@ namespace BrineTro.Public_Classes
         {
 
 
-            DateTime d0 = DateTime.Now;
-
-
             BrineTro.Models.Omni_Model_Measure omni_Model_Measure = new BrineTro.Models.Omni_Model_Measure();
 
             // Start every text field at "" rather than null, because the measure methods test
@@ -126,8 +123,6 @@ namespace BrineTro.Public_Classes
         /// </summary>
         public BrineTro.Models.Omni_Model_Measure1 Load_Init(int UserID, int ItemID, int Choice, string Name ="")
         {
-            DateTime d0 = DateTime.Now;
-
             BrineTro.Models.Omni_Model_Measure1 omni_Model_Measure = new BrineTro.Models.Omni_Model_Measure1();
 
             omni_Model_Measure.pub_str_Message = "";
@@ -200,8 +195,6 @@ namespace BrineTro.Public_Classes
         /// </summary>
         public BrineTro.Models.Omni_Model_Measure2 Powersupply_Init(int UserID, int ItemID, int Choice, string Name = "")
         {
-            DateTime d0 = DateTime.Now;
-
             BrineTro.Models.Omni_Model_Measure2 omni_Model_Measure = new BrineTro.Models.Omni_Model_Measure2();
 
             omni_Model_Measure.pub_str_Message = "";
@@ -275,9 +268,6 @@ namespace BrineTro.Public_Classes
         {
 
 
-            DateTime d0 = DateTime.Now;
-
-
             BrineTro.Models.Omni_Model_Measure omni_Model_Measure = new BrineTro.Models.Omni_Model_Measure();
 
             omni_Model_Measure.pub_str_Message = "";
@@ -349,9 +339,6 @@ namespace BrineTro.Public_Classes
         {
 
 
-            DateTime d0 = DateTime.Now;
-
-
             BrineTro.Models.Omni_Model_Measure omni_Model_Measure = new BrineTro.Models.Omni_Model_Measure();
 
             omni_Model_Measure.pub_str_Message = "";
@@ -420,10 +407,6 @@ namespace BrineTro.Public_Classes
         public BrineTro.Models.Omni_Model_Measure Measure(BrineTro.Models.Omni_Model_Measure omni_Model_Measure, int m, Dictionary<int, Dictionary<string, string>> dic_EndtestSpecification)
         {
 
-            BrineTro.Models.Omni_Model_Endtest_Corepack_Result omni_Model_Endtest_Corepack_Result = new BrineTro.Models.Omni_Model_Endtest_Corepack_Result();
-
-            BrineTro.Models.Omni_Model_Measure omni_Model_Measure_Out = omni_Model_Measure;
-
             // Cleared first, so an empty Message after the call means no error was reported during
             // this call.
             omni_Model_Measure.pub_str_Message = "";
@@ -440,8 +423,6 @@ namespace BrineTro.Public_Classes
                 if (omni_Model_Measure.pub_str_Connection != "" & omni_Model_Measure.pub_str_SerialNumber != "")
                 {
 
-
-                    DateTime d0 = DateTime.Now;
 
                     var params_VI_Parameter_StringArray2Dim = new Omni_Class_VI_Parameter_StringArray2Dim();
 
@@ -588,10 +569,6 @@ namespace BrineTro.Public_Classes
         public BrineTro.Models.Omni_Model_Measure Measure_RaldaBex(BrineTro.Models.Omni_Model_Measure omni_Model_Measure, int m, Dictionary<int, Dictionary<string, string>> dic_EndtestSpecification)
         {
 
-            BrineTro.Models.Omni_Model_Endtest_Corepack_Result omni_Model_Endtest_Corepack_Result = new BrineTro.Models.Omni_Model_Endtest_Corepack_Result();
-
-            BrineTro.Models.Omni_Model_Measure omni_Model_Measure_Out = omni_Model_Measure;
-
             omni_Model_Measure.pub_str_Message = "";
             // Same one-based spec lookup as Measure: m = 2 reads key 3.
             m += 1;
@@ -601,8 +578,6 @@ namespace BrineTro.Public_Classes
                 if (omni_Model_Measure.pub_str_Connection != "" & omni_Model_Measure.pub_str_SerialNumber != "")
                 {
 
-
-                    DateTime d0 = DateTime.Now;
 
                     var params_VI_Parameter_StringArray2Dim = new Omni_Class_VI_Parameter_StringArray2Dim();
 
@@ -710,10 +685,6 @@ namespace BrineTro.Public_Classes
         public BrineTro.Models.Omni_Model_Measure1 Load(BrineTro.Models.Omni_Model_Measure1 omni_Model_Measure, int m, Dictionary<int, Dictionary<string, string>> dic_EndtestSpecification)
         {
 
-            BrineTro.Models.Omni_Model_Endtest_Corepack_Result omni_Model_Endtest_Corepack_Result = new BrineTro.Models.Omni_Model_Endtest_Corepack_Result();
-
-            BrineTro.Models.Omni_Model_Measure1 omni_Model_Measure_Out = omni_Model_Measure;
-
             omni_Model_Measure.pub_str_Message = "";
             // One-based spec lookup again: the step passed as m reads key m + 1.
             m += 1;
@@ -723,8 +694,6 @@ namespace BrineTro.Public_Classes
                 if (omni_Model_Measure.pub_str_Connection != "" & omni_Model_Measure.pub_str_SerialNumber != "")
                 {
 
-
-                    DateTime d0 = DateTime.Now;
 
                     var params_VI_Parameter_StringArray2Dim = new Omni_Class_VI_Parameter_StringArray2Dim();
 
@@ -859,10 +828,6 @@ namespace BrineTro.Public_Classes
         public BrineTro.Models.Omni_Model_Measure2 Powersupply(BrineTro.Models.Omni_Model_Measure2 omni_Model_Measure, int m, Dictionary<int, Dictionary<string, string>> dic_EndtestSpecification)
         {
 
-            BrineTro.Models.Omni_Model_Endtest_Corepack_Result omni_Model_Endtest_Corepack_Result = new BrineTro.Models.Omni_Model_Endtest_Corepack_Result();
-
-            BrineTro.Models.Omni_Model_Measure2 omni_Model_Measure_Out = omni_Model_Measure;
-
             omni_Model_Measure.pub_str_Message = "";
             // One-based spec lookup, as in the other step methods.
             m += 1;
@@ -872,8 +837,6 @@ namespace BrineTro.Public_Classes
                 if (omni_Model_Measure.pub_str_Connection != "" & omni_Model_Measure.pub_str_SerialNumber != "")
                 {
 
-
-                    DateTime d0 = DateTime.Now;
 
                     var params_VI_Parameter_StringArray2Dim = new Omni_Class_VI_Parameter_StringArray2Dim();
 
@@ -999,10 +962,6 @@ namespace BrineTro.Public_Classes
         public BrineTro.Models.Omni_Model_Measure Measure_Qualavel(BrineTro.Models.Omni_Model_Measure omni_Model_Measure, int m, Dictionary<int, Dictionary<string, string>> dic_EndtestSpecification)
         {
 
-            BrineTro.Models.Omni_Model_Endtest_Corepack_Result omni_Model_Endtest_Corepack_Result = new BrineTro.Models.Omni_Model_Endtest_Corepack_Result();
-
-            BrineTro.Models.Omni_Model_Measure omni_Model_Measure_Out = omni_Model_Measure;
-
             omni_Model_Measure.pub_str_Message = "";
 
             try
@@ -1010,8 +969,6 @@ namespace BrineTro.Public_Classes
                 if (omni_Model_Measure.pub_str_Connection != "" & omni_Model_Measure.pub_str_SerialNumber != "")
                 {
 
-
-                    DateTime d0 = DateTime.Now;
 
                     var params_VI_Parameter_StringArray2Dim = new Omni_Class_VI_Parameter_StringArray2Dim();
 
@@ -1221,10 +1178,6 @@ namespace BrineTro.Public_Classes
         public BrineTro.Models.Omni_Model_Measure Measure_Corvus(BrineTro.Models.Omni_Model_Measure omni_Model_Measure, int m, Dictionary<int, Dictionary<string, string>> dic_EndtestSpecification)
         {
 
-            BrineTro.Models.Omni_Model_Endtest_Corepack_Result omni_Model_Endtest_Corepack_Result = new BrineTro.Models.Omni_Model_Endtest_Corepack_Result();
-
-            BrineTro.Models.Omni_Model_Measure omni_Model_Measure_Out = omni_Model_Measure;
-
             omni_Model_Measure.pub_str_Message = "";
 
             try
@@ -1232,8 +1185,6 @@ namespace BrineTro.Public_Classes
                 if (omni_Model_Measure.pub_str_Connection != "" & omni_Model_Measure.pub_str_SerialNumber != "")
                 {
 
-
-                    DateTime d0 = DateTime.Now;
 
                     var params_VI_Parameter_StringArray2Dim = new Omni_Class_VI_Parameter_StringArray2Dim();
 
