@@ -21,23 +21,23 @@ namespace BrineTro.Public_Classes
         /// </summary>
         public bool InternetAccessWriteRequest(bool Access, int MachineID = 0)
         {
-            bool flag = false;
+            bool blResult = false;
             int i = 0;
             string machineName = Environment.MachineName;
             using (Omni_Class_MySQL omni_Class_MySQL = new Omni_Class_MySQL())
             {
-                List<MySQLParameter> list = new List<MySQLParameter>();
-                list.Add(new MySQLParameter
+                List<MySQLParameter> lst_MySQLParameters = new List<MySQLParameter>();
+                lst_MySQLParameters.Add(new MySQLParameter
                 {
                     ParameterName = "@ID",
                     ParameterValue = MachineID
                 });
-                list.Add(new MySQLParameter
+                lst_MySQLParameters.Add(new MySQLParameter
                 {
                     ParameterName = "@InternetAccessRequest",
                     ParameterValue = Access
                 });
-                list.Add(new MySQLParameter
+                lst_MySQLParameters.Add(new MySQLParameter
                 {
                     ParameterName = "@Machine",
                     ParameterValue = machineName
@@ -45,26 +45,26 @@ namespace BrineTro.Public_Classes
                 if (MachineID == 0)
                 {
                     int result = 0;
-                    int.TryParse(omni_Class_MySQL.ExecuteScalar("Dorlefen", list, "Select count(*) from `o_machine` where `Machine` = @Machine").ToString(), out result);
+                    int.TryParse(omni_Class_MySQL.ExecuteScalar("Dorlefen", lst_MySQLParameters, "Select count(*) from `o_machine` where `Machine` = @Machine").ToString(), out result);
                     // With MachineID 0 this is an upsert by computer name: count first, then
                     // update or insert. The @ID parameter is still sent but neither statement uses
                     // it. The count and the write are separate statements, so two callers at once
                     // could both see zero and both insert.
-                    i = ((result != 0) ? omni_Class_MySQL.ExecuteNonQuery("Dorlefen", list, "Update `o_machine` SET `InternetAccessRequest` = @InternetAccessRequest where `Machine` = @Machine") : omni_Class_MySQL.ExecuteNonQuery("Dorlefen", list, "Insert into `o_machine` (Machine, InternetAccessRequest) values (@Machine, @InternetAccessRequest)"));
+                    i = ((result != 0) ? omni_Class_MySQL.ExecuteNonQuery("Dorlefen", lst_MySQLParameters, "Update `o_machine` SET `InternetAccessRequest` = @InternetAccessRequest where `Machine` = @Machine") : omni_Class_MySQL.ExecuteNonQuery("Dorlefen", lst_MySQLParameters, "Insert into `o_machine` (Machine, InternetAccessRequest) values (@Machine, @InternetAccessRequest)"));
                 }
                 else
                 {
                     // An unknown ID updates no row, so the method returns false.
-                    i = omni_Class_MySQL.ExecuteNonQuery("Dorlefen", list, "Update `o_machine` SET `InternetAccessRequest` = @InternetAccessRequest where `ID` = @ID");
+                    i = omni_Class_MySQL.ExecuteNonQuery("Dorlefen", lst_MySQLParameters, "Update `o_machine` SET `InternetAccessRequest` = @InternetAccessRequest where `ID` = @ID");
                 }
 
-                list = new List<MySQLParameter>();
+                lst_MySQLParameters = new List<MySQLParameter>();
             }
 
             if (i > 0)
-                flag = true;
+                blResult = true;
 
-            return flag;
+            return blResult;
         }
 
         /// <summary>
@@ -73,40 +73,40 @@ namespace BrineTro.Public_Classes
         /// </summary>
         public bool InternetAccessWriteResponse(bool Access)
         {
-            bool flag = false;
+            bool blResult = false;
             int i = 0;
             string machineName = Environment.MachineName;
             using (Omni_Class_MySQL omni_Class_MySQL = new Omni_Class_MySQL())
             {
-                List<MySQLParameter> list = new List<MySQLParameter>();
-                list.Add(new MySQLParameter
+                List<MySQLParameter> lst_MySQLParameters = new List<MySQLParameter>();
+                lst_MySQLParameters.Add(new MySQLParameter
                 {
                     ParameterName = "@Machine",
                     ParameterValue = machineName
                 });
-                list.Add(new MySQLParameter
+                lst_MySQLParameters.Add(new MySQLParameter
                 {
                     ParameterName = "@InternetAccessRequest",
                     ParameterValue = Access
                 });
-                list.Add(new MySQLParameter
+                lst_MySQLParameters.Add(new MySQLParameter
                 {
                     ParameterName = "@InternetAccessResponse",
                     ParameterValue = Access
                 });
                 int result = 0;
-                int.TryParse(omni_Class_MySQL.ExecuteScalar("Dorlefen", list, "Select count(*) from `o_machine` where `machine` = @Machine").ToString(), out result);
+                int.TryParse(omni_Class_MySQL.ExecuteScalar("Dorlefen", lst_MySQLParameters, "Select count(*) from `o_machine` where `machine` = @Machine").ToString(), out result);
                 // An existing row only gets its response column changed. A new row gets both
                 // request and response set to the same Access value, so a first-time grant is
                 // stored as if it had also been requested.
-                i = (result != 0 ? omni_Class_MySQL.ExecuteNonQuery("Dorlefen", list, "Update `o_machine` SET `InternetAccessResponse` = @InternetAccessResponse where `machine` = @Machine") : omni_Class_MySQL.ExecuteNonQuery("Dorlefen", list, "Insert into `o_machine` (Machine, InternetAccessRequest, InternetAccessResponse) values (@Machine, @InternetAccessRequest, @InternetAccessResponse)"));
-                list = new List<MySQLParameter>();
+                i = (result != 0 ? omni_Class_MySQL.ExecuteNonQuery("Dorlefen", lst_MySQLParameters, "Update `o_machine` SET `InternetAccessResponse` = @InternetAccessResponse where `machine` = @Machine") : omni_Class_MySQL.ExecuteNonQuery("Dorlefen", lst_MySQLParameters, "Insert into `o_machine` (Machine, InternetAccessRequest, InternetAccessResponse) values (@Machine, @InternetAccessRequest, @InternetAccessResponse)"));
+                lst_MySQLParameters = new List<MySQLParameter>();
             }
 
             if (i > 0)
-                flag = true;
+                blResult = true;
 
-            return flag;
+            return blResult;
         }
 
         /// <summary>
@@ -116,23 +116,23 @@ namespace BrineTro.Public_Classes
         /// </summary>
         public bool InternetAccessWriteFirstTime(bool IsLocalhost)
         {
-            bool flag = false;
+            bool blResult = false;
             int i = 0;
             string machineName = Environment.MachineName;
             using (Omni_Class_MySQL omni_Class_MySQL = new Omni_Class_MySQL())
             {
-                List<MySQLParameter> list = new List<MySQLParameter>();
-                list.Add(new MySQLParameter
+                List<MySQLParameter> lst_MySQLParameters = new List<MySQLParameter>();
+                lst_MySQLParameters.Add(new MySQLParameter
                 {
                     ParameterName = "@Machine",
                     ParameterValue = machineName
                 });
-                list.Add(new MySQLParameter
+                lst_MySQLParameters.Add(new MySQLParameter
                 {
                     ParameterName = "@InternetAccessRequest",
                     ParameterValue = false
                 });
-                list.Add(new MySQLParameter
+                lst_MySQLParameters.Add(new MySQLParameter
                 {
                     ParameterName = "@InternetAccessResponse",
                     ParameterValue = false
@@ -140,7 +140,7 @@ namespace BrineTro.Public_Classes
                 int result = 0;
                 // The count is read outside the try block, but its ToString runs inside it. A null
                 // result is logged as event 1 and leaves countRead false, so no insert is attempted.
-                object o = omni_Class_MySQL.ExecuteScalar("Dorlefen", list, "Select count(*) from `o_machine` where machine = @Machine");
+                object o = omni_Class_MySQL.ExecuteScalar("Dorlefen", lst_MySQLParameters, "Select count(*) from `o_machine` where machine = @Machine");
                 bool countRead = false;
                 try
                 {
@@ -161,7 +161,7 @@ namespace BrineTro.Public_Classes
                         // the method returns true without writing. The stored request and response
                         // flags of an existing row are never reset here; only a new row starts
                         // with both at false.
-                        i = ((result != 0) ? result : omni_Class_MySQL.ExecuteNonQuery("Dorlefen", list, "Insert into `o_machine` (Machine, InternetAccessRequest, InternetAccessResponse) values (@Machine, @InternetAccessRequest, @InternetAccessResponse)"));
+                        i = ((result != 0) ? result : omni_Class_MySQL.ExecuteNonQuery("Dorlefen", lst_MySQLParameters, "Insert into `o_machine` (Machine, InternetAccessRequest, InternetAccessResponse) values (@Machine, @InternetAccessRequest, @InternetAccessResponse)"));
                     }
                     catch (Exception ex)
                     {
@@ -170,18 +170,18 @@ namespace BrineTro.Public_Classes
                     }
                 }
 
-                list = new List<MySQLParameter>();
+                lst_MySQLParameters = new List<MySQLParameter>();
             }
 
             if (i > 0)
-                flag = true;
+                blResult = true;
 
-            return flag;
+            return blResult;
         }
 
         public bool InternetAccessReadRequest()
         {
-            bool flag = false;
+            bool blResult = false;
             string machineName = Environment.MachineName;
             try
             {
@@ -198,7 +198,7 @@ namespace BrineTro.Public_Classes
                     // result, gives false. Database errors are written to the console and also
                     // give false.
                     if (request == "1" || request.ToLower() == "true")
-                        flag = true;
+                        blResult = true;
                 }
             }
             catch (Exception ex)
@@ -206,12 +206,12 @@ namespace BrineTro.Public_Classes
                 Console.WriteLine("Fehler bei: " + machineName + "\r\n" + ex.Message);
             }
 
-            return flag;
+            return blResult;
         }
 
         public bool InternetAccessReadResponse()
         {
-            bool flag = false;
+            bool blResult = false;
             string machineName = Environment.MachineName;
             try
             {
@@ -225,7 +225,7 @@ namespace BrineTro.Public_Classes
                     });
                     string response = omni_Class_MySQL.ExecuteReaderFirstResultFirstColumnWithParameters("Dorlefen", "SELECT `InternetAccessResponse` FROM `o_machine` where `machine`= @machine", mySQLParameterArray);
                     if (response == "1" || response.ToLower() == "true")
-                        flag = true;
+                        blResult = true;
                 }
             }
             catch (Exception ex)
@@ -233,12 +233,12 @@ namespace BrineTro.Public_Classes
                 Console.WriteLine("Fehler bei: " + machineName + "\r\n" + ex.Message);
             }
 
-            return flag;
+            return blResult;
         }
 
         public bool InternetPermanentAccessRead(int int_ID)
         {
-            bool flag = false;
+            bool blResult = false;
             string machineName = Environment.MachineName;
             try
             {
@@ -270,7 +270,7 @@ namespace BrineTro.Public_Classes
 
                     string permanentAccess = omni_Class_MySQL.ExecuteReaderFirstResultFirstColumnWithParameters("Dorlefen", "SELECT `InternetAccessPermanent` FROM `o_machine`" + whereClause, mySQLParameterArray);
                     if (permanentAccess == "1" || permanentAccess.ToLower() == "true")
-                        flag = true;
+                        blResult = true;
                 }
             }
             catch (Exception ex)
@@ -278,7 +278,7 @@ namespace BrineTro.Public_Classes
                 Console.WriteLine("Fehler bei: " + machineName + "\r\n" + ex.Message);
             }
 
-            return flag;
+            return blResult;
         }
 
         /// <summary>
@@ -286,7 +286,7 @@ namespace BrineTro.Public_Classes
         /// </summary>
         public bool SetIPAddressV4()
         {
-            bool flag = false;
+            bool blResult = false;
             int i = 0;
             string src = "";
             try
@@ -319,31 +319,31 @@ namespace BrineTro.Public_Classes
                 string machineName = Environment.MachineName;
                 using (Omni_Class_MySQL omni_Class_MySQL = new Omni_Class_MySQL())
                 {
-                    List<MySQLParameter> list = new List<MySQLParameter>();
-                    list.Add(new MySQLParameter
+                    List<MySQLParameter> lst_MySQLParameters = new List<MySQLParameter>();
+                    lst_MySQLParameters.Add(new MySQLParameter
                     {
                         ParameterName = "@Machine",
                         ParameterValue = machineName
                     });
-                    list.Add(new MySQLParameter
+                    lst_MySQLParameters.Add(new MySQLParameter
                     {
                         ParameterName = "@IPAddressV4",
                         ParameterValue = src
                     });
                     int result = 0;
-                    int.TryParse(omni_Class_MySQL.ExecuteScalar("Dorlefen", list, "Select count(*) from `o_machine` where `machine` = @Machine").ToString(), out result);
+                    int.TryParse(omni_Class_MySQL.ExecuteScalar("Dorlefen", lst_MySQLParameters, "Select count(*) from `o_machine` where `machine` = @Machine").ToString(), out result);
                     // The address is written only to an existing row. This method never creates
                     // one, so InternetAccessWriteFirstTime or a write request has to run first.
                     if (result != 0)
-                        i = omni_Class_MySQL.ExecuteNonQuery("Dorlefen", list, "Update `o_machine` SET `IPAddressV4` = @IPAddressV4 where `machine` = @Machine");
-                    list = new List<MySQLParameter>();
+                        i = omni_Class_MySQL.ExecuteNonQuery("Dorlefen", lst_MySQLParameters, "Update `o_machine` SET `IPAddressV4` = @IPAddressV4 where `machine` = @Machine");
+                    lst_MySQLParameters = new List<MySQLParameter>();
                 }
             }
 
             if (i > 0)
-                flag = true;
+                blResult = true;
 
-            return flag;
+            return blResult;
         }
 
         /// <summary>
@@ -352,33 +352,33 @@ namespace BrineTro.Public_Classes
         /// </summary>
         public bool Alive()
         {
-            bool flag = false;
+            bool blResult = false;
             int i = 0;
             string machineName = Environment.MachineName;
             using (Omni_Class_MySQL omni_Class_MySQL = new Omni_Class_MySQL())
             {
-                List<MySQLParameter> list = new List<MySQLParameter>();
-                list.Add(new MySQLParameter
+                List<MySQLParameter> lst_MySQLParameters = new List<MySQLParameter>();
+                lst_MySQLParameters.Add(new MySQLParameter
                 {
                     ParameterName = "@Machine",
                     ParameterValue = machineName
                 });
-                list.Add(new MySQLParameter
+                lst_MySQLParameters.Add(new MySQLParameter
                 {
                     ParameterName = "@Alive",
                     ParameterValue = DateTime.Now
                 });
                 int result = 0;
-                int.TryParse(omni_Class_MySQL.ExecuteScalar("Dorlefen", list, "Select count(*) from `o_machine` where `machine` = @Machine").ToString(), out result);
+                int.TryParse(omni_Class_MySQL.ExecuteScalar("Dorlefen", lst_MySQLParameters, "Select count(*) from `o_machine` where `machine` = @Machine").ToString(), out result);
                 if (result != 0)
-                    i = omni_Class_MySQL.ExecuteNonQuery("Dorlefen", list, "Update `o_machine` SET `Alive` = @Alive where `machine` = @Machine");
-                list = new List<MySQLParameter>();
+                    i = omni_Class_MySQL.ExecuteNonQuery("Dorlefen", lst_MySQLParameters, "Update `o_machine` SET `Alive` = @Alive where `machine` = @Machine");
+                lst_MySQLParameters = new List<MySQLParameter>();
             }
 
             if (i > 0)
-                flag = true;
+                blResult = true;
 
-            return flag;
+            return blResult;
         }
 
         /// <summary>
@@ -387,25 +387,25 @@ namespace BrineTro.Public_Classes
         /// </summary>
         public bool SetComputerName(int int_ID, string str_NewComputerName)
         {
-            bool flag = false;
+            bool blResult = false;
             using (Omni_Class_MySQL omni_Class_MySQL = new Omni_Class_MySQL())
             {
-                List<MySQLParameter> list = new List<MySQLParameter>();
-                list.Add(new MySQLParameter
+                List<MySQLParameter> lst_MySQLParameters = new List<MySQLParameter>();
+                lst_MySQLParameters.Add(new MySQLParameter
                 {
                     ParameterName = "@ID",
                     ParameterValue = int_ID
                 });
-                list.Add(new MySQLParameter
+                lst_MySQLParameters.Add(new MySQLParameter
                 {
                     ParameterName = "@DisplayName",
                     ParameterValue = str_NewComputerName
                 });
-                if (omni_Class_MySQL.ExecuteNonQuery("Dorlefen", list, "Update `o_machine` SET `DisplayName` = @DisplayName where `ID` = @ID") > 0)
-                    flag = true;
+                if (omni_Class_MySQL.ExecuteNonQuery("Dorlefen", lst_MySQLParameters, "Update `o_machine` SET `DisplayName` = @DisplayName where `ID` = @ID") > 0)
+                    blResult = true;
             }
 
-            return flag;
+            return blResult;
         }
 
         /// <summary>
@@ -414,25 +414,25 @@ namespace BrineTro.Public_Classes
         /// </summary>
         public bool SetAction(int int_ID, int int_Action)
         {
-            bool flag = false;
+            bool blResult = false;
             using (Omni_Class_MySQL omni_Class_MySQL = new Omni_Class_MySQL())
             {
-                List<MySQLParameter> list = new List<MySQLParameter>();
-                list.Add(new MySQLParameter
+                List<MySQLParameter> lst_MySQLParameters = new List<MySQLParameter>();
+                lst_MySQLParameters.Add(new MySQLParameter
                 {
                     ParameterName = "@ID",
                     ParameterValue = int_ID
                 });
-                list.Add(new MySQLParameter
+                lst_MySQLParameters.Add(new MySQLParameter
                 {
                     ParameterName = "@Action",
                     ParameterValue = int_Action
                 });
-                if (omni_Class_MySQL.ExecuteNonQuery("Dorlefen", list, "Update `o_machine` SET `Action` = @Action where `ID` = @ID") > 0)
-                    flag = true;
+                if (omni_Class_MySQL.ExecuteNonQuery("Dorlefen", lst_MySQLParameters, "Update `o_machine` SET `Action` = @Action where `ID` = @ID") > 0)
+                    blResult = true;
             }
 
-            return flag;
+            return blResult;
         }
 
         /// <summary>
@@ -460,14 +460,14 @@ namespace BrineTro.Public_Classes
                 // positive values count as a pending action.
                 if (result > 0)
                 {
-                    List<MySQLParameter> list = new List<MySQLParameter>();
-                    list.Add(new MySQLParameter
+                    List<MySQLParameter> lst_MySQLParameters = new List<MySQLParameter>();
+                    lst_MySQLParameters.Add(new MySQLParameter
                     {
                         ParameterName = "@Machine",
                         ParameterValue = Environment.MachineName
                     });
-                    omni_Class_MySQL.ExecuteNonQuery("Dorlefen", list, "Update `o_machine` SET `Action` = 0 where `Machine` = @Machine");
-                    list = new List<MySQLParameter>();
+                    omni_Class_MySQL.ExecuteNonQuery("Dorlefen", lst_MySQLParameters, "Update `o_machine` SET `Action` = 0 where `Machine` = @Machine");
+                    lst_MySQLParameters = new List<MySQLParameter>();
                 }
             }
 
@@ -480,25 +480,25 @@ namespace BrineTro.Public_Classes
         /// </summary>
         public bool SetRemote(int int_ID, bool bool_Access)
         {
-            bool flag = false;
+            bool blResult = false;
             using (Omni_Class_MySQL omni_Class_MySQL = new Omni_Class_MySQL())
             {
-                List<MySQLParameter> list = new List<MySQLParameter>();
-                list.Add(new MySQLParameter
+                List<MySQLParameter> lst_MySQLParameters = new List<MySQLParameter>();
+                lst_MySQLParameters.Add(new MySQLParameter
                 {
                     ParameterName = "@ID",
                     ParameterValue = int_ID
                 });
-                list.Add(new MySQLParameter
+                lst_MySQLParameters.Add(new MySQLParameter
                 {
                     ParameterName = "@VNCRequest",
                     ParameterValue = bool_Access
                 });
-                if (omni_Class_MySQL.ExecuteNonQuery("Dorlefen", list, "Update `o_machine` SET `VNCRequest` = @VNCRequest where `ID` = @ID") > 0)
-                    flag = true;
+                if (omni_Class_MySQL.ExecuteNonQuery("Dorlefen", lst_MySQLParameters, "Update `o_machine` SET `VNCRequest` = @VNCRequest where `ID` = @ID") > 0)
+                    blResult = true;
             }
 
-            return flag;
+            return blResult;
         }
 
         /// <summary>
@@ -507,25 +507,25 @@ namespace BrineTro.Public_Classes
         /// </summary>
         public bool SetRemote(bool bool_Access)
         {
-            bool flag = false;
+            bool blResult = false;
             using (Omni_Class_MySQL omni_Class_MySQL = new Omni_Class_MySQL())
             {
-                List<MySQLParameter> list = new List<MySQLParameter>();
-                list.Add(new MySQLParameter
+                List<MySQLParameter> lst_MySQLParameters = new List<MySQLParameter>();
+                lst_MySQLParameters.Add(new MySQLParameter
                 {
                     ParameterName = "@Machine",
                     ParameterValue = Environment.MachineName
                 });
-                list.Add(new MySQLParameter
+                lst_MySQLParameters.Add(new MySQLParameter
                 {
                     ParameterName = "@VNCResponse",
                     ParameterValue = bool_Access
                 });
-                if (omni_Class_MySQL.ExecuteNonQuery("Dorlefen", list, "Update `o_machine` SET `VNCResponse` = @VNCResponse where `Machine` = @Machine") > 0)
-                    flag = true;
+                if (omni_Class_MySQL.ExecuteNonQuery("Dorlefen", lst_MySQLParameters, "Update `o_machine` SET `VNCResponse` = @VNCResponse where `Machine` = @Machine") > 0)
+                    blResult = true;
             }
 
-            return flag;
+            return blResult;
         }
 
         /// <summary>
@@ -536,23 +536,23 @@ namespace BrineTro.Public_Classes
         /// </summary>
         public bool GetRemote(int int_ID)
         {
-            bool flag = false;
+            bool blResult = false;
             using (Omni_Class_MySQL omni_Class_MySQL = new Omni_Class_MySQL())
             {
-                flag = ((omni_Class_MySQL.ExecuteReaderFirstResultFirstColumnWithParameter("Dorlefen", "SELECT `VNCResponse` FROM `o_machine` WHERE `ID` = @ID", new MySQLParameter
+                blResult = (omni_Class_MySQL.ExecuteReaderFirstResultFirstColumnWithParameter("Dorlefen", "SELECT `VNCResponse` FROM `o_machine` WHERE `ID` = @ID", new MySQLParameter
                 {
                     ParameterName = "@ID",
                     ParameterValue = int_ID
-                }).Trim() == "1" ? 1 : 0) != 0);
-                if (flag)
-                    flag = ((omni_Class_MySQL.ExecuteReaderFirstResultFirstColumnWithParameter("Dorlefen", "SELECT `VNCRequest` FROM `o_machine` WHERE `ID` = @ID", new MySQLParameter
+                }).Trim() == "1");
+                if (blResult)
+                    blResult = (omni_Class_MySQL.ExecuteReaderFirstResultFirstColumnWithParameter("Dorlefen", "SELECT `VNCRequest` FROM `o_machine` WHERE `ID` = @ID", new MySQLParameter
                     {
                         ParameterName = "@ID",
                         ParameterValue = int_ID
-                    }).Trim() == "1" ? 1 : 0) != 0);
+                    }).Trim() == "1");
             }
 
-            return flag;
+            return blResult;
         }
 
         /// <summary>
@@ -561,17 +561,17 @@ namespace BrineTro.Public_Classes
         /// </summary>
         public bool GetRemote()
         {
-            bool flag = false;
+            bool blResult = false;
             using (Omni_Class_MySQL omni_Class_MySQL = new Omni_Class_MySQL())
             {
-                flag = ((omni_Class_MySQL.ExecuteReaderFirstResultFirstColumnWithParameter("Dorlefen", "SELECT `VNCRequest` FROM `o_machine` WHERE `Machine` = @Machine", new MySQLParameter
+                blResult = (omni_Class_MySQL.ExecuteReaderFirstResultFirstColumnWithParameter("Dorlefen", "SELECT `VNCRequest` FROM `o_machine` WHERE `Machine` = @Machine", new MySQLParameter
                 {
                     ParameterName = "@Machine",
                     ParameterValue = Environment.MachineName
-                }).Trim() == "1" ? 1 : 0) != 0);
+                }).Trim() == "1");
             }
 
-            return flag;
+            return blResult;
         }
 
         /// <summary>
@@ -580,14 +580,14 @@ namespace BrineTro.Public_Classes
         /// </summary>
         public bool SetSingleSignOn(int int_ID, bool OnOff)
         {
-            bool flag = false;
+            bool blResult = false;
             using (Omni_Class_MySQL omni_Class_MySQL = new Omni_Class_MySQL())
             {
                 string whereClause = "";
-                List<MySQLParameter> list = new List<MySQLParameter>();
+                List<MySQLParameter> lst_MySQLParameters = new List<MySQLParameter>();
                 if (int_ID > 0)
                 {
-                    list.Add(new MySQLParameter
+                    lst_MySQLParameters.Add(new MySQLParameter
                     {
                         ParameterName = "@ID",
                         ParameterValue = int_ID
@@ -596,7 +596,7 @@ namespace BrineTro.Public_Classes
                 }
                 else
                 {
-                    list.Add(new MySQLParameter
+                    lst_MySQLParameters.Add(new MySQLParameter
                     {
                         ParameterName = "@machine",
                         ParameterValue = Environment.MachineName
@@ -604,7 +604,7 @@ namespace BrineTro.Public_Classes
                     whereClause = " WHERE `machine`= @machine";
                 }
 
-                list.Add(new MySQLParameter
+                lst_MySQLParameters.Add(new MySQLParameter
                 {
                     ParameterName = "@SingleSignOn",
                     ParameterValue = OnOff
@@ -612,11 +612,11 @@ namespace BrineTro.Public_Classes
                 // The update runs only when exactly one row matches. It reports success only when
                 // exactly one row was affected, so zero or duplicate matches both return false
                 // without error.
-                if (omni_Class_MySQL.ExecuteScalar("Dorlefen", list, "SELECT count(*) FROM `o_machine`" + whereClause).ToString().Trim() == "1")
-                    flag = ((omni_Class_MySQL.ExecuteNonQuery("Dorlefen", list, "UPDATE `o_machine` SET `SingleSignOn`= @SingleSignOn" + whereClause) == 1 ? 1 : 0) != 0);
+                if (omni_Class_MySQL.ExecuteScalar("Dorlefen", lst_MySQLParameters, "SELECT count(*) FROM `o_machine`" + whereClause).ToString().Trim() == "1")
+                    blResult = (omni_Class_MySQL.ExecuteNonQuery("Dorlefen", lst_MySQLParameters, "UPDATE `o_machine` SET `SingleSignOn`= @SingleSignOn" + whereClause) == 1);
             }
 
-            return flag;
+            return blResult;
         }
 
         /// <summary>
@@ -625,7 +625,7 @@ namespace BrineTro.Public_Classes
         /// </summary>
         public bool SetSingleSignOffTemp(bool OnOff)
         {
-            bool flag = false;
+            bool blResult = false;
             using (Omni_Class_MySQL omni_Class_MySQL = new Omni_Class_MySQL())
             {
                 if (omni_Class_MySQL.ExecuteScalar("Dorlefen", new List<MySQLParameter>
@@ -636,7 +636,7 @@ namespace BrineTro.Public_Classes
                 ParameterValue = Environment.MachineName
               }
             }, "SELECT count(*) FROM `o_machine` WHERE `Machine` = @Machine").ToString().Trim() == "1")
-                    flag = ((omni_Class_MySQL.ExecuteNonQuery("Dorlefen", new List<MySQLParameter>
+                    blResult = (omni_Class_MySQL.ExecuteNonQuery("Dorlefen", new List<MySQLParameter>
               {
                 new MySQLParameter
                 {
@@ -648,15 +648,15 @@ namespace BrineTro.Public_Classes
                   ParameterName = "@SingleSignOffTemp",
                   ParameterValue = OnOff
                 }
-              }, "UPDATE `o_machine` SET `SingleSignOffTemp`= @SingleSignOffTemp WHERE `Machine` = @Machine") != 1 ? 0 : 1) != 0);
+              }, "UPDATE `o_machine` SET `SingleSignOffTemp`= @SingleSignOffTemp WHERE `Machine` = @Machine") == 1);
             }
 
-            return flag;
+            return blResult;
         }
 
         public bool GetSingleSignOn(int int_ID, bool Only_SingleSigOn = false)
         {
-            bool flag = false;
+            bool blResult = false;
             string whereClause = "";
             MySQLParameter par = new MySQLParameter();
             if (int_ID > 0)
@@ -679,18 +679,18 @@ namespace BrineTro.Public_Classes
             }
 
             // Only the exact text "1" counts as on. A missing row gives false.
-            flag = ((new Omni_Class_MySQL().ExecuteReaderFirstResultFirstColumnWithParameter("Dorlefen", "SELECT `SingleSignOn` FROM `o_machine`" + whereClause, par).Trim() == "1" ? 1 : 0) != 0);
+            blResult = (new Omni_Class_MySQL().ExecuteReaderFirstResultFirstColumnWithParameter("Dorlefen", "SELECT `SingleSignOn` FROM `o_machine`" + whereClause, par).Trim() == "1");
             // `SingleSignOffTemp` suspends single sign-on for one read only. When it is "1", it is
             // cleared and false is returned this time; the next call sees single sign-on again.
             // Only_SingleSigOn skips this check and leaves the flag untouched. The flag is cleared
             // on the row that was read, by int_ID or by this computer's name.
-            if (!Only_SingleSigOn && flag && new Omni_Class_MySQL().ExecuteReaderFirstResultFirstColumnWithParameter("Dorlefen", "SELECT `SingleSignOffTemp` FROM `o_machine`" + whereClause, par).Trim() == "1")
+            if (!Only_SingleSigOn && blResult && new Omni_Class_MySQL().ExecuteReaderFirstResultFirstColumnWithParameter("Dorlefen", "SELECT `SingleSignOffTemp` FROM `o_machine`" + whereClause, par).Trim() == "1")
             {
                 new Omni_Class_MySQL().ExecuteNonQuery("Dorlefen", new List<MySQLParameter> { par }, "UPDATE `o_machine` SET `SingleSignOffTemp` = 0" + whereClause);
-                flag = false;
+                blResult = false;
             }
 
-            return flag;
+            return blResult;
         }
 
         /// <summary>
@@ -728,25 +728,25 @@ namespace BrineTro.Public_Classes
         /// </summary>
         public bool SetVersion(string str_Version)
         {
-            bool flag = false;
+            bool blResult = false;
             using (Omni_Class_MySQL omni_Class_MySQL = new Omni_Class_MySQL())
             {
-                List<MySQLParameter> list = new List<MySQLParameter>();
-                list.Add(new MySQLParameter
+                List<MySQLParameter> lst_MySQLParameters = new List<MySQLParameter>();
+                lst_MySQLParameters.Add(new MySQLParameter
                 {
                     ParameterName = "@Machine",
                     ParameterValue = Environment.MachineName
                 });
-                list.Add(new MySQLParameter
+                lst_MySQLParameters.Add(new MySQLParameter
                 {
                     ParameterName = "@OIPVersion",
                     ParameterValue = str_Version
                 });
-                if (omni_Class_MySQL.ExecuteNonQuery("Dorlefen", list, "Update `o_machine` SET `OIPVersion` = @OIPVersion where `Machine` = @Machine") > 0)
-                    flag = true;
+                if (omni_Class_MySQL.ExecuteNonQuery("Dorlefen", lst_MySQLParameters, "Update `o_machine` SET `OIPVersion` = @OIPVersion where `Machine` = @Machine") > 0)
+                    blResult = true;
             }
 
-            return flag;
+            return blResult;
         }
 
         /// <summary>
@@ -806,7 +806,7 @@ namespace BrineTro.Public_Classes
 
         public List<Omni_Model_Machine_Endtest_Item> GetMachineItemData(string MachineName = "")
         {
-            List<Omni_Model_Machine_Endtest_Item> list = new List<Omni_Model_Machine_Endtest_Item>();
+            List<Omni_Model_Machine_Endtest_Item> lst_Endtest_Items = new List<Omni_Model_Machine_Endtest_Item>();
             if (MachineName == "")
                 MachineName = Environment.MachineName;
             try
@@ -832,7 +832,7 @@ namespace BrineTro.Public_Classes
                             item.pub_str_MachineDNSName = MachineName;
                             if (dataRow[0] != DBNull.Value)
                                 item.pub_int_ItemID = Convert.ToInt32(dataRow[0].ToString());
-                            list.Add(item);
+                            lst_Endtest_Items.Add(item);
                         }
                     }
                 }
@@ -842,12 +842,12 @@ namespace BrineTro.Public_Classes
                 Console.WriteLine("Fehler 0301: " + ex.Message);
             }
 
-            return list;
+            return lst_Endtest_Items;
         }
 
         public List<Omni_Model_Machine_Endtest_Item> GetAllMachineItemData()
         {
-            List<Omni_Model_Machine_Endtest_Item> list = new List<Omni_Model_Machine_Endtest_Item>();
+            List<Omni_Model_Machine_Endtest_Item> lst_Endtest_Items = new List<Omni_Model_Machine_Endtest_Item>();
             try
             {
                 using (Omni_Class_MySQL omni_Class_MySQL = new Omni_Class_MySQL())
@@ -864,7 +864,7 @@ namespace BrineTro.Public_Classes
                             item.pub_str_MachineDNSName = "";
                             if (dataRow[0] != DBNull.Value)
                                 item.pub_int_ItemID = Convert.ToInt32(dataRow[0].ToString());
-                            list.Add(item);
+                            lst_Endtest_Items.Add(item);
                         }
                     }
                 }
@@ -874,7 +874,7 @@ namespace BrineTro.Public_Classes
                 Console.WriteLine("Fehler 0301: " + ex.Message);
             }
 
-            return list;
+            return lst_Endtest_Items;
         }
 
         /// <summary>
@@ -883,7 +883,7 @@ namespace BrineTro.Public_Classes
         /// </summary>
         public List<Omni_Model_Machine_Endtest_Item> GetMachineItemAdditionalDatas(int ItemID, string MachineName = "")
         {
-            List<Omni_Model_Machine_Endtest_Item> list = new List<Omni_Model_Machine_Endtest_Item>();
+            List<Omni_Model_Machine_Endtest_Item> lst_Endtest_Items = new List<Omni_Model_Machine_Endtest_Item>();
             if (MachineName == "")
                 MachineName = Environment.MachineName;
 
@@ -927,7 +927,7 @@ namespace BrineTro.Public_Classes
                                 item.pub_int_AdditionalDataChoice = result;
                             }
 
-                            list.Add(item);
+                            lst_Endtest_Items.Add(item);
                         }
                     }
                 }
@@ -937,7 +937,7 @@ namespace BrineTro.Public_Classes
                 Console.WriteLine("Fehler 0301: " + ex.Message);
             }
 
-            return list;
+            return lst_Endtest_Items;
         }
 
         /// <summary>
@@ -998,13 +998,13 @@ namespace BrineTro.Public_Classes
             {
                 using (Omni_Class_MySQL omni_Class_MySQL = new Omni_Class_MySQL())
                 {
-                    List<MySQLParameter> list = new List<MySQLParameter>();
-                    list.Add(new MySQLParameter
+                    List<MySQLParameter> lst_MySQLParameters = new List<MySQLParameter>();
+                    lst_MySQLParameters.Add(new MySQLParameter
                     {
                         ParameterName = "@Machine",
                         ParameterValue = MachineName
                     });
-                    result = omni_Class_MySQL.ExecuteReader("Dorlefen", list, "SELECT `DisplayName` FROM `o_machine` where `Machine`= @Machine");
+                    result = omni_Class_MySQL.ExecuteReader("Dorlefen", lst_MySQLParameters, "SELECT `DisplayName` FROM `o_machine` where `Machine`= @Machine");
                 }
             }
             catch (Exception ex)
@@ -1077,38 +1077,38 @@ namespace BrineTro.Public_Classes
             {
                 using (Omni_Class_MySQL omni_Class_MySQL = new Omni_Class_MySQL())
                 {
-                    List<MySQLParameter> list = new List<MySQLParameter>();
-                    list.Add(new MySQLParameter
+                    List<MySQLParameter> lst_MySQLParameters = new List<MySQLParameter>();
+                    lst_MySQLParameters.Add(new MySQLParameter
                     {
                         ParameterName = "@ID",
                         ParameterValue = machineConnectionData.pub_int_ID
                     });
-                    list.Add(new MySQLParameter
+                    lst_MySQLParameters.Add(new MySQLParameter
                     {
                         ParameterName = "@DisplayName",
                         ParameterValue = machineConnectionData.pub_str_MachineDisplayName
                     });
-                    list.Add(new MySQLParameter
+                    lst_MySQLParameters.Add(new MySQLParameter
                     {
                         ParameterName = "@InternetAccessPermanent",
                         ParameterValue = machineConnectionData.pub_bool_PermanentInternet
                     });
-                    list.Add(new MySQLParameter
+                    lst_MySQLParameters.Add(new MySQLParameter
                     {
                         ParameterName = "@ActionEnable",
                         ParameterValue = machineConnectionData.pub_bool_ActionEnable
                     });
-                    list.Add(new MySQLParameter
+                    lst_MySQLParameters.Add(new MySQLParameter
                     {
                         ParameterName = "@VNCEnable",
                         ParameterValue = machineConnectionData.pub_bool_VNCEnable
                     });
-                    list.Add(new MySQLParameter
+                    lst_MySQLParameters.Add(new MySQLParameter
                     {
                         ParameterName = "@OIPVersion",
                         ParameterValue = machineConnectionData.pub_str_Version
                     });
-                    result = (omni_Class_MySQL.ExecuteNonQuery("Dorlefen", list, "UPDATE `o_machine` SET `DisplayName` = @DisplayName, `InternetAccessPermanent` = @InternetAccessPermanent, `VNCEnable` = @VNCEnable, `ActionEnable` = @ActionEnable, `OIPVersion` = @OIPVersion WHERE `ID`= @ID") == 1);
+                    result = (omni_Class_MySQL.ExecuteNonQuery("Dorlefen", lst_MySQLParameters, "UPDATE `o_machine` SET `DisplayName` = @DisplayName, `InternetAccessPermanent` = @InternetAccessPermanent, `VNCEnable` = @VNCEnable, `ActionEnable` = @ActionEnable, `OIPVersion` = @OIPVersion WHERE `ID`= @ID") == 1);
                 }
             }
             catch (Exception ex)
