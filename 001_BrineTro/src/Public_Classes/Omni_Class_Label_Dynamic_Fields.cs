@@ -172,7 +172,7 @@ namespace BrineTro.Public_Classes
 						}
 						case "macid":
 						{
-							if (!(pri_str_MACID != ""))
+							if (pri_str_MACID == "")
 							{
 								continue;
 							}
@@ -248,7 +248,7 @@ namespace BrineTro.Public_Classes
 						value = pri_str_SPSN;
 						break;
 					case "macid":
-						if (!(pri_str_MACID != ""))
+						if (pri_str_MACID == "")
 						{
 							break;
 						}

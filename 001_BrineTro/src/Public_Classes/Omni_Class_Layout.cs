@@ -23,7 +23,7 @@ namespace BrineTro.Public_Classes
 			{
 				layoutContent = streamReader.ReadToEnd();
 			}
-			if (!(layoutContent != ""))
+			if (layoutContent == "")
 			{
 				return;
 			}
