@@ -95,9 +95,9 @@ namespace BrineTro.Public_Classes
 
                                     if ( objectResult != null )
                                     {
-                                        int int_1 = 0;
-                                        int.TryParse(objectResult.ToString(), out int_1);
-                                        blDoubleSU = int_1 > 1;
+                                        int int_Count = 0;
+                                        int.TryParse(objectResult.ToString(), out int_Count);
+                                        blDoubleSU = int_Count > 1;
 
                                         str_CU = new Omni_Class_MySQL().ExecuteReader("Dorlefen", list_MySQLparameters1, "SELECT `CU` FROM o_production_item_batch_serial_line_66 WHERE (`SPSN` = @SPSN)");
 
@@ -108,14 +108,14 @@ namespace BrineTro.Public_Classes
 
                                             if ( objectResult != null )
                                             {
-                                                int_1 = 0;
-                                                int.TryParse(objectResult.ToString(), out int_1);
+                                                int_Count = 0;
+                                                int.TryParse(objectResult.ToString(), out int_Count);
 
                                                 // A duplicate CU stops the chain, so the MAC and
                                                 // WLAN checks run only when the CU is unique. In the
                                                 // same way, WLAN is checked only when the MAC is
                                                 // unique.
-                                                if ( int_1 > 1 )
+                                                if ( int_Count > 1 )
                                                 {
                                                     blDoubleCU = true;
                                                 }
@@ -130,10 +130,10 @@ namespace BrineTro.Public_Classes
 
                                                         if ( objectResult != null )
                                                         {
-                                                            int_1 = 0;
-                                                            int.TryParse(objectResult.ToString(), out int_1);
+                                                            int_Count = 0;
+                                                            int.TryParse(objectResult.ToString(), out int_Count);
 
-                                                            if ( int_1 > 1 )
+                                                            if ( int_Count > 1 )
                                                             {
                                                                 blDoubleMacID = true;
                                                             }
@@ -148,10 +148,10 @@ namespace BrineTro.Public_Classes
 
                                                                     if ( objectResult != null )
                                                                     {
-                                                                        int_1 = 0;
-                                                                        int.TryParse(objectResult.ToString(), out int_1);
+                                                                        int_Count = 0;
+                                                                        int.TryParse(objectResult.ToString(), out int_Count);
 
-                                                                        if ( int_1 > 1 )
+                                                                        if ( int_Count > 1 )
                                                                         {
                                                                             blDoubleWLAN = true;
                                                                         }
@@ -162,12 +162,12 @@ namespace BrineTro.Public_Classes
                                                                             if ( str_CANID.Trim() != "" )
                                                                             {
                                                                                 list_MySQLparameters1.Add(new MySQLParameter() { ParameterName = "@CANID", ParameterValue = str_CANID.Trim() });
-                                                                                int_1 = 0;
-                                                                                int.TryParse(Convert.ToString(new Omni_Class_MySQL().ExecuteScalar("Dorlefen", list_MySQLparameters1, "SELECT COUNT(ID) FROM o_production_item_batch_serial_line_66 WHERE (`CANID` = @CANID)")), out int_1);
+                                                                                int_Count = 0;
+                                                                                int.TryParse(Convert.ToString(new Omni_Class_MySQL().ExecuteScalar("Dorlefen", list_MySQLparameters1, "SELECT COUNT(ID) FROM o_production_item_batch_serial_line_66 WHERE (`CANID` = @CANID)")), out int_Count);
 
                                                                                 // A duplicate CAN ID may be approved: the event asks the
                                                                                 // caller, who sets pub_bool_Allow_Double_CANIDs.
-                                                                                if ( int_1 > 1 & this.pub_bool_Allow_Double_CANIDs == false )
+                                                                                if ( int_Count > 1 & this.pub_bool_Allow_Double_CANIDs == false )
                                                                                 {
                                                                                     AuthenticationByDoubleCANID?.Invoke(this, str_CANID);
                                                                                     blDoubleCANID = !this.pub_bool_Allow_Double_CANIDs;
@@ -213,13 +213,13 @@ namespace BrineTro.Public_Classes
                                                     objectResult = new Omni_Class_MySQL().ExecuteScalar("Dorlefen", list_MySQLparameters1, "SELECT COUNT(ID) FROM o_production_item_batch_serial_line_66 WHERE (`SPSN` = @SPSN) AND (`OrderNumber`= @OrderNumber)");
                                                     if ( objectResult != null )
                                                     {
-                                                        int int_1 = 0;
-                                                        int.TryParse(objectResult.ToString(), out int_1);
+                                                        int int_Order_Count = 0;
+                                                        int.TryParse(objectResult.ToString(), out int_Order_Count);
 
                                                         // An exact order match (count 1) saves and more than
                                                         // one match fails with 205. No match falls back to
                                                         // the customer order number.
-                                                        switch ( int_1 )
+                                                        switch ( int_Order_Count )
                                                         {
                                                             case 0:
                                                                 bool blCustomOrderChecked = false;
@@ -244,10 +244,10 @@ namespace BrineTro.Public_Classes
                                                                         // below.
                                                                         blCustomOrderChecked = true;
 
-                                                                        int int_2 = 0;
-                                                                        int.TryParse(objectResult.ToString(), out int_2);
+                                                                        int int_CustomOrder_Count = 0;
+                                                                        int.TryParse(objectResult.ToString(), out int_CustomOrder_Count);
 
-                                                                        switch (int_2)
+                                                                        switch (int_CustomOrder_Count)
                                                                         {
                                                                             case 0:
                                                                                 pri_omni_Model_Result.pub_bool_Result_Fail = true;
